@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+using LitJson;
+
+public class UIGuideTalentPointUse : UIGuideBase
+{
+}
