@@ -311,7 +311,7 @@ public class UIViewGuide : MonoBehaviour
             return false;
         }
         
-        Track track = MapManager.GetInstance().GetTrackById(trackId);
+        District track = MapManager.GetInstance().GetTrackById(trackId);
         int nextTimes = track.GetPrestigeTimes() + 1;
         int maxTimes = DataManager.GetInstance().GetMaxPrestigeTimes(trackId);
         if (nextTimes > maxTimes)

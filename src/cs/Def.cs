@@ -196,5 +196,33 @@ public class  Def : MonoBehaviour
         collect_cur_track_offline, //收集当前赛道离线收益
         collect_all_tracks_offline, //收集所有赛道离线收益
         reduce_adventure_time, //减少探险时间
+        promote_cur_planet, //给当前星球加速
+    }
+
+    // Text ids (Configures.GetInfo) of the planet and track operations
+    public enum eInfo
+    {
+        planet_op_1 = 14001,//赛道解锁成功
+        planet_op_2 = 14002,//已在该赛道
+        planet_op_3 = 14003,//赛道已解锁
+        planet_op_4 = 14004,//未解锁
+        planet_op_5 = 14005,//{0}不足
+        planet_op_7 = 14007,//先解锁{0}的所有赛道
+        planet_op_8 = 14008,//星球未解锁
+        planet_op_10 = 14010,//先解锁{0}
+        common_102 = 14102,//在线中
+        common_103 = 14103,//总计
+    }
+
+    // Stats ids (Configures.stats) of unlocks
+    public static class StatsType
+    {
+        public const int planet_unlock = 17001;
+        public const int track_unlock = 17002;
+    }
+
+    // Parameter of AdsManager.WatchAds(AdsData, callback)
+    public struct AdsData
+    {
     }
 }

@@ -11,4 +11,7 @@ public static class ID_DEFINE
     public static readonly int SKILL_POINT_1 = 130101;
     public static readonly int SKILL_POINT_2 = 130201;
     public static readonly int SKILL_POINT_3 = 130301;
+    public const int PLANET_1_ID = 1;
+    public const int PLANET_2_ID = 2;
+    public const int PLANET_3_ID = 3;
 }

@@ -630,7 +630,7 @@ public class Plane : MonoBehaviour {
 
 	public void CalculateRunningSpeed()
 	{
-		m_fRunningSpeed = Main.s_Instance.PERIMETER / DataManager.GetInstance().GetAutoBaseSpeed(GetId());
+		m_fRunningSpeed = (float)(Main.s_Instance.PERIMETER / DataManager.GetInstance().GetAutoBaseSpeed(GetId()));
 
 		float fSpeedPromote = MapManager.GetInstance().GetCurDistrict().GetRealtimeSpeedPromote();
 		if( fSpeedPromote > 1)

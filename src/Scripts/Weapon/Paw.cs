@@ -40,7 +40,7 @@ public class Paw : MonoBehaviour
 
 	void OnPawScaleEnd()
 	{
-		this._frameaniClick.BeginPlay();
+		this._frameaniClick.BeginPlay(false);
 	}
 
 	#region draw

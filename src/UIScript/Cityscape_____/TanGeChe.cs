@@ -14,6 +14,7 @@ public class TanGeChe : MonoBehaviour
         track_reach_level_but_energy_locked = 1,
         track_reach_level = 2,
         unlocked = 3,
+        untracked = locked, // old name: the track has not reached its level
     }
 
     public enum eTanGeCheCounterType

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using LitJson;
-using DataEnum;
 
 public class District : MonoBehaviour {
 

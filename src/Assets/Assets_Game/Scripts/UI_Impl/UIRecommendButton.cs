@@ -70,7 +70,7 @@ public class UIRecommendButton : UIBase
         this._txtPrice.text = GalsaRelMath.GetFormatMoney(m_info.dPrice, true);
 
         this._imgAutoAvatar.sprite = ResourceManager.s_Instance.GetAutomobileSprite(
-            m_info.nTrackId, m_info.nAutomobileId);
+            m_info.nTrackId, m_info.nAutomobileId, 0);
 
         if (this._txtPriceWidth != (int)this._txtPrice.preferredWidth)
         {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
-using Networking;
-using Tutorial.Node;
 
 
 public class Cheat : MonoBehaviour
@@ -496,7 +494,7 @@ public class Cheat : MonoBehaviour
 
     public void OnClickButton_DoDrop()
     {
-        BoxManager.GetInstance().DoDrop();
+        BoxManager.GetInstance().DoDrop(false);
     }
 
     public void ProcessKeyboardInput(){

@@ -137,6 +137,12 @@ public class ScienceLeaf
 public class ScienceTree : MonoBehaviour
 {
     public const int START_INDEX = 1;
+
+    // Links of the tree (talent type)
+    public enum PerkType
+    {
+        SkillPoint = 1, // the prestige cost talent sits in link 1
+    }
     public delegate void delegateOnTreeInfoChanged();
 
     public event delegateOnTreeInfoChanged eventOnTreeInfoChanged;

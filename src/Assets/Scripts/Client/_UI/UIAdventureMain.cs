@@ -399,7 +399,7 @@ public class UIAdventureMain : UIBase
         DoRefresh();//刷新奇遇列表
         UpdateAdventureInfo();//更新界面
         UICommonReward.GetInstance().BeginCollectReward(m_lstRewardList);
-        TaskManager.GetInstance().TriggerTaskCountAdd(TaskType.RESET_ADV);
+        TaskManager.GetInstance().TriggerTaskCountAdd((int)TaskType.RESET_ADV);
     }
 
     /// <summary>
@@ -416,7 +416,7 @@ public class UIAdventureMain : UIBase
         }
 
         Controllers.stats.Event(15101, StatsActionType.Click);
-        Controllers.ads.Show(RewardType.REWARD_ADVENTURE_TIME, (state)=> 
+        Controllers.ads.Show((int)RewardType.REWARD_ADVENTURE_TIME, (state)=> 
         {
             if (state == AdsState.Rewarded)
             {

@@ -2,7 +2,6 @@ using System;
 using DigitalRuby.Tween;
 using UnityEngine;
 using UnityEngine.UI;
-using GalsaRel;
 
 public class UIBase : MonoBehaviour
 {

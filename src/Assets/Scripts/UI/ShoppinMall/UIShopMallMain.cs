@@ -39,6 +39,11 @@ public enum UIShopMainScrollID
     CASH,
 
     COUNT,
+
+    // old names of the groups above (mall group ids)
+    Cash = CASH,
+    Skill = SKILLPOINT,
+    Items = NORMAL,
 }
 
 public class UIShopMallMain : UIBase
@@ -105,7 +110,7 @@ public class UIShopMallMain : UIBase
 
         float topHeight = _objGroupTop.transform.GetComponent<RectTransform>().sizeDelta.y;
 
-        _objGroupScrollView.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(UIBase.ScreenDesignWidth, UIBase.GetDesignMatchHeight() - topHeight);
+        _objGroupScrollView.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(UIBase.ScreenDesignWidth, GetDesignMatchHeight() - topHeight);
 
         MatchScreenTop(_objGroupTop, 0);
         MatchScreenBottom(_objGroupScrollView, 0);

@@ -58,7 +58,7 @@ public class UIShopMallSubMain : UIBase
 
         float topHeight = _objGroupTop.transform.GetComponent<RectTransform>().sizeDelta.y;
 
-        _objGroupMain.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(UIBase.ScreenDesignWidth, UIBase.GetDesignMatchHeight() - topHeight);
+        _objGroupMain.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(UIBase.ScreenDesignWidth, GetDesignMatchHeight() - topHeight);
 
         MatchScreenTop(_objGroupTop, 0);
         MatchScreenBottom(_objGroupMain, 0);

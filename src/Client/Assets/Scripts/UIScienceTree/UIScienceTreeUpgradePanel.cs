@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DataTable;
 
 public class UIScienceTreeUpgradePanel : UIBase
 {

@@ -26,6 +26,8 @@ public class Main : MonoBehaviour {
         running_to_lot,
         merging,
         treasure_box,
+        standby = idle,       // old name: waiting on a lot
+        static_status = idle, // old name: waiting on a lot
     }
     const float PARAM1 = 0.4f;
     

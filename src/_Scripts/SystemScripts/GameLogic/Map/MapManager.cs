@@ -304,7 +304,7 @@ public class MapManager : MonoBehaviour
         }
         m_CurDistrict.DoOnLine(bPopUpAdsToAccelerateGain, offline_t);
 
-        List<AutomobileInfo> listAutos = m_CurDistrict.GetModelTrackInfo().GetAutomobiles();
+        List<AutomobileInfo> listAutos = new List<AutomobileInfo>(m_CurDistrict.GetModelTrackInfo().GetAutomobiles());
         foreach (AutomobileInfo autoinfo in listAutos)
         {
             bool bEnterGame = true;
@@ -470,7 +470,7 @@ public class MapManager : MonoBehaviour
                 szValue += "\n";
                 continue;
             }
-            double dTemp = track.CollectProfoit();
+            double dTemp = track.CollectProfoit(-1);
             szValue += GalsaRelMath.GetFormatMoney(dTemp, true);
             szValue += "\n";
             dTotal += dTemp;

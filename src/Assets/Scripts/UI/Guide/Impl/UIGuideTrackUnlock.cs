@@ -57,7 +57,7 @@ public class UIGuideTrackUnlock : UIGuideBase
         foreach (KeyValuePair<int, TrackCfg> kvPair in Configures.track)
         {
             nTrackId = kvPair.Key;
-            Track ttttrack = MapManager.GetInstance().GetTrackById(nTrackId);
+            District ttttrack = MapManager.GetInstance().GetTrackById(nTrackId);
             if (ttttrack.IsUnlocked() == false)
             {
                 nPlanetId = kvPair.Value.planet;

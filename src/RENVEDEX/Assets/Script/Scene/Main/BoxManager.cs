@@ -1,4 +1,3 @@
-using Faith.View;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,3 @@
-using Faith;
-using Faith.Controller;
-using Faith.View;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
