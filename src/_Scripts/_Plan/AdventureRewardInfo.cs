@@ -1,4 +1,3 @@
-using Def;
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;

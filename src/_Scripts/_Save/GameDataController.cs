@@ -1,5 +1,4 @@
 using UnityEngine;
-using Def;
 using System;
 using System.IO;
 

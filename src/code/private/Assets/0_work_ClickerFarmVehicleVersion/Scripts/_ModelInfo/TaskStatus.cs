@@ -1,0 +1,6 @@
+// State of a daily task
+public enum TaskStatus
+{
+    Running = 0,
+    Received = 1,
+}

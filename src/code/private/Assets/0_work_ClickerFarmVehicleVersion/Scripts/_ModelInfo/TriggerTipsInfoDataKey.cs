@@ -1,0 +1,5 @@
+// JSON keys of TriggerTipsInfo
+public static class TriggerTipsInfoDataKey
+{
+    public const string STEP = "steps";
+}

@@ -1,0 +1,7 @@
+// State of the UFO
+public enum UFOStatus
+{
+    Empty = 0,
+    Waitting,
+    Running,
+}
