@@ -202,16 +202,16 @@ public class  Def : MonoBehaviour
     // Text ids (Configures.GetInfo) of the planet and track operations
     public enum eInfo
     {
-        planet_op_1 = 14001,//赛道解锁成功
-        planet_op_2 = 14002,//已在该赛道
-        planet_op_3 = 14003,//赛道已解锁
-        planet_op_4 = 14004,//未解锁
-        planet_op_5 = 14005,//{0}不足
-        planet_op_7 = 14007,//先解锁{0}的所有赛道
-        planet_op_8 = 14008,//星球未解锁
-        planet_op_10 = 14010,//先解锁{0}
-        common_102 = 14102,//在线中
-        common_103 = 14103,//总计
+        planet_op_1 = 14101,//赛道解锁成功
+        planet_op_2 = 14102,//已在该赛道
+        planet_op_3 = 14103,//赛道已解锁
+        planet_op_4 = 14104,//未解锁
+        planet_op_5 = 14105,//{0}不足
+        planet_op_7 = 14107,//先解锁{0}的所有赛道
+        planet_op_8 = 14108,//星球未解锁
+        planet_op_10 = 14110,//先解锁{0}
+        common_102 = 14202,//在线中
+        common_103 = 14203,//总计
     }
 
     // Stats ids (Configures.stats) of unlocks

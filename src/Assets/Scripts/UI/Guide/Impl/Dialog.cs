@@ -3,6 +3,6 @@ public static class Dialog
 {
     public enum Special
     {
-        GuideUfo0 = 20008, // after the first-in guide's 20002-20007
+        GuideUfo0 = 20012, // after the guides' 20002-20011
     }
 }

@@ -1,0 +1,4 @@
+// A grid of three mall entries.
+public class PreGridGroupNormal : PreGroupBase
+{
+}

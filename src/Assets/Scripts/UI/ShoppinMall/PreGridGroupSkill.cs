@@ -1,0 +1,4 @@
+// The grid of the talent point entries.
+public class PreGridGroupSkill : PreGridGroupNormal
+{
+}
