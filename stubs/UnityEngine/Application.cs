@@ -1,4 +1,4 @@
-// Stand-in for Unity's Application: the game's platform (Android) and the folders the host sets.
+// Stand-in for Unity's Application: the game's platform (Android), the folders the host sets, Quit.
 using System;
 using System.IO;
 
@@ -17,5 +17,11 @@ namespace UnityEngine
 
         /// <summary>The phone's language; the host may set it.</summary>
         public static SystemLanguage systemLanguage = SystemLanguage.English;
+
+        public static int targetFrameRate { get; set; } = 30;
+        public static bool isPlaying { get { return true; } }
+
+        /// <summary>Asks the host to end the run (Engine.QuitRequested).</summary>
+        public static void Quit() { Engine.QuitRequested = true; }
     }
 }

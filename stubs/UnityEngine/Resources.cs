@@ -1,5 +1,8 @@
-// Stand-in for Unity's Resources: serves the files of the Resources/ folder next to the program.
+// Stand-in for Unity's Resources: serves the Resources/ folder next to the program. Prefabs come from
+// JSON descriptions (PrefabLoader.cs), text assets from .json/.txt/.bytes files; other art (Sprite,
+// Texture, AudioClip, Material...) is a blank asset named after its path.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -10,6 +13,8 @@ namespace UnityEngine
         public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         static readonly string[] s_TextExtensions = { ".json", ".txt", ".bytes" };
+        internal static readonly Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
+        static readonly Dictionary<(string, Type), Object> s_Assets = new Dictionary<(string, Type), Object>();
 
         public static T Load<T>(string path) where T : Object
         {
@@ -23,6 +28,19 @@ namespace UnityEngine
 
         public static Object Load(string path, Type type)
         {
+            if (type == typeof(GameObject) || type == typeof(Object) || typeof(Component).IsAssignableFrom(type))
+            {
+                GameObject prefab = LoadPrefab(path);
+                if (prefab != null)
+                {
+                    return type == typeof(GameObject) || type == typeof(Object) ? prefab : prefab.GetComponent(type);
+                }
+                if (type != typeof(Object))
+                {
+                    Debug.LogError("Resources.Load: no prefab at '" + path + "'");
+                    return null;
+                }
+            }
             if (type == typeof(TextAsset) || type == typeof(Object))
             {
                 foreach (string ext in s_TextExtensions)
@@ -35,8 +53,37 @@ namespace UnityEngine
                         return asset;
                     }
                 }
+                Debug.LogError("Resources.Load: nothing at '" + path + "'");
+                return null;
             }
-            return null;
+            if (type.IsAbstract)
+            {
+                return null;
+            }
+            if (!s_Assets.TryGetValue((path, type), out Object art))
+            {
+                art = (Object)Activator.CreateInstance(type, true);
+                art.name = Path.GetFileName(path);
+                s_Assets[(path, type)] = art;
+            }
+            return art;
+        }
+
+        /// <summary>The prefab for a load path: Resources/&lt;path&gt;.json for paths under Prefabs/,
+        /// else Resources/Prefabs/&lt;path&gt;.json. Built once; the loaded prefab never runs.</summary>
+        static GameObject LoadPrefab(string path)
+        {
+            if (!s_Prefabs.TryGetValue(path, out GameObject prefab))
+            {
+                string file = Path.Combine(Root, (path.StartsWith("Prefabs/") ? path : "Prefabs/" + path) + ".json");
+                if (!File.Exists(file))
+                {
+                    return null;
+                }
+                prefab = PrefabLoader.Load(File.ReadAllText(file), Path.GetFileName(path));
+                s_Prefabs[path] = prefab;
+            }
+            return prefab;
         }
     }
 }
