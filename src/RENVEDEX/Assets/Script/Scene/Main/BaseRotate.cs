@@ -26,6 +26,6 @@ public class BaseRotate : MonoBehaviour
     }
     m_fCurAngle += this.m_fRotateSpeed * Time.fixedDeltaTime;
 
-    Faith.View.TransformManager.RotateObj(this.gameObject, m_fCurAngle);
+    TransformManager.RotateObj(this.gameObject, m_fCurAngle);
   }
 }
