@@ -389,6 +389,10 @@ namespace UnityEngine
 
         internal static void ActivationChanged(GameObject go, bool active)
         {
+            if (go.m_Prefab)
+            {
+                return;
+            }
             foreach (MonoBehaviour mb in go.InChildren(typeof(MonoBehaviour), true).Cast<MonoBehaviour>().ToList())
             {
                 if (!active)
@@ -704,6 +708,10 @@ namespace UnityEngine
                 return;
             }
             c.m_Done = true;
+            foreach (Coroutine waiting in s_Coroutines.Where(x => x.m_Wait == c && !x.m_Done).ToList())
+            {
+                Resume(waiting);
+            }
         }
 
         static bool Ready(Coroutine c, bool endOfFrame)

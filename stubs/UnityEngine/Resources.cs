@@ -63,7 +63,7 @@ namespace UnityEngine
             if (!s_Assets.TryGetValue((path, type), out Object art))
             {
                 art = (Object)Activator.CreateInstance(type, true);
-                art.name = Path.GetFileName(path);
+                art.name = path;
                 s_Assets[(path, type)] = art;
             }
             return art;
