@@ -10,8 +10,20 @@ namespace UnityEngine
         public bool orthographic { get; set; } = true;
         public Color backgroundColor { get; set; }
 
+        static Camera s_Main;
+
         /// <summary>The first enabled camera among the active objects.</summary>
-        public static Camera main { get { return Engine.FindObjects(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled); } }
+        public static Camera main
+        {
+            get
+            {
+                if (s_Main == null || !s_Main.isActiveAndEnabled)
+                {
+                    s_Main = Engine.FindObjects(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled);
+                }
+                return s_Main;
+            }
+        }
 
         float Unit { get { return 2 * orthographicSize / Screen.height; } }
 

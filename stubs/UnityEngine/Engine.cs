@@ -972,7 +972,7 @@ namespace UnityEngine
 
         /// <summary>Gives each unset serialized reference field of a component a blank placeholder: a child
         /// object named after the field carrying that component (filled the same way, once per type along
-        /// a path), or a blank asset.</summary>
+        /// a path), or a blank asset; a Camera field gets the main camera when there is one.</summary>
         static void Fill(Component c, HashSet<Type> path)
         {
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
@@ -984,7 +984,11 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    if (ft == typeof(GameObject) || ft == typeof(Transform) || ft == typeof(RectTransform))
+                    if (ft == typeof(Camera) && Camera.main != null)
+                    {
+                        f.SetValue(c, Camera.main);
+                    }
+                    else if (ft == typeof(GameObject) || ft == typeof(Transform) || ft == typeof(RectTransform))
                     {
                         GameObject go = Child(c, f.Name);
                         f.SetValue(c, ft == typeof(GameObject) ? go : (object)go.transform);
@@ -1003,7 +1007,7 @@ namespace UnityEngine
                             Fill(part, deeper);
                         }
                     }
-                    else
+                    else if (ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
                     {
                         var asset = (Object)Activator.CreateInstance(ft, true);
                         asset.name = f.Name;

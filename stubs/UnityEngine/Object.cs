@@ -26,7 +26,7 @@ namespace UnityEngine
         public static bool operator !=(Object x, Object y) { return !(x == y); }
         public static implicit operator bool(Object exists) { return !IsNull(exists); }
 
-        public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsNull(this); }
+        public override bool Equals(object other) { return other is Object o ? ReferenceEquals(this, o) : other == null && IsNull(this); }
         public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
 
         public override string ToString()

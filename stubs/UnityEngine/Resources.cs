@@ -56,7 +56,7 @@ namespace UnityEngine
                 Debug.LogError("Resources.Load: nothing at '" + path + "'");
                 return null;
             }
-            if (type.IsAbstract)
+            if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null && type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
             {
                 return null;
             }

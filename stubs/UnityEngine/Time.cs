@@ -6,7 +6,7 @@ namespace UnityEngine
         internal static float s_LevelLoad;
 
         public static float time { get; private set; }
-        public static float deltaTime { get; private set; }
+        public static float deltaTime { get; private set; } = 1f / 30;
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
@@ -27,7 +27,8 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = s_LevelLoad = 0;
+            time = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = s_LevelLoad = 0;
+            deltaTime = Engine.FrameStep;
             frameCount = 0;
             timeScale = 1;
             fixedDeltaTime = 0.02f;
