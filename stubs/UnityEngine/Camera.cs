@@ -12,14 +12,15 @@ namespace UnityEngine
 
         static Camera s_Main;
 
-        /// <summary>The first enabled camera among the active objects.</summary>
+        /// <summary>The first enabled camera tagged MainCamera among the active objects (else the first one).</summary>
         public static Camera main
         {
             get
             {
                 if (s_Main == null || !s_Main.isActiveAndEnabled)
                 {
-                    s_Main = Engine.FindObjects(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled);
+                    Camera[] all = Engine.FindObjects(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray();
+                    s_Main = all.FirstOrDefault(c => c.gameObject.tag == "MainCamera") ?? all.FirstOrDefault();
                 }
                 return s_Main;
             }

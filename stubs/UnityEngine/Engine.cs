@@ -853,6 +853,7 @@ namespace UnityEngine
         {
             var dst = new GameObject(src.name);
             dst.m_ActiveSelf = src.m_ActiveSelf;
+            dst.tag = src.tag;
             map[src] = dst;
             map[src.transform] = dst.transform;
             if (parent != null)

@@ -34,6 +34,8 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)m_Components[0]; } }
+        public string tag { get; set; } = "Untagged";
+        public bool CompareTag(string value) { return tag == value; }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_ActiveSelf; } }
 
