@@ -204,7 +204,7 @@ namespace UnityEngine
             return t == null ? null : root.InChildren(t, true).FirstOrDefault();
         }
 
-        /// <summary>A component type by full or short name, among the loaded assemblies (and the game's).</summary>
+        /// <summary>A component type by full or short name, among the loaded assemblies (the game's first).</summary>
         public static Type FindType(string name)
         {
             if (!s_Types.TryGetValue(name, out Type found))
@@ -226,7 +226,7 @@ namespace UnityEngine
                     {
                         return e.Types.Where(t => t != null);
                     }
-                }).Where(t => typeof(Component).IsAssignableFrom(t)).ToList();
+                }).Where(t => typeof(Component).IsAssignableFrom(t)).OrderBy(t => t.Assembly.GetName().Name == "Game" ? 0 : 1).ToList();
                 found = all.FirstOrDefault(t => t.FullName == name) ?? all.FirstOrDefault(t => t.Name == name);
                 s_Types[name] = found;
             }
