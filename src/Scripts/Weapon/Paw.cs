@@ -155,7 +155,7 @@ public class Paw : MonoBehaviour
 				bReachY = true;
 			}
             
-            if (bReachX || bReachY)
+            if (bReachX && bReachY)
             {
 				this.m_nMoveStatus = 1;
 				this.m_fTimeElapse = 0;
