@@ -27,6 +27,29 @@ public class ModelTests : IDisposable
         return Models.GetInstance().GetUserInfo();
     }
 
+    // A new player gets every configured planet and track; he is on the first planet's first track,
+    // which is open; each planet holds its initial coins.
+    [Fact]
+    public void NewPlayerStartsFromDefaultSave()
+    {
+        Assert.True(m_save.LoadSave());
+        JsonData planets = Configures.ParseConfigure("planet");
+        Assert.Equal(planets.Count, User().GetBigMaps().Count);
+        for (int i = 0; i < planets.Count; i++)
+        {
+            PlanetInfo planet = User().GetBigMapWithIndex((int)planets[i]["id"]);
+            Assert.Equal((double)(int)planets[i]["initCoin"], planet.GetGold());
+            for (int t = 0; t < planets[i]["trackId"].Count; t++)
+                Assert.NotNull(planet.GetTrackWithId((int)planets[i]["trackId"][t]));
+        }
+        PlanetInfo first = User().GetBigMapWithIndex(User().GetCurPlanetId());
+        Assert.Equal((int)planets[0]["id"], first.GetId());
+        Assert.Equal((int)planets[0]["trackId"][0], User().GetCurTrackId());
+        Assert.False(first.GetLockState());
+        Assert.False(first.GetTrackWithId(User().GetCurTrackId()).GetLockState());
+        Assert.False(string.IsNullOrEmpty(Models.GetInstance().GetSaveFileId()));
+    }
+
     // Coins and a new vehicle go into the encoded save file and come back after a restart.
     [Fact]
     public void ChangeIsSavedEncodedAndLoadsBack()
