@@ -56,14 +56,14 @@ namespace UnityEngine
                 Debug.LogError("Resources.Load: nothing at '" + path + "'");
                 return null;
             }
-            if (type.IsAbstract)
+            if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null && type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
             {
                 return null;
             }
             if (!s_Assets.TryGetValue((path, type), out Object art))
             {
                 art = (Object)Activator.CreateInstance(type, true);
-                art.name = Path.GetFileName(path);
+                art.name = path;
                 s_Assets[(path, type)] = art;
             }
             return art;
