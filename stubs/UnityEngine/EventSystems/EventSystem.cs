@@ -1,0 +1,66 @@
+// Stand-in for Unity's UnityEngine.EventSystems: the event system, pointer data, raycast results and
+// the pointer handler interfaces. The pointer is over UI while the host delivers a UI tap (UIHost).
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+
+    public abstract class UIBehaviour : MonoBehaviour { }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+
+        public Vector2 position { get; set; }
+        public Vector2 pressPosition { get; set; }
+        public GameObject pointerPress { get; set; }
+    }
+
+    public struct RaycastResult
+    {
+        public GameObject gameObject;
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        static EventSystem s_Current;
+
+        /// <summary>The UI object under the pointer; set by the host while it delivers a UI tap.</summary>
+        public static GameObject pointerOverUI;
+
+        public static EventSystem current
+        {
+            get
+            {
+                if (s_Current == null)
+                {
+                    s_Current = Object.FindObjectOfType(typeof(EventSystem)) as EventSystem;
+                }
+                return s_Current;
+            }
+            set { s_Current = value; }
+        }
+
+        public bool IsPointerOverGameObject() { return pointerOverUI != null; }
+        public bool IsPointerOverGameObject(int pointerId) { return pointerOverUI != null; }
+
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            raycastResults.Clear();
+            if (pointerOverUI != null)
+            {
+                raycastResults.Add(new RaycastResult { gameObject = pointerOverUI });
+            }
+        }
+    }
+}

@@ -1,0 +1,198 @@
+// The UI's part of the engine's host surface (no Unity type stands behind this file), plugged into the
+// engine when the assembly loads: taps on UI objects (Engine.TapHandlers), the text screen's words for
+// UI and scene components (Engine.Describers), and prefab members for UI state and persistent
+// listeners (PrefabLoader.Setters). Game code never calls it.
+//
+// A UI tap, as a touch on a phone: frame 1 the pointer goes down on the object (mouse button 0 down at
+// its screen point, IPointerDownHandler), frame 2 it comes up (button up, IPointerUpHandler, then
+// IPointerClickHandler: Button.onClick, Toggle switch; then IPointerExitHandler). While this lasts the
+// EventSystem reports the pointer over UI (IsPointerOverGameObject, RaycastAll).
+//
+// Prefab listeners: "onClick" (and a Toggle's/Slider's/Dropdown's "onValueChanged") take
+// "Type.Method" or "Type.Method(argument)", or an array of them; the target is the component of that
+// type on the object, else on its parents, else anywhere in the prefab.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text.Json;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public static class UIHost
+    {
+        static int s_OverFrames;
+
+        [ModuleInitializer]
+        internal static void Plug()
+        {
+            Engine.TapHandlers.Add(Tap);
+            Engine.Describers.Add(Describe);
+            Engine.UpdateHooks.Add(EndOfTapFrame);
+            PrefabLoader.Setters.Add(SetMember);
+        }
+
+        static void EndOfTapFrame()
+        {
+            if (s_OverFrames > 0 && --s_OverFrames == 0)
+            {
+                EventSystem.pointerOverUI = null;
+            }
+        }
+
+        /// <summary>True when the object is UI (under a Canvas, a graphic, or a pointer handler on it or above).</summary>
+        static bool IsUI(GameObject go)
+        {
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                if (t.gameObject.GetComponent<Canvas>() != null || t.gameObject.GetComponent<IEventSystemHandler>() != null)
+                {
+                    return true;
+                }
+            }
+            return go.GetComponent<Graphic>() != null;
+        }
+
+        /// <summary>Delivers a tap to a UI object (see the top); false when the object is not UI.</summary>
+        public static bool Tap(GameObject go)
+        {
+            if (!IsUI(go))
+            {
+                return false;
+            }
+            if (!go.activeInHierarchy)
+            {
+                Debug.LogWarning("Tap: " + Engine.PathOf(go) + " is not active");
+                return true;
+            }
+            Vector3 screen = Camera.main != null ? Camera.main.WorldToScreenPoint(go.transform.position) : go.transform.position;
+            var ev = new PointerEventData(EventSystem.current) { position = screen, pressPosition = screen };
+            EventSystem.pointerOverUI = go;
+            s_OverFrames = 2;
+            Input.Set(screen, true, true, false);
+            GameObject press = Execute<IPointerDownHandler>(go, h => h.OnPointerDown(ev));
+            ev.pointerPress = press;
+            Engine.Step();
+            Input.Set(screen, false, false, true);
+            if (press != null)
+            {
+                Execute<IPointerUpHandler>(press, h => h.OnPointerUp(ev));
+            }
+            Execute<IPointerClickHandler>(go, h => h.OnPointerClick(ev));
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                Send<IPointerExitHandler>(t.gameObject, h => h.OnPointerExit(ev));
+            }
+            return true;
+        }
+
+        /// <summary>Sends an event to the first object from go upwards that handles it; returns that object.</summary>
+        static GameObject Execute<T>(GameObject go, Action<T> call) where T : class, IEventSystemHandler
+        {
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                if (Send(t.gameObject, call))
+                {
+                    return t.gameObject;
+                }
+            }
+            return null;
+        }
+
+        static bool Send<T>(GameObject go, Action<T> call) where T : class, IEventSystemHandler
+        {
+            bool any = false;
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled))
+                {
+                    any = true;
+                    try
+                    {
+                        call(h);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
+            }
+            return any;
+        }
+
+        /// <summary>What the text screen shows of a component, or null.</summary>
+        public static string Describe(Component c)
+        {
+            if (c is Behaviour b && !b.enabled)
+            {
+                return null;
+            }
+            switch (c)
+            {
+                case Text t: return string.IsNullOrEmpty(t.text) ? null : Quote(t.text);
+                case TextMesh m: return string.IsNullOrEmpty(m.text) ? null : Quote(m.text);
+                case Button btn: return btn.interactable ? "[Button]" : "[Button off]";
+                case Toggle tg: return tg.isOn ? "[Toggle on]" : "[Toggle off]";
+                case Slider s: return "[Slider " + s.value.ToString(CultureInfo.InvariantCulture) + "]";
+                case Dropdown d: return "[Dropdown " + d.value + "]";
+                case InputField f: return "[Input " + Quote(f.text) + "]";
+                case Collider2D _: return "[Collider]";
+                default: return null;
+            }
+        }
+
+        static string Quote(string s)
+        {
+            return "\"" + s.Replace("\n", "\\n") + "\"";
+        }
+
+        /// <summary>Prefab members: UI state without events, and persistent listeners of UnityEvents.</summary>
+        static bool SetMember(Component c, string member, JsonElement v, GameObject root)
+        {
+            switch (c)
+            {
+                case Toggle t when member == "isOn": t.m_IsOn = v.GetBoolean(); return true;
+                case Slider s when member == "value": s.m_Value = (float)v.GetDouble(); return true;
+                case Dropdown d when member == "value": d.m_Value = v.GetInt32(); return true;
+            }
+            Type type = c.GetType();
+            FieldInfo f = type.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            PropertyInfo p = f == null ? type.GetProperty(member, BindingFlags.Instance | BindingFlags.Public) : null;
+            var ev = (f != null ? f.GetValue(c) : p?.GetValue(c)) as UnityEventBase;
+            if (ev == null)
+            {
+                return false;
+            }
+            foreach (JsonElement call in v.ValueKind == JsonValueKind.Array ? v.EnumerateArray().ToArray() : new[] { v })
+            {
+                string text = call.GetString();
+                object arg = null;
+                int open = text.IndexOf('(');
+                if (open > 0 && text.EndsWith(")"))
+                {
+                    arg = text.Substring(open + 1, text.Length - open - 2);
+                    text = text.Substring(0, open);
+                }
+                int dot = text.LastIndexOf('.');
+                Type targetType = dot > 0 ? PrefabLoader.FindType(text.Substring(0, dot)) : null;
+                Component target = null;
+                for (Transform t = c.transform; t != null && target == null && targetType != null; t = t.parent)
+                {
+                    target = t.gameObject.GetComponent(targetType);
+                }
+                target = target ?? (targetType == null ? null : PrefabLoader.FindComponent(root, targetType.FullName));
+                if (target == null)
+                {
+                    Debug.LogError("Prefab " + root.name + ": no target for " + member + " " + call.GetString());
+                    continue;
+                }
+                ev.AddPersistentListener(target, text.Substring(dot + 1), arg);
+            }
+            return true;
+        }
+    }
+}
