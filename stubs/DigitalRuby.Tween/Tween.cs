@@ -183,7 +183,9 @@ namespace DigitalRuby.Tween
     {
         static readonly List<ITween> s_Tweens = new List<ITween>();
 
+#pragma warning disable CA2255 // plugged into the frame loop when the assembly loads
         [System.Runtime.CompilerServices.ModuleInitializer]
+#pragma warning restore CA2255
         internal static void Plug()
         {
             Engine.UpdateHooks.Add(() => Update(Time.deltaTime));

@@ -27,7 +27,9 @@ namespace UnityEngine.UI
     {
         static int s_OverFrames;
 
+#pragma warning disable CA2255 // the engine plugs its parts in when the assembly loads
         [ModuleInitializer]
+#pragma warning restore CA2255
         internal static void Plug()
         {
             Engine.TapHandlers.Add(Tap);
