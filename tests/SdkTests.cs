@@ -1,0 +1,63 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.Networking;
+using Xunit;
+
+// The SDK glue: BELNERENSdkHelper's login, which reaches the stand-in server only where the host map
+// points the publisher's host at this machine.
+public class SdkTests : IDisposable
+{
+    readonly string m_szDir = Path.Combine(Path.GetTempPath(), "sdk_" + Guid.NewGuid().ToString("N"));
+
+    public void Dispose()
+    {
+        HostMap.Map.Remove("gameapi.example");
+        if (Directory.Exists(m_szDir)) Directory.Delete(m_szDir, true);
+    }
+
+    // Starts the helper as DataManager does and runs frames until the login is answered (or the time is up).
+    static void Login(int nWaitMs)
+    {
+        Engine.Reset();
+        ClientData.m_playerid = null;
+        ClientData.m_token = null;
+        Configures.Init();
+        Engine.Build(() => BELNERENSdkHelper.GetInstance().Init());
+        var clock = Stopwatch.StartNew();
+        while (ClientData.m_token == null && clock.ElapsedMilliseconds < nWaitMs)
+        {
+            Engine.Step();
+            System.Threading.Thread.Sleep(5);
+        }
+    }
+
+    [Fact]
+    public void LoginGetsPlayerIdAndTokenFromTheMappedServer()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        using (HttpListener server = StandInServer.Start(port, m_szDir))
+        {
+            HostMap.Map["gameapi.example"] = "127.0.0.1:" + port;
+            Login(5000);
+        }
+        Assert.Matches("^[0-9]+$", ClientData.m_playerid);
+        Assert.Matches("^[0-9a-f]{64}$", ClientData.m_token);
+        Assert.Equal(10, ClientData.m_secenid.Length);
+    }
+
+    [Fact]
+    public void LoginWithoutTheMappingEndsAsANetworkError()
+    {
+        Login(500);
+        Assert.NotNull(ClientData.m_secenid);
+        Assert.Null(ClientData.m_playerid);
+        Assert.Null(ClientData.m_token);
+    }
+}
