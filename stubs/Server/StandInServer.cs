@@ -129,14 +129,20 @@ public static class StandInServer
         return "{\"status\":\"ok\",\"file\":\"" + fileName + "\"}";
     }
 
+    // a Content-Disposition parameter, quoted or not
     static string HeadValue(string head, string key)
     {
-        int i = head.IndexOf(" " + key + "=\"", StringComparison.OrdinalIgnoreCase);
-        if (i < 0) i = head.IndexOf(";" + key + "=\"", StringComparison.OrdinalIgnoreCase);
+        int i = head.IndexOf(" " + key + "=", StringComparison.OrdinalIgnoreCase);
+        if (i < 0) i = head.IndexOf(";" + key + "=", StringComparison.OrdinalIgnoreCase);
         if (i < 0) return null;
-        i += key.Length + 3;
-        int end = head.IndexOf('"', i);
-        return end < 0 ? null : head.Substring(i, end - i);
+        i += key.Length + 2;
+        if (i < head.Length && head[i] == '"')
+        {
+            int q = head.IndexOf('"', i + 1);
+            return q < 0 ? null : head.Substring(i + 1, q - i - 1);
+        }
+        int end = head.IndexOfAny(new[] { ';', '\r', '\n' }, i);
+        return (end < 0 ? head.Substring(i) : head.Substring(i, end - i)).Trim();
     }
 
     static int IndexOf(byte[] data, byte[] find, int from)
