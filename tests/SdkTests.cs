@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -8,7 +9,7 @@ using UnityEngine.Networking;
 using Xunit;
 
 // The SDK glue: BELNERENSdkHelper's login, which reaches the stand-in server only where the host map
-// points the publisher's host at this machine.
+// points the publisher's host at this machine; its purchases; BELNERENIronSourceManager's rewarded video.
 public class SdkTests : IDisposable
 {
     readonly string m_szDir = Path.Combine(Path.GetTempPath(), "sdk_" + Guid.NewGuid().ToString("N"));
@@ -59,5 +60,49 @@ public class SdkTests : IDisposable
         Assert.NotNull(ClientData.m_secenid);
         Assert.Null(ClientData.m_playerid);
         Assert.Null(ClientData.m_token);
+    }
+
+    // MallController's recharge path: the helper's pay callback gets an unpaid order unless a test pays.
+    [Fact]
+    public void PurchaseIsUnpaidUnlessATestPays()
+    {
+        Login(0);
+        var orders = new List<BELNERENOrderInfo>();
+        BELNERENSdkHelper.GetInstance().Pay("cash_1", orders.Add);
+        BillingTest.SetPaidForTest(true);
+        BELNERENSdkHelper.GetInstance().Pay("cash_1", orders.Add);
+        BillingTest.SetPaidForTest(false);
+        Assert.Equal(new[] { false, true }, orders.ConvertAll(o => o.isSuccess));
+        Assert.All(orders, o => Assert.Equal("cash_1", o.productId));
+    }
+
+    // AdsController's video path: shown, the video opens, rewards and closes, each on a later frame.
+    [Fact]
+    public void RewardedVideoOpensRewardsAndClosesOnLaterFrames()
+    {
+        Engine.Reset();
+        var events = new List<string>();
+        Action opened = () => events.Add("open"), rewarded = () => events.Add("reward"), closed = () => events.Add("close");
+        BELNERENIronSourceManager.BELNERENIronSourceRewardVideoOnAdOpening += opened;
+        BELNERENIronSourceManager.BELNERENIronSourceRewardVideoOnAdRewarded += rewarded;
+        BELNERENIronSourceManager.BELNERENIronSourceRewardVideoOnAdClosed += closed;
+        try
+        {
+            Engine.Build(() => BELNERENIronSourceManager.Initialize("key", true));
+            Engine.Step();
+            Assert.True(BELNERENIronSourceManager.Instance.IsRewardedVideoReady());
+            Assert.True(BELNERENIronSourceManager.Instance.ShowRewardedVideoAd(1, 0, 0, 0));
+            Assert.Empty(events);
+            Engine.RunFrames(2);
+            Assert.Equal(new[] { "open", "reward" }, events);
+            Engine.Step();
+            Assert.Equal(new[] { "open", "reward", "close" }, events);
+        }
+        finally
+        {
+            BELNERENIronSourceManager.BELNERENIronSourceRewardVideoOnAdOpening -= opened;
+            BELNERENIronSourceManager.BELNERENIronSourceRewardVideoOnAdRewarded -= rewarded;
+            BELNERENIronSourceManager.BELNERENIronSourceRewardVideoOnAdClosed -= closed;
+        }
     }
 }
