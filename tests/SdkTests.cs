@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -24,11 +23,12 @@ public class SdkTests : IDisposable
     static void Login(int nWaitMs)
     {
         Engine.Reset();
+        Debug.Logged.Clear();
         ClientData.m_playerid = null;
         ClientData.m_token = null;
         Configures.Init();
         Engine.Build(() => BELNERENSdkHelper.GetInstance().Init());
-        var clock = Stopwatch.StartNew();
+        var clock = System.Diagnostics.Stopwatch.StartNew();
         while (ClientData.m_token == null && clock.ElapsedMilliseconds < nWaitMs)
         {
             Engine.Step();
@@ -51,6 +51,7 @@ public class SdkTests : IDisposable
         Assert.Matches("^[0-9]+$", ClientData.m_playerid);
         Assert.Matches("^[0-9a-f]{64}$", ClientData.m_token);
         Assert.Equal(10, ClientData.m_secenid.Length);
+        Assert.DoesNotContain(Debug.Logged, l => l.Key == LogType.Error || l.Key == LogType.Exception);
     }
 
     [Fact]
