@@ -1,7 +1,7 @@
 // Stands for the IronSource SDK's agent (IronSource.Agent) as BELNERENIronSourceManager calls it.
 // No network: a rewarded video is always available, and showing one raises opened, rewarded and closed
 // on the following frames; an interstitial is ready one frame after loadInterstitial and plays out the
-// same way; a banner is loaded one frame after loadBanner. Settings (consent, user id, debug) are kept
+// same way; a banner is loaded one frame after loadBanner. Settings (consent, user id, debug) are taken
 // and change nothing.
 public class IronSource
 {
