@@ -10,8 +10,21 @@ namespace UnityEngine
         public bool orthographic { get; set; } = true;
         public Color backgroundColor { get; set; }
 
-        /// <summary>The first enabled camera among the active objects.</summary>
-        public static Camera main { get { return Engine.FindObjects(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled); } }
+        static Camera s_Main;
+
+        /// <summary>The first enabled camera tagged MainCamera among the active objects (else the first one).</summary>
+        public static Camera main
+        {
+            get
+            {
+                if (s_Main == null || !s_Main.isActiveAndEnabled)
+                {
+                    Camera[] all = Engine.FindObjects(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray();
+                    s_Main = all.FirstOrDefault(c => c.gameObject.tag == "MainCamera") ?? all.FirstOrDefault();
+                }
+                return s_Main;
+            }
+        }
 
         float Unit { get { return 2 * orthographicSize / Screen.height; } }
 
