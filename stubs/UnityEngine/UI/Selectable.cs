@@ -59,6 +59,8 @@ namespace UnityEngine.UI
         internal bool m_IsOn;
         ToggleGroup m_Group;
 
+        /// <summary>Setting it calls onValueChanged; in a group, turning one on turns the others off,
+        /// and the last one on stays on unless the group allows all off.</summary>
         public bool isOn
         {
             get { return m_IsOn; }
@@ -69,11 +71,12 @@ namespace UnityEngine.UI
                     return;
                 }
                 m_IsOn = value;
-                if (value && m_Group != null)
+                if (m_Group != null && isActiveAndEnabled && (value || !m_Group.allowSwitchOff && !m_Group.AnyTogglesOn()))
                 {
+                    m_IsOn = true;
                     m_Group.NotifyToggleOn(this);
                 }
-                onValueChanged.Invoke(value);
+                onValueChanged.Invoke(m_IsOn);
             }
         }
 
@@ -94,7 +97,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (IsInteractable() && !(m_IsOn && m_Group != null && !m_Group.allowSwitchOff))
+            if (IsInteractable())
             {
                 isOn = !m_IsOn;
             }
@@ -105,6 +108,11 @@ namespace UnityEngine.UI
     {
         public bool allowSwitchOff;
         internal System.Collections.Generic.List<Toggle> m_Toggles = new System.Collections.Generic.List<Toggle>();
+
+        internal bool AnyTogglesOn()
+        {
+            return m_Toggles.Exists(t => t != null && t.m_IsOn);
+        }
 
         internal void NotifyToggleOn(Toggle on)
         {
