@@ -3,10 +3,11 @@
 // UI and scene components (Engine.Describers), and prefab members for UI state and persistent
 // listeners (PrefabLoader.Setters). Game code never calls it.
 //
-// A UI tap, as a touch on a phone: frame 1 the pointer goes down on the object (mouse button 0 down at
-// its screen point, IPointerDownHandler), frame 2 it comes up (button up, IPointerUpHandler, then
-// IPointerClickHandler: Button.onClick, Toggle switch; then IPointerExitHandler). While this lasts the
-// EventSystem reports the pointer over UI (IsPointerOverGameObject, RaycastAll).
+// A UI tap goes through the event system only (the mouse of Input stays put, so no scene collider
+// under the UI gets it): IPointerDownHandler, IPointerUpHandler, then IPointerClickHandler (Button.onClick,
+// Toggle switch), then IPointerExitHandler, each on the first object from the tapped one upwards that
+// handles it; then the engine runs a frame. During the delivery the EventSystem reports the pointer over
+// UI (IsPointerOverGameObject, RaycastAll).
 //
 // Prefab listeners: "onClick" (and a Toggle's/Slider's/Dropdown's "onValueChanged") take
 // "Type.Method" or "Type.Method(argument)", or an array of them; the target is the component of that
@@ -25,8 +26,6 @@ namespace UnityEngine.UI
 {
     public static class UIHost
     {
-        static int s_OverFrames;
-
 #pragma warning disable CA2255 // the engine plugs its parts in when the assembly loads
         [ModuleInitializer]
 #pragma warning restore CA2255
@@ -34,16 +33,7 @@ namespace UnityEngine.UI
         {
             Engine.TapHandlers.Add(Tap);
             Engine.Describers.Add(Describe);
-            Engine.UpdateHooks.Add(EndOfTapFrame);
             PrefabLoader.Setters.Add(SetMember);
-        }
-
-        static void EndOfTapFrame()
-        {
-            if (s_OverFrames > 0 && --s_OverFrames == 0)
-            {
-                EventSystem.pointerOverUI = null;
-            }
         }
 
         /// <summary>True when the object is UI (under a Canvas, a graphic, or a pointer handler on it or above).</summary>
@@ -74,20 +64,23 @@ namespace UnityEngine.UI
             Vector3 screen = Camera.main != null ? Camera.main.WorldToScreenPoint(go.transform.position) : go.transform.position;
             var ev = new PointerEventData(EventSystem.current) { position = screen, pressPosition = screen };
             EventSystem.pointerOverUI = go;
-            s_OverFrames = 2;
-            Input.Set(screen, true, true, false);
-            GameObject press = Execute<IPointerDownHandler>(go, h => h.OnPointerDown(ev));
-            ev.pointerPress = press;
-            Engine.Step();
-            Input.Set(screen, false, false, true);
-            if (press != null)
+            try
             {
-                Execute<IPointerUpHandler>(press, h => h.OnPointerUp(ev));
+                GameObject press = Execute<IPointerDownHandler>(go, h => h.OnPointerDown(ev));
+                ev.pointerPress = press;
+                if (press != null)
+                {
+                    Execute<IPointerUpHandler>(press, h => h.OnPointerUp(ev));
+                }
+                Execute<IPointerClickHandler>(go, h => h.OnPointerClick(ev));
+                for (Transform t = go.transform; t != null; t = t.parent)
+                {
+                    Send<IPointerExitHandler>(t.gameObject, h => h.OnPointerExit(ev));
+                }
             }
-            Execute<IPointerClickHandler>(go, h => h.OnPointerClick(ev));
-            for (Transform t = go.transform; t != null; t = t.parent)
+            finally
             {
-                Send<IPointerExitHandler>(t.gameObject, h => h.OnPointerExit(ev));
+                EventSystem.pointerOverUI = null;
             }
             return true;
         }
