@@ -38,13 +38,14 @@ namespace UnityEngine.EventSystems
         /// <summary>The UI object under the pointer; set by the host while it delivers a UI tap.</summary>
         public static GameObject pointerOverUI;
 
+        /// <summary>The scene's event system (one is made when the scene has none, as Unity adds one with the UI).</summary>
         public static EventSystem current
         {
             get
             {
                 if (s_Current == null)
                 {
-                    s_Current = Object.FindObjectOfType(typeof(EventSystem)) as EventSystem;
+                    s_Current = Object.FindObjectOfType(typeof(EventSystem)) as EventSystem ?? new GameObject("EventSystem").AddComponent<EventSystem>();
                 }
                 return s_Current;
             }
