@@ -177,8 +177,6 @@ namespace DigitalRuby.Tween
 
     public class Vector3Tween : Tween<Vector3> { }
 
-    public class FloatTween : Tween<float> { }
-
     public static class TweenFactory
     {
         static readonly List<ITween> s_Tweens = new List<ITween>();
