@@ -11,8 +11,5 @@ namespace UnityEngine.UI
 
     public abstract class LayoutGroup : UIBehaviour { }
 
-    public class VerticalLayoutGroup : LayoutGroup
-    {
-        public float spacing;
-    }
+    public class VerticalLayoutGroup : LayoutGroup { }
 }
