@@ -34,6 +34,31 @@ namespace UnityEngine.UI
             Engine.TapHandlers.Add(Tap);
             Engine.Describers.Add(Describe);
             PrefabLoader.Setters.Add(SetMember);
+            AppDomain.CurrentDomain.AssemblyLoad += (sender, e) => LoadLibraries(e.LoadedAssembly);
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                LoadLibraries(a);
+            }
+        }
+
+        /// <summary>Loads the libraries the game references (Spine, PageView...), so that prefab files
+        /// find their component types (PrefabLoader.FindType looks among loaded assemblies).</summary>
+        static void LoadLibraries(Assembly a)
+        {
+            if (a.GetName().Name != "Game")
+            {
+                return;
+            }
+            foreach (AssemblyName r in a.GetReferencedAssemblies())
+            {
+                try
+                {
+                    Assembly.Load(r);
+                }
+                catch (Exception)
+                {
+                }
+            }
         }
 
         /// <summary>True when the object is UI (under a Canvas, a graphic, or a pointer handler on it or above).</summary>
