@@ -66,7 +66,7 @@ public static class StandInServer
             ctx.Response.StatusCode = 404;
             answer = "{\"status\":\"not found\"}";
         }
-        Console.WriteLine(req.HttpMethod + " " + req.Url.AbsolutePath + " -> " + answer);
+        Console.WriteLine(req.HttpMethod + " " + req.Url.AbsolutePath + " -> " + ctx.Response.StatusCode);
         byte[] body = Encoding.UTF8.GetBytes(answer);
         ctx.Response.ContentType = "application/json";
         ctx.Response.OutputStream.Write(body, 0, body.Length);
