@@ -211,7 +211,11 @@ namespace UnityEngine
             {
                 try
                 {
-                    Assembly.Load("Game");
+                    // the game and the stand-ins it references (loaded lazily otherwise, e.g. PageView)
+                    foreach (AssemblyName r in Assembly.Load("Game").GetReferencedAssemblies())
+                    {
+                        Assembly.Load(r);
+                    }
                 }
                 catch (Exception)
                 {
