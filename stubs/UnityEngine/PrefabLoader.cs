@@ -211,11 +211,7 @@ namespace UnityEngine
             {
                 try
                 {
-                    // the game and the stand-ins it references (loaded lazily otherwise, e.g. PageView)
-                    foreach (AssemblyName r in Assembly.Load("Game").GetReferencedAssemblies())
-                    {
-                        Assembly.Load(r);
-                    }
+                    Assembly.Load("Game");
                 }
                 catch (Exception)
                 {
