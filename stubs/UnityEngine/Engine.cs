@@ -46,6 +46,7 @@ namespace UnityEngine
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<Invocation> s_Invokes = new List<Invocation>();
         static readonly List<KeyValuePair<Object, float>> s_ToDestroy = new List<KeyValuePair<Object, float>>();
+        static readonly List<KeyValuePair<Component, string>> s_Empty = new List<KeyValuePair<Component, string>>();
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
 
@@ -100,7 +101,18 @@ namespace UnityEngine
             }
             finally
             {
+                s_Empty.Clear();
                 EndBuild();
+            }
+        }
+
+        /// <summary>Scene building: fields the scene leaves empty (game code sets them at run time), so
+        /// they get no placeholder.</summary>
+        public static void LeaveEmpty(Component c, params string[] fields)
+        {
+            foreach (string f in fields)
+            {
+                s_Empty.Add(new KeyValuePair<Component, string>(c, f));
             }
         }
 
@@ -981,7 +993,8 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(Members))
                 {
                     Type ft = f.FieldType;
-                    if (!Serialized(f) || !typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract || ft == typeof(Object) || f.GetValue(c) is Object set && set)
+                    if (!Serialized(f) || !typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract || ft == typeof(Object) || f.GetValue(c) is Object set && set
+                        || s_Empty.Exists(e => (object)e.Key == c && e.Value == f.Name))
                     {
                         continue;
                     }

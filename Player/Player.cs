@@ -1,0 +1,90 @@
+// The Player's part of a run: the save folder, the start (loader scene, frames until the main scene
+// is up), the typed commands and the end (pause and quit, as a phone would). Program and tests use it.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public static class Player
+{
+    /// <summary>The save folder: the given one, else $GAME_SAVE_DIR, else the user's data folder.</summary>
+    public static string SaveFolder(string given)
+    {
+        return given ?? Environment.GetEnvironmentVariable("GAME_SAVE_DIR")
+            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "MergeTrack");
+    }
+
+    /// <summary>Starts the game with its save in the folder: the loader scene, then frames until the
+    /// main scene has run its first second.</summary>
+    public static void Start(string saveFolder)
+    {
+        Engine.Reset();
+        Directory.CreateDirectory(saveFolder);
+        Application.persistentDataPath = saveFolder;
+        Scenes.Register();
+        Engine.LoadScene("SceneManager");
+        for (int i = 0; i < 600 && Engine.SceneName != "MainScene"; i++)
+        {
+            Engine.Step();
+        }
+        Engine.RunSeconds(1);
+    }
+
+    /// <summary>The live object at a path ("Root/Child/..."), active ones first; null when none.</summary>
+    public static GameObject Find(string path)
+    {
+        return Engine.AllObjects().Where(g => Engine.PathOf(g) == path).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
+    }
+
+    /// <summary>Runs one typed command; false when the run should end (quit).</summary>
+    public static bool Command(string line)
+    {
+        string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+        {
+            return true;
+        }
+        switch (words[0])
+        {
+            case "tap" when words.Length == 2:
+                Act(words[1], go => Engine.Tap(go));
+                break;
+            case "drag" when words.Length == 3:
+                Act(words[1], from => Act(words[2], to => Engine.DragObjects(from, to)));
+                break;
+            case "key" when words.Length == 2 && Enum.TryParse(words[1], true, out KeyCode key):
+                Engine.Key(key);
+                break;
+            case "wait" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
+                Engine.RunSeconds(seconds);
+                break;
+            case "screen":
+                break;
+            case "quit":
+                return false;
+            default:
+                Console.Error.WriteLine("commands: tap PATH | drag FROM TO | key NAME | wait SECONDS | screen | quit");
+                break;
+        }
+        return !Engine.QuitRequested;
+    }
+
+    static void Act(string path, Action<GameObject> act)
+    {
+        GameObject go = Find(path);
+        if (go == null)
+        {
+            Console.Error.WriteLine("no object " + path);
+            return;
+        }
+        act(go);
+    }
+
+    /// <summary>The phone leaves the game: pause, then quit (the game saves).</summary>
+    public static void Stop()
+    {
+        Engine.Pause(true);
+        Engine.Quit();
+    }
+}
