@@ -16,7 +16,7 @@ public static class Player
     }
 
     /// <summary>Starts the game with its save in the folder: the loader scene, then frames until the
-    /// main scene has run its first second.</summary>
+    /// main scene is up and its UI has run its 1-second loops twice (counters and buttons filled).</summary>
     public static void Start(string saveFolder)
     {
         Engine.Reset();
@@ -28,7 +28,7 @@ public static class Player
         {
             Engine.Step();
         }
-        Engine.RunSeconds(1);
+        Engine.RunSeconds(2.5f);
     }
 
     /// <summary>The live object at a path ("Root/Child/..."), active ones first; null when none.</summary>

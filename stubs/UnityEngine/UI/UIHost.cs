@@ -161,6 +161,7 @@ namespace UnityEngine.UI
                 case Dropdown d: return "[Dropdown " + d.value + "]";
                 case InputField f: return "[Input " + Quote(f.text) + "]";
                 case Collider2D _: return "[Collider]";
+                case SpriteRenderer r: return r.enabled && r.sprite != null ? "[Sprite " + r.sprite.name + "]" : null;
                 default: return null;
             }
         }

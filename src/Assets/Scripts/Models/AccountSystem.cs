@@ -22,6 +22,14 @@ public class AccountSystem : EconomySystem
         s_Instance = this;
     }
 
+    // On its first frame the wallet tells the counters listening by then what it holds.
+    void Start()
+    {
+        int nPlanetId = Models.GetInstance().GetUserInfo().GetCurPlanetId();
+        OnCoinChanged(nPlanetId, GetCoin(nPlanetId));
+        SetGreenCash(GetGreenCash(), Def.eUseCashType.none);
+    }
+
     public static AccountSystem GetInstance()
     {
         if (s_Instance == null)
