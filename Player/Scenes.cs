@@ -87,6 +87,7 @@ public static class Scenes
         foreach (Lot lot in main.m_aryLots)
         {
             lot._colliderForClick = Box(lot.gameObject, 1.4f, 1.4f);
+            lot.m_goEffectCanMerge = Add<BaseScale>("EffectCanMerge", lot.transform).gameObject;
         }
         main.m_aryLotsPositionPointsContainers = Make("LotPositions");
         main._containerRunningPlanes = Make("RunningPlanes");
@@ -100,7 +101,7 @@ public static class Scenes
         main._moneyTrigger = Add<MoneyTrigger>("MoneyTrigger", null, 4.5f, -1f);
         main._goMoneyTriggerCoinAnimation = Make("MoneyTriggerCoins", null, 4.5f, -1f);
         GameObject recycle = Make("RecycleBox", null, 0, -7.5f);
-        main._colliderRecycleBox = Box(recycle, 1.5f, 1.5f);
+        main._colliderRecycleBox = Box(recycle, 2.5f, 2.5f);
         main._tweenRecycleBox = recycle.AddComponent<TweenRecycleBox>();
         main._goRecycleBox = recycle;
 

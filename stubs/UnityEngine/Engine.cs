@@ -977,7 +977,8 @@ namespace UnityEngine
             {
                 return false;
             }
-            object copy = RuntimeHelpers.GetUninitializedObject(t);
+            // constructed as the serializer does, so that fields it does not copy keep their initial values
+            object copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
             map[v] = r = copy;
             CopyFields(v, copy, map, true);
             return true;
