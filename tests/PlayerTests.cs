@@ -2,14 +2,28 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class PlayerTests
+public class PlayerTests : IDisposable
 {
     const string COINS = "UI_LOW(Activity)/Dps/_txtCurTotalCoin";
     const string CASH = "UI(Activity)/Top/Cash/Text";
+
+    // A run ends as the app does: the SDK's static events forget the game's handlers (other tests use them).
+    public void Dispose()
+    {
+        Engine.Reset();
+        foreach (Type t in new[] { typeof(BELNERENIronSourceManager), typeof(IronSourceEvents) })
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            {
+                f.SetValue(null, null);
+            }
+        }
+    }
 
     static string NewFolder()
     {
