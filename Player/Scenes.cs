@@ -5,6 +5,7 @@
 // JTDHSceneManager scales to the screen.
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -48,6 +49,19 @@ public static class Scenes
     static T[] Many<T>(string name, Transform parent, int n) where T : Component
     {
         return Enumerable.Range(0, n).Select(i => Add<T>(name + i, parent)).ToArray();
+    }
+
+    /// <summary>A script's debug widgets (the named fields) in its hidden debug panel.</summary>
+    static GameObject Panel(MonoBehaviour owner, string[] fields)
+    {
+        GameObject panel = Make("DebugPanel", owner.transform);
+        panel.SetActive(false);
+        foreach (FieldInfo f in fields.Select(owner.GetType().GetField))
+        {
+            GameObject go = Make(f.Name, panel.transform);
+            f.SetValue(owner, f.FieldType == typeof(GameObject) ? go : (object)go.AddComponent(f.FieldType));
+        }
+        return panel;
     }
 
     static GameObject Prefab(string path)
@@ -148,14 +162,19 @@ public static class Scenes
 
         Add<BoxManager>("BoxManager");
         Engine.LeaveEmpty(Add<MapManager>("MapManager"), "m_CurPlanet", "m_CurDistrict");
-        foreach (Type t in new[] { typeof(ScienceTree), typeof(TanGeChe), typeof(ResearchManager), typeof(ItemSystem), typeof(AdsManager), typeof(AdministratorManager), typeof(UfoManager), typeof(OfflineManager), typeof(NotificationCenter), typeof(TaskManager) })
+        Add<ScienceTree>("ScienceTree");
+        Panel(Add<TanGeChe>("TanGeChe"), new[] { "_btnRecommend", "_toggleNoPlane", "_toggleNoDrop", "_inputTrackLevel" });
+        foreach (Type t in new[] { typeof(ResearchManager), typeof(ItemSystem), typeof(AdsManager), typeof(AdministratorManager), typeof(UfoManager), typeof(OfflineManager), typeof(NotificationCenter), typeof(TaskManager) })
         {
             new GameObject(t.Name).AddComponent(t);
         }
         // UIManager's panels and container are set by its code when it creates the UI.
         Engine.LeaveEmpty(Add<UIManager>("UIManager"), "_uiRoot", "_uiTop", "_uiTanGeCheMain", "_uiAdminMain", "_uiItemBagMain", "_uiSceneMain", "_uiAds",
             "_uiAdventureMain", "_uiRecommend", "_uiNewLevel", "_uiBuffMain", "_uiDps", "_uiCPosContainer", "_uiTaskMain", "_uiExitGame", "_uiContainer");
-        Add<Cheat>("Cheat");
+        // The cheat's widgets are in its panel, which a double tap shows.
+        Cheat cheat = Add<Cheat>("Cheat");
+        cheat.uiCheatPanel = Panel(cheat, typeof(Cheat).GetFields().Where(f => f.Name != "uiCheatPanel" && f.Name != "_sprAirline"
+            && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))).Select(f => f.Name).ToArray());
         Add<UIViewGuide>("UIViewGuide");
         Add<MainController>("MainController");
     }
