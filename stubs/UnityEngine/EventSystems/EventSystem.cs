@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.EventSystems: the event system, pointer data, raycast results and
-// the pointer handler interfaces. The pointer is over UI while the host delivers a UI tap (UIHost).
+// the pointer handler interfaces. The pointer is over UI while the host delivers a UI tap (UIHost), and
+// while a full-screen graphic (a guide's mask) is shown.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -52,15 +53,35 @@ namespace UnityEngine.EventSystems
             set { s_Current = value; }
         }
 
-        public bool IsPointerOverGameObject() { return pointerOverUI != null; }
-        public bool IsPointerOverGameObject(int pointerId) { return pointerOverUI != null; }
+        public bool IsPointerOverGameObject() { return Over() != null; }
+        public bool IsPointerOverGameObject(int pointerId) { return Over() != null; }
+
+        /// <summary>The UI under the pointer: the tapped UI object, else a graphic sized to cover the whole
+        /// screen (a full-screen mask takes every press; UI is not laid out, so smaller ones take none).</summary>
+        static GameObject Over()
+        {
+            if (pointerOverUI != null)
+            {
+                return pointerOverUI;
+            }
+            foreach (GameObject go in Engine.AllObjects())
+            {
+                if (go.activeInHierarchy && go.GetComponent<UI.Graphic>() != null && go.transform is RectTransform rt
+                    && rt.sizeDelta.x >= Screen.width && rt.sizeDelta.y >= Screen.height)
+                {
+                    return go;
+                }
+            }
+            return null;
+        }
 
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
-            if (pointerOverUI != null)
+            GameObject over = Over();
+            if (over != null)
             {
-                raycastResults.Add(new RaycastResult { gameObject = pointerOverUI });
+                raycastResults.Add(new RaycastResult { gameObject = over });
             }
         }
     }

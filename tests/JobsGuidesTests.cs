@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class JobsGuidesTests : IDisposable
+{
+    public void Dispose()
+    {
+        Engine.Reset();
+        foreach (Type t in new[] { typeof(BELNERENIronSourceManager), typeof(IronSourceEvents) })
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            {
+                f.SetValue(null, null);
+            }
+        }
+    }
+
+    static string NewFolder() { return Path.Combine(Path.GetTempPath(), "guides-test-" + Guid.NewGuid().ToString("N")); }
+
+    const string TAP_DIALOG = "tap UI(Activity)/_containerUI/UI_Dialog_Main(Clone)/_containerUI/btnTapMe";
+    const string DIALOG_TEXT = "UI(Activity)/_containerUI/UI_Dialog_Main(Clone)/_containerUI/_txtDialogContent";
+
+    static int GuideStep(Def.eGuideId id) { return Models.GetInstance().GetUserInfo().GetGuide().GetGuideCount((int)id); }
+
+    static bool FingerShown() { return UnityEngine.Object.FindObjectOfType<UIFreshGuideMain>()._Finger.gameObject.activeInHierarchy; }
+
+    static void Run(params string[] commands)
+    {
+        foreach (string c in commands)
+        {
+            Player.Command(c);
+        }
+    }
+
+    // A new player is led through buying, merging, the track, a box and the recall, with the finger and
+    // the dialogs, until the guide ends (its step saved as done).
+    [Fact]
+    public void FirstInGuideLeadsANewPlayerToTheEnd()
+    {
+        Player.Start(NewFolder());
+        Player.Command("wait 1");
+        Assert.True(FingerShown());
+        Run("tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "wait 1", "tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "wait 2");
+        Assert.Equal(Configures.GetInfo(20004), Player.Find(DIALOG_TEXT).GetComponent<Text>().text);
+        Run(TAP_DIALOG, "wait 1", "drag ParkingLot/Lot1 ParkingLot/Lot0", "wait 2", TAP_DIALOG, "wait 1", "drag ParkingLot/Lot0 StartBelt", "wait 8");
+        Assert.Equal((int)UIGuideFirstIn.eFirstInGuideStepId.dialog_merge_level_2_to_3, GuideStep(Def.eGuideId.first_in));
+        Run(TAP_DIALOG, "wait 1", "tap ParkingLot/Lot0", "wait 3", "drag ParkingLot/Lot3 ParkingLot/Lot0", "wait 2", "drag ParkingLot/Lot0 StartBelt", "wait 2", TAP_DIALOG, "wait 2");
+        Assert.Equal(UIGuideBase.END_VALUE, GuideStep(Def.eGuideId.first_in));
+        Assert.Equal(3, Main.GetInstance().GetAutoByLotId(0).GetLevel());
+        Player.Stop();
+    }
+}
