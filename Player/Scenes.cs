@@ -8,6 +8,8 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 public static class Scenes
 {
@@ -171,10 +173,20 @@ public static class Scenes
         // UIManager's panels and container are set by its code when it creates the UI.
         Engine.LeaveEmpty(Add<UIManager>("UIManager"), "_uiRoot", "_uiTop", "_uiTanGeCheMain", "_uiAdminMain", "_uiItemBagMain", "_uiSceneMain", "_uiAds",
             "_uiAdventureMain", "_uiRecommend", "_uiNewLevel", "_uiBuffMain", "_uiDps", "_uiCPosContainer", "_uiTaskMain", "_uiExitGame", "_uiContainer");
-        // The cheat's widgets are in its panel, which a double tap shows.
+        // The cheat's widgets and a button for each of its actions are in its panel; a double tap on the
+        // corner button shows the debug buttons, whose button opens the panel (a debug build's scene).
         Cheat cheat = Add<Cheat>("Cheat");
         cheat.uiCheatPanel = Panel(cheat, typeof(Cheat).GetFields().Where(f => f.Name != "uiCheatPanel" && f.Name != "_sprAirline"
             && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))).Select(f => f.Name).ToArray());
+        cheat._isCanShowPanel = true;
+        foreach (MethodInfo m in typeof(Cheat).GetMethods().Where(m => m.Name.StartsWith("OnClick") && m.GetParameters().Length == 0))
+        {
+            Add<Button>("btn" + m.Name, cheat.uiCheatPanel.transform).onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), cheat, m));
+        }
+        Add<Button>("btnShowMeTheCheat", main.transform).onClick.AddListener(main.OnClickButton_ShowMeTheCheat);
+        main._containerDebugButtons = Make("DebugButtons", main.transform);
+        main._containerDebugButtons.SetActive(false);
+        Add<Button>("btnOpenCheat", main._containerDebugButtons.transform).onClick.AddListener(cheat.OnClick_Open);
         Add<UIViewGuide>("UIViewGuide");
         Add<MainController>("MainController");
     }

@@ -54,4 +54,44 @@ public class JobsGuidesTests : IDisposable
         Assert.Equal(3, Main.GetInstance().GetAutoByLotId(0).GetLevel());
         Player.Stop();
     }
+
+    const string CHEAT = "Cheat/DebugPanel/";
+
+    static void Type(string input, string text)
+    {
+        Player.Find(CHEAT + input).GetComponent<InputField>().text = text;
+    }
+
+    // A double tap shows the debug buttons, which open the cheat panel; its buttons drop a box, add coins,
+    // set the start arrows and upload the save to the server the host map points at.
+    [Fact]
+    public void CheatPanelActs()
+    {
+        string uploads = NewFolder();
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        Player.Start(NewFolder());
+        Run("tap Main/btnShowMeTheCheat", "tap Main/btnShowMeTheCheat", "tap Main/DebugButtons/btnOpenCheat");
+        Assert.StartsWith("UID: ", Player.Find(CHEAT + "_FileId").GetComponent<Text>().text);
+        Type("_inputTrackId", "100");
+        Type("_inputStartArrowNum", "5");
+        Run("tap " + CHEAT + "btnOnClick_IncCoin", "tap " + CHEAT + "btnOnClickButton_DoDrop", "tap " + CHEAT + "btnOnClickButton_ReArrangeStartBelt", "wait 1");
+        Assert.Equal("150", Player.Find("UI_LOW(Activity)/Dps/_txtCurTotalCoin").GetComponent<Text>().text);
+        Assert.NotNull(Player.Find("ParkingLot/Lot0/prePlane(Clone)"));
+        Assert.Equal(5, Player.Find("StartBelt/Arrows").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+        using (System.Net.HttpListener server = StandInServer.Start(port, uploads))
+        {
+            UnityEngine.Networking.HostMap.Map["203.0.113.10"] = "127.0.0.1:" + port;
+            Player.Command("tap " + CHEAT + "btnOnClickButton_UploadSave");
+            for (int i = 0; i < 200 && Directory.GetFiles(uploads).Length == 0; i++)
+            {
+                Player.Command("wait 0.05");
+            }
+            UnityEngine.Networking.HostMap.Map.Remove("203.0.113.10");
+        }
+        Assert.Contains(Models.GetInstance().GetSaveFileId(), File.ReadAllText(Directory.GetFiles(uploads).Single()));
+        Player.Stop();
+    }
 }
