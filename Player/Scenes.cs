@@ -174,7 +174,8 @@ public static class Scenes
         Engine.LeaveEmpty(Add<UIManager>("UIManager"), "_uiRoot", "_uiTop", "_uiTanGeCheMain", "_uiAdminMain", "_uiItemBagMain", "_uiSceneMain", "_uiAds",
             "_uiAdventureMain", "_uiRecommend", "_uiNewLevel", "_uiBuffMain", "_uiDps", "_uiCPosContainer", "_uiTaskMain", "_uiExitGame", "_uiContainer");
         // The cheat's widgets and a button for each of its actions are in its panel; a double tap on the
-        // corner button shows the debug buttons, whose button opens the panel (a debug build's scene).
+        // corner button shows the debug buttons, whose button opens the panel; all on a debug canvas drawn
+        // over the game's UI (a debug build's scene).
         Cheat cheat = Add<Cheat>("Cheat");
         cheat.uiCheatPanel = Panel(cheat, typeof(Cheat).GetFields().Where(f => f.Name != "uiCheatPanel" && f.Name != "_sprAirline"
             && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))).Select(f => f.Name).ToArray());
@@ -183,8 +184,11 @@ public static class Scenes
         {
             Add<Button>("btn" + m.Name, cheat.uiCheatPanel.transform).onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), cheat, m));
         }
-        Add<Button>("btnShowMeTheCheat", main.transform).onClick.AddListener(main.OnClickButton_ShowMeTheCheat);
-        main._containerDebugButtons = Make("DebugButtons", main.transform);
+        Canvas debug = Add<Canvas>("DebugCanvas");
+        debug.sortingOrder = 100;
+        cheat.uiCheatPanel.transform.SetParent(debug.transform, false);
+        Add<Button>("btnShowMeTheCheat", debug.transform).onClick.AddListener(main.OnClickButton_ShowMeTheCheat);
+        main._containerDebugButtons = Make("DebugButtons", debug.transform);
         main._containerDebugButtons.SetActive(false);
         Add<Button>("btnOpenCheat", main._containerDebugButtons.transform).onClick.AddListener(cheat.OnClick_Open);
         Add<UIViewGuide>("UIViewGuide");

@@ -25,6 +25,19 @@ public class JobsGuidesTests : IDisposable
     const string TAP_DIALOG = "tap UI(Activity)/_containerUI/UI_Dialog_Main(Clone)/_containerUI/btnTapMe";
     const string DIALOG_TEXT = "UI(Activity)/_containerUI/UI_Dialog_Main(Clone)/_containerUI/_txtDialogContent";
 
+    static readonly string[] FIRST_IN_BUY = { "tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "wait 1", "tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "wait 2" };
+    static readonly string[] FIRST_IN_MERGE = { TAP_DIALOG, "wait 1", "drag ParkingLot/Lot1 ParkingLot/Lot0", "wait 2", TAP_DIALOG, "wait 1", "drag ParkingLot/Lot0 StartBelt", "wait 8" };
+    static readonly string[] FIRST_IN_RECALL = { TAP_DIALOG, "wait 1", "tap ParkingLot/Lot0", "wait 3", "drag ParkingLot/Lot3 ParkingLot/Lot0", "wait 2", "drag ParkingLot/Lot0 StartBelt", "wait 2", TAP_DIALOG, "wait 2" };
+
+    // A new player who has played the first-in guide through.
+    static void StartAfterFirstIn()
+    {
+        Player.Start(NewFolder());
+        Run(FIRST_IN_BUY);
+        Run(FIRST_IN_MERGE);
+        Run(FIRST_IN_RECALL);
+    }
+
     static int GuideStep(Def.eGuideId id) { return Models.GetInstance().GetUserInfo().GetGuide().GetGuideCount((int)id); }
 
     static bool FingerShown() { return UnityEngine.Object.FindObjectOfType<UIFreshGuideMain>()._Finger.gameObject.activeInHierarchy; }
@@ -45,17 +58,31 @@ public class JobsGuidesTests : IDisposable
         Player.Start(NewFolder());
         Player.Command("wait 1");
         Assert.True(FingerShown());
-        Run("tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "wait 1", "tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "wait 2");
+        Run(FIRST_IN_BUY);
         Assert.Equal(Configures.GetInfo(20004), Player.Find(DIALOG_TEXT).GetComponent<Text>().text);
-        Run(TAP_DIALOG, "wait 1", "drag ParkingLot/Lot1 ParkingLot/Lot0", "wait 2", TAP_DIALOG, "wait 1", "drag ParkingLot/Lot0 StartBelt", "wait 8");
+        Run(FIRST_IN_MERGE);
         Assert.Equal((int)UIGuideFirstIn.eFirstInGuideStepId.dialog_merge_level_2_to_3, GuideStep(Def.eGuideId.first_in));
-        Run(TAP_DIALOG, "wait 1", "tap ParkingLot/Lot0", "wait 3", "drag ParkingLot/Lot3 ParkingLot/Lot0", "wait 2", "drag ParkingLot/Lot0 StartBelt", "wait 2", TAP_DIALOG, "wait 2");
+        Run(FIRST_IN_RECALL);
         Assert.Equal(UIGuideBase.END_VALUE, GuideStep(Def.eGuideId.first_in));
         Assert.Equal(3, Main.GetInstance().GetAutoByLotId(0).GetLevel());
         Player.Stop();
     }
 
-    const string CHEAT = "Cheat/DebugPanel/";
+    // Next, the free-vehicle guide masks the field and points at the shop, then at its free vehicle: the
+    // tap there (taken by the mask) gets the vehicle and ends the guide.
+    [Fact]
+    public void FreeAutoGuideLeadsToTheFreeVehicle()
+    {
+        StartAfterFirstIn();
+        Player.Command("wait 1");
+        Assert.True(UnityEngine.Object.FindObjectOfType<UIGuideFreeAuto>().IsDoing() && FingerShown());
+        Run("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "wait 1", "tap UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)/_goCounterList/preVehicleCounter(Clone)/btnBuy", "wait 1");
+        Assert.Equal(UIGuideBase.END_VALUE, GuideStep(Def.eGuideId.free_auto));
+        Assert.True(Player.Find("UI(Activity)/_containerUI/UI_GetFreeAuto_Main(Clone)/_containerUI/_txtUpName").activeInHierarchy);
+        Player.Stop();
+    }
+
+    const string CHEAT = "DebugCanvas/DebugPanel/";
 
     static void Type(string input, string text)
     {
@@ -73,7 +100,7 @@ public class JobsGuidesTests : IDisposable
         int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
         Player.Start(NewFolder());
-        Run("tap Main/btnShowMeTheCheat", "tap Main/btnShowMeTheCheat", "tap Main/DebugButtons/btnOpenCheat");
+        Run("tap DebugCanvas/btnShowMeTheCheat", "tap DebugCanvas/btnShowMeTheCheat", "tap DebugCanvas/DebugButtons/btnOpenCheat");
         Assert.StartsWith("UID: ", Player.Find(CHEAT + "_FileId").GetComponent<Text>().text);
         Type("_inputTrackId", "100");
         Type("_inputStartArrowNum", "5");

@@ -56,14 +56,16 @@ namespace UnityEngine.EventSystems
         public bool IsPointerOverGameObject() { return Over() != null; }
         public bool IsPointerOverGameObject(int pointerId) { return Over() != null; }
 
-        /// <summary>The UI under the pointer: the tapped UI object, else a graphic sized to cover the whole
-        /// screen (a full-screen mask takes every press; UI is not laid out, so smaller ones take none).</summary>
+        /// <summary>The UI under the pointer: the tapped UI object, else a full-screen mask.</summary>
         static GameObject Over()
         {
-            if (pointerOverUI != null)
-            {
-                return pointerOverUI;
-            }
+            return pointerOverUI ?? ScreenMask();
+        }
+
+        /// <summary>A shown graphic sized to cover the whole screen (a guide's mask): it takes every press
+        /// (UI is not laid out, so smaller graphics take none).</summary>
+        public static GameObject ScreenMask()
+        {
             foreach (GameObject go in Engine.AllObjects())
             {
                 if (go.activeInHierarchy && go.GetComponent<UI.Graphic>() != null && go.transform is RectTransform rt

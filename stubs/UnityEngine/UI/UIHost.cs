@@ -7,7 +7,8 @@
 // under the UI gets it): IPointerDownHandler, IPointerUpHandler, then IPointerClickHandler (Button.onClick,
 // Toggle switch), then IPointerExitHandler, each on the first object from the tapped one upwards that
 // handles it; then the engine runs a frame. During the delivery the EventSystem reports the pointer over
-// UI (IsPointerOverGameObject, RaycastAll).
+// UI (IsPointerOverGameObject, RaycastAll). A tap on UI drawn under a full-screen mask (a guide's) goes to
+// the mask instead: only Input sees it, a press and a release on two frames.
 //
 // Prefab listeners: "onClick" (and a Toggle's/Slider's/Dropdown's "onValueChanged") take
 // "Type.Method" or "Type.Method(argument)", or an array of them; the target is the component of that
@@ -87,6 +88,18 @@ namespace UnityEngine.UI
                 return true;
             }
             Vector3 screen = Camera.main != null ? Camera.main.WorldToScreenPoint(go.transform.position) : go.transform.position;
+            GameObject mask = EventSystem.ScreenMask();
+            if (mask != null && DrawOrder(go).Zip(DrawOrder(mask), (a, b) => a.CompareTo(b)).FirstOrDefault(c => c != 0) < 0)
+            {
+                // A full-screen mask drawn over the object takes the touch: only Input sees it, pressed and
+                // released where the object is on the screen (an overlay canvas places it in screen pixels).
+                Canvas canvas = go.GetComponentInParent<Canvas>();
+                Vector3 at = canvas == null || canvas.renderMode == RenderMode.ScreenSpaceOverlay ? go.transform.position : screen;
+                Input.Set(at, true, true, false);
+                Engine.Step();
+                Input.Set(at, false, false, true);
+                return true;
+            }
             var ev = new PointerEventData(EventSystem.current) { position = screen, pressPosition = screen };
             EventSystem.pointerOverUI = go;
             try
@@ -108,6 +121,21 @@ namespace UnityEngine.UI
                 EventSystem.pointerOverUI = null;
             }
             return true;
+        }
+
+        /// <summary>Drawing order of a UI object: its canvas's sorting order, its root's place, then its
+        /// sibling places down to it (later is drawn over earlier).</summary>
+        static List<int> DrawOrder(GameObject go)
+        {
+            var key = new List<int>();
+            Transform t = go.transform;
+            for (; t.parent != null; t = t.parent)
+            {
+                key.Insert(0, t.GetSiblingIndex());
+            }
+            Canvas canvas = t.gameObject.GetComponent<Canvas>();
+            key.InsertRange(0, new[] { canvas != null ? canvas.sortingOrder : 0, Engine.Roots().ToList().IndexOf(t.gameObject) });
+            return key;
         }
 
         /// <summary>Sends an event to the first object from go upwards that handles it; returns that object.</summary>
