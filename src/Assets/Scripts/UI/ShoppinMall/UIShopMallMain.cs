@@ -391,6 +391,7 @@ public class UIShopMallMain : UIBase
     // 初始化List:
     private void InitListItems()
     {
+        _mallInfo = Models.GetInstance().GetUserInfo().GetMall(); // Start has not run on the first open
         List<MallGroupCfg> mallGroupCfgs = Configures.mall;
         for (int i = 0; i < mallGroupCfgs.Count; i++)
         {
