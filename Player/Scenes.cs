@@ -156,6 +156,12 @@ public static class Scenes
         audio.m_arySE_New = Many<AudioSource>("SE_New", audio.transform, Enum.GetValues(typeof(AudioManager.eSe_New)).Length);
         audio.m_aryAuidoPrefabs = Many<AudioSource>("SE", audio.transform, Enum.GetValues(typeof(AudioManager.eSE)).Length).Select(a => a.gameObject).ToArray();
         audio.m_aryBGM = Many<AudioSource>("BGM", audio.transform, 2);
+        foreach (AudioSource bgm in audio.m_aryBGM)
+        {
+            bgm.loop = true;
+        }
+        // the scene's next-music button
+        Add<UnityEngine.UI.Button>("btnChangeMusic", audio.transform).onClick.AddListener(audio.OnClickButton_ChangeMusic);
 
         EffectManager effects = Add<EffectManager>("EffectManager");
         effects.m_aryEffectPrefabs = new[] { Prefab("Prefabs/Templates/preMergeEffect") };

@@ -24,10 +24,12 @@ public class UIMsgBox : UIBase
     void Awake()
     {
         s_Instance = this;
+        Start(); // it hides itself here, so Unity would not call Start before a first direct ShowMsg
         SetVisible(false);
     }
     void Start()
     {
+        NotificationCenter.s_Instance.eventOnMsgBox -= ShowMsg; // once, though Start runs twice
         NotificationCenter.s_Instance.eventOnMsgBox += ShowMsg;
 
         _txtBtnOK.text = Configures.GetInfo( 10069 ) ;

@@ -181,7 +181,7 @@ public class UIManager : MonoBehaviour
         
         CreateUI(eUIId.exit_game);
         _uiExitGame = GetUI(eUIId.exit_game) as UIExitGame;
-        _uiExitGame.SetVisible(false);
+        _uiExitGame.SetVisible(false, true); // only its UI: its Update polls Escape
 
         //管理员面板
         CreateUI(eUIId.admin_main);
