@@ -31,10 +31,20 @@ public static class Player
         Engine.RunSeconds(2.5f);
     }
 
-    /// <summary>The live object at a path ("Root/Child/..."), active ones first; null when none.</summary>
+    /// <summary>The live object at a path ("Root/Child/..."), active ones first; "PATH#n" picks the n-th
+    /// (from 0, in creation order) of objects sharing the path, e.g. list rows; null when none.</summary>
     public static GameObject Find(string path)
     {
-        return Engine.AllObjects().Where(g => Engine.PathOf(g) == path).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
+        int at = path.LastIndexOf('#');
+        if (at > 0 && int.TryParse(path.Substring(at + 1), out int n))
+        {
+            path = path.Substring(0, at);
+        }
+        else
+        {
+            n = 0;
+        }
+        return Engine.AllObjects().Where(g => Engine.PathOf(g) == path).OrderBy(g => g.activeInHierarchy ? 0 : 1).Skip(n).FirstOrDefault();
     }
 
     /// <summary>Runs one typed command; false when the run should end (quit).</summary>

@@ -160,6 +160,7 @@ public static class Scenes
         {
             bgm.loop = true;
         }
+        audio._BMG = audio.m_aryBGM[0];
         // the scene's next-music button
         Add<UnityEngine.UI.Button>("btnChangeMusic", audio.transform).onClick.AddListener(audio.OnClickButton_ChangeMusic);
 

@@ -144,13 +144,14 @@ public class JobsShopTests : IDisposable
     public void SettingsTurnMusicOffAndChangeTheLanguage()
     {
         Tap("UI(Activity)/Top/_containerUI/btnSettings");
+        Assert.True(AudioManager.s_Instance._BMG.isPlaying);
         Tap(SETTINGS + "Settings/toggleMusic");
         Assert.False(Controllers.settings.IsPlayMusic());
-        Assert.DoesNotContain(AudioManager.s_Instance.GetComponentsInChildren<AudioSource>(), a => a.isPlaying);
+        Assert.False(AudioManager.s_Instance._BMG.isPlaying);
         Tap(SETTINGS + "Settings/btnLanguage");
-        GameObject chinese = Engine.AllObjects().First(g => g.activeInHierarchy && g.GetComponent<PreLanguageCounter>() != null
-            && g.GetComponent<PreLanguageCounter>()._txtLanguage.text == "简体中文");
-        Engine.Tap(chinese.transform.Find("Toggle").gameObject); // both rows have the same path
+        string row = SETTINGS + "Language/Content/preSettingLanguage(Clone)/";
+        Assert.Equal("简体中文", Text(row + "_txtLanguage#1"));
+        Tap(row + "Toggle#1");
         for (int i = 0; i < 600 && Engine.SceneName != "MainScene"; i++)
         {
             Engine.Step();
