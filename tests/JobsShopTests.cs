@@ -95,6 +95,17 @@ public class JobsShopTests : IDisposable
         Assert.NotNull(ItemSystem.GetInstance().GetOneIdleItem(140101));
     }
 
+    // Short of cash, the confirmed item is refused with a message, and nothing is given.
+    [Fact]
+    public void ShopRefusesAnItemWhenCashIsShort()
+    {
+        Tap("UI(Activity)/Bottom/_containerUI/btnShoppinMall");
+        Tap(MALL + "5011/preShopItemCounter(Clone)");
+        Tap("UI(Activity)/_containerUI/UI_Shop_Confirm(Clone)/_containerUI/btnConfirm");
+        Assert.Equal("Not enough cash", Toast());
+        Assert.Null(ItemSystem.GetInstance().GetOneIdleItem(140101));
+    }
+
     // Talent points for planet coins: the entry shows the price and points owned; short of coins it
     // refuses (message) and gives nothing; with the coins it sells one point.
     [Fact]
