@@ -131,8 +131,10 @@ public class JobsShopTests : IDisposable
         Tap("UI(Activity)/Top/_containerUI/btnRecharge");
         string pack = MALL + "5021/preRechargeCashCounter(Clone)";
         Assert.Equal("$1", Text(pack + "/_txtMoney"));
+        int logged = Debug.Logged.Count;
         Tap(pack);
         Player.Command("wait 1");
+        Assert.Contains(Debug.Logged.Skip(logged), l => l.Value == "Recharge Fail!!!");
         Assert.Equal(0, Cash());
         MallItemInfo item = Models.GetInstance().GetUserInfo().GetMall().GetItemInfo(50201);
         Assert.Equal(0, item.GetBuyCount());
