@@ -1,6 +1,7 @@
 // The Player's part of a run: the save folder, the start (loader scene, frames until the main scene
 // is up), the typed commands and the end (pause and quit, as a phone would). Program and tests use it.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -31,10 +32,19 @@ public static class Player
         Engine.RunSeconds(2.5f);
     }
 
-    /// <summary>The live object at a path ("Root/Child/..."), active ones first; null when none.</summary>
+    /// <summary>The live object at a path ("Root/Child/...", "#n" picks the n-th of that path in the
+    /// screen's order), active ones first; null when none.</summary>
     public static GameObject Find(string path)
     {
-        return Engine.AllObjects().Where(g => Engine.PathOf(g) == path).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
+        int hash = path.LastIndexOf('#');
+        int n = hash > 0 && int.TryParse(path.Substring(hash + 1), out int k) ? k : 1;
+        path = n > 1 || path.EndsWith("#1") ? path.Substring(0, hash) : path;
+        return Engine.Roots().SelectMany(Tree).Where(g => Engine.PathOf(g) == path).OrderBy(g => g.activeInHierarchy ? 0 : 1).Skip(n - 1).FirstOrDefault();
+    }
+
+    static IEnumerable<GameObject> Tree(GameObject go)
+    {
+        return new[] { go }.Concat(go.transform.Cast<Transform>().SelectMany(t => Tree(t.gameObject)));
     }
 
     /// <summary>Runs one typed command; false when the run should end (quit).</summary>
