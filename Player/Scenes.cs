@@ -143,13 +143,12 @@ public static class Scenes
         res.m_preFlyingCoin = Prefab("Prefabs/Templates/preFlyingCoin");
         res.m_preVehicleCounter = Prefab("Prefabs/Templates/preVehicleCounter");
         res.m_preZengShouCounter = Prefab("Prefabs/Templates/preZengShouCounter");
-        int planets = PLANET_SLOTS;
-        res.m_aryCoinIcon = Sprites("Res/Common/coin_", planets);
-        res.m_aryCoinIcon_Special = Sprites("Res/Common/coin_special_", planets);
-        res.m_aryCoinIcon_New = Sprites("Res/Common/coin_new_", planets);
-        res.m_aryCoinIcon_Special_New = Sprites("Res/Common/coin_special_new_", planets);
-        res.m_aryScienceIcon = Sprites("Res/Common/science_", planets);
-        res.m_aryPlanetAvatar = Sprites("Res/BigMap/planet_", planets);
+        res.m_aryCoinIcon = Sprites("Res/Common/coin_", PLANET_SLOTS);
+        res.m_aryCoinIcon_Special = Sprites("Res/Common/coin_special_", PLANET_SLOTS);
+        res.m_aryCoinIcon_New = Sprites("Res/Common/coin_new_", PLANET_SLOTS);
+        res.m_aryCoinIcon_Special_New = Sprites("Res/Common/coin_special_new_", PLANET_SLOTS);
+        res.m_aryScienceIcon = Sprites("Res/Common/science_", PLANET_SLOTS);
+        res.m_aryPlanetAvatar = Sprites("Res/BigMap/planet_", PLANET_SLOTS);
         res.m_aryItemIcon = Sprites("Res/ItemIcon/item_", Enum.GetValues(typeof(ItemType)).Length);
 
         AudioManager audio = Add<AudioManager>("AudioManager");
