@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class Player
@@ -91,10 +92,18 @@ public static class Player
         act(go);
     }
 
-    /// <summary>The phone leaves the game: pause, then quit (the game saves).</summary>
+    /// <summary>The phone leaves the game: pause, then quit (the game saves). The app's process ends
+    /// with it, so the SDK's static events forget the game's handlers (for runs in one process: tests).</summary>
     public static void Stop()
     {
         Engine.Pause(true);
         Engine.Quit();
+        foreach (Type t in new[] { typeof(BELNERENIronSourceManager), typeof(IronSourceEvents) })
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            {
+                f.SetValue(null, null);
+            }
+        }
     }
 }

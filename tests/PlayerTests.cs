@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -12,17 +11,9 @@ public class PlayerTests : IDisposable
     const string COINS = "UI_LOW(Activity)/Dps/_txtCurTotalCoin";
     const string CASH = "UI(Activity)/Top/Cash/Text";
 
-    // A run ends as the app does: the SDK's static events forget the game's handlers (other tests use them).
     public void Dispose()
     {
-        Engine.Reset();
-        foreach (Type t in new[] { typeof(BELNERENIronSourceManager), typeof(IronSourceEvents) })
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-            {
-                f.SetValue(null, null);
-            }
-        }
+        Player.Stop();
     }
 
     static string NewFolder()
@@ -45,7 +36,6 @@ public class PlayerTests : IDisposable
         Assert.Equal("50", Text(COINS));
         Assert.Equal("0", Text(CASH));
         Assert.Equal("Res/Scene/11", Player.Find("JTDHSceneManager/MainBg").GetComponent<SpriteRenderer>().sprite.name);
-        Player.Stop();
     }
 
     // A bought vehicle is in the autosave (the run is cut off), in the save made on quitting, and in the backup.
@@ -64,6 +54,5 @@ public class PlayerTests : IDisposable
         File.Delete(Path.Combine(folder, "mt.d0"));
         Player.Start(folder);
         Assert.Equal("40", Text(COINS));
-        Player.Stop();
     }
 }
