@@ -110,7 +110,6 @@ public static class Scenes
         belt._containerArrow = Make("Arrows", belt.transform);
         belt.m_aryStartArrows = Many<StartRunArrow>("Arrow", belt._containerArrow.transform, StartBelt.MAX_START_ARROW_NUM);
         belt._txtNumOfRunningPlane = Add<TextMesh>("RunningNum", belt.transform);
-        belt.m_fGap = 0.45f;
         main.m_StartBelt = belt;
         main._moneyTrigger = Add<MoneyTrigger>("MoneyTrigger", null, 4.5f, -1f);
         main._goMoneyTriggerCoinAnimation = Make("MoneyTriggerCoins", null, 4.5f, -1f);
