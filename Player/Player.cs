@@ -1,9 +1,11 @@
 // The Player's part of a run: the save folder, the start (loader scene, frames until the main scene
 // is up), the typed commands and the end (pause and quit, as a phone would). Program and tests use it.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class Player
@@ -31,20 +33,19 @@ public static class Player
         Engine.RunSeconds(2.5f);
     }
 
-    /// <summary>The live object at a path ("Root/Child/..."), active ones first; "PATH#n" picks the n-th
-    /// (from 0, in creation order) of objects sharing the path, e.g. list rows; null when none.</summary>
+    /// <summary>The live object at a path ("Root/Child/...", "#n" picks the n-th of that path in the
+    /// screen's order), active ones first; null when none.</summary>
     public static GameObject Find(string path)
     {
-        int at = path.LastIndexOf('#');
-        if (at > 0 && int.TryParse(path.Substring(at + 1), out int n))
-        {
-            path = path.Substring(0, at);
-        }
-        else
-        {
-            n = 0;
-        }
-        return Engine.AllObjects().Where(g => Engine.PathOf(g) == path).OrderBy(g => g.activeInHierarchy ? 0 : 1).Skip(n).FirstOrDefault();
+        int hash = path.LastIndexOf('#');
+        int n = hash > 0 && int.TryParse(path.Substring(hash + 1), out int k) ? k : 1;
+        path = n > 1 || path.EndsWith("#1") ? path.Substring(0, hash) : path;
+        return Engine.Roots().SelectMany(Tree).Where(g => Engine.PathOf(g) == path).OrderBy(g => g.activeInHierarchy ? 0 : 1).Skip(n - 1).FirstOrDefault();
+    }
+
+    static IEnumerable<GameObject> Tree(GameObject go)
+    {
+        return new[] { go }.Concat(go.transform.Cast<Transform>().SelectMany(t => Tree(t.gameObject)));
     }
 
     /// <summary>Runs one typed command; false when the run should end (quit).</summary>
@@ -91,10 +92,18 @@ public static class Player
         act(go);
     }
 
-    /// <summary>The phone leaves the game: pause, then quit (the game saves).</summary>
+    /// <summary>The phone leaves the game: pause, then quit (the game saves). The app's process ends
+    /// with it, so the SDK's static events forget the game's handlers (for runs in one process: tests).</summary>
     public static void Stop()
     {
         Engine.Pause(true);
         Engine.Quit();
+        foreach (Type t in new[] { typeof(BELNERENIronSourceManager), typeof(IronSourceEvents) })
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            {
+                f.SetValue(null, null);
+            }
+        }
     }
 }

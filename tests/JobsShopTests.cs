@@ -163,8 +163,8 @@ public class JobsShopTests : IDisposable
         Assert.False(AudioManager.s_Instance._BMG.isPlaying);
         Tap(SETTINGS + "Settings/btnLanguage");
         string row = SETTINGS + "Language/Content/preSettingLanguage(Clone)/";
-        Assert.Equal("简体中文", Text(row + "_txtLanguage#1"));
-        Tap(row + "Toggle#1");
+        Assert.Equal("简体中文", Text(row + "_txtLanguage#2"));
+        Tap(row + "Toggle#2");
         for (int i = 0; i < 600 && Engine.SceneName != "MainScene"; i++)
         {
             Engine.Step();
