@@ -98,7 +98,7 @@ public static class Player
     {
         Engine.Pause(true);
         Engine.Quit();
-        foreach (Type t in new[] { typeof(BELNERENIronSourceManager), typeof(IronSourceEvents) })
+        foreach (Type t in new[] { typeof(BELNERENIronSourceManager), typeof(IronSourceEvents), typeof(BELNERENPurchaseUtils) })
         {
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
             {

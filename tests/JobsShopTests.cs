@@ -19,17 +19,9 @@ public class JobsShopTests : IDisposable
         Player.Start(Path.Combine(Path.GetTempPath(), "jobs-shop-" + Guid.NewGuid().ToString("N")));
     }
 
-    // A run ends as the app does: the SDK's static events forget the game's handlers (other tests use them).
     public void Dispose()
     {
-        Engine.Reset();
-        foreach (Type t in new[] { typeof(BELNERENIronSourceManager), typeof(IronSourceEvents), typeof(BELNERENPurchaseUtils) })
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-            {
-                f.SetValue(null, null);
-            }
-        }
+        Player.Stop();
     }
 
     static string Text(string path)
