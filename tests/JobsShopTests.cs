@@ -49,6 +49,8 @@ public class JobsShopTests : IDisposable
     [Fact]
     public void OfflineProfitIsShownAndCollectedOnReturn()
     {
+        // The new player's first-in guide masks the field and would take the drag: this player has done it.
+        UnityEngine.Object.FindObjectOfType<UIGuideFirstIn>().EndGuide();
         Player.Command("tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy");
         Player.Command("drag ParkingLot/Lot0 StartBelt");
         Engine.Pause(true);

@@ -6,7 +6,8 @@
 // A value is converted to the member's type: numbers, strings, bools, enums (name or number),
 // vectors/colours as number arrays, arrays/lists as JSON arrays, objects for [Serializable] classes.
 // GameObject/Transform/component members take a "/"-separated path inside the prefab ("" = root),
-// or "@<Resources path>" for another prefab; asset members (Sprite...) take a Resources path.
+// or "@<Resources path>" for another prefab; asset members (Sprite...) take a Resources path; null
+// leaves a reference field empty (no placeholder).
 // Members no field or property answers go to the Setters (e.g. a button's "onClick", added by the UI).
 using System;
 using System.Collections;
@@ -107,6 +108,10 @@ namespace UnityEngine
                 FieldInfo f = t.GetField(member, Members | BindingFlags.DeclaredOnly);
                 if (f != null)
                 {
+                    if (v.ValueKind == JsonValueKind.Null)
+                    {
+                        Engine.LeaveEmpty(c, member);
+                    }
                     f.SetValue(c, Value(v, f.FieldType, root));
                     return;
                 }

@@ -7,8 +7,8 @@
 // under the UI gets it): IPointerDownHandler, IPointerUpHandler, then IPointerClickHandler (Button.onClick,
 // Toggle switch), then IPointerExitHandler, each on the first object from the tapped one upwards that
 // handles it; then the engine runs a frame. During the delivery the EventSystem reports the pointer over
-// UI (IsPointerOverGameObject, RaycastAll). A tap on UI drawn under a full-screen mask (a guide's) goes to
-// the mask instead: only Input sees it, a press and a release on two frames.
+// UI (IsPointerOverGameObject, RaycastAll). A tap on canvas UI drawn under a full-screen mask (a guide's)
+// goes to the mask instead: only Input sees it, a press and a release on two frames.
 //
 // Prefab listeners: "onClick" (and a Toggle's/Slider's/Dropdown's "onValueChanged") take
 // "Type.Method" or "Type.Method(argument)", or an array of them; the target is the component of that
@@ -89,7 +89,7 @@ namespace UnityEngine.UI
             }
             Vector3 screen = Camera.main != null ? Camera.main.WorldToScreenPoint(go.transform.position) : go.transform.position;
             GameObject mask = EventSystem.ScreenMask();
-            if (mask != null && DrawOrder(go).Zip(DrawOrder(mask), (a, b) => a.CompareTo(b)).FirstOrDefault(c => c != 0) < 0)
+            if (mask != null && go.GetComponentInParent<Canvas>() != null && DrawOrder(go).Zip(DrawOrder(mask), (a, b) => a.CompareTo(b)).FirstOrDefault(c => c != 0) < 0)
             {
                 // A full-screen mask drawn over the object takes the touch: only Input sees it, pressed and
                 // released where the object is on the screen (an overlay canvas places it in screen pixels).
