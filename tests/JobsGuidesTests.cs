@@ -26,8 +26,8 @@ public class JobsGuidesTests : IDisposable
     const string DIALOG_TEXT = "UI(Activity)/_containerUI/UI_Dialog_Main(Clone)/_containerUI/_txtDialogContent";
 
     static readonly string[] FIRST_IN_BUY = { "tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "wait 1", "tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "wait 2" };
-    static readonly string[] FIRST_IN_MERGE = { TAP_DIALOG, "wait 1", "drag ParkingLot/Lot1 ParkingLot/Lot0", "wait 2", TAP_DIALOG, "wait 1", "drag ParkingLot/Lot0 StartBelt", "wait 8" };
-    static readonly string[] FIRST_IN_RECALL = { TAP_DIALOG, "wait 1", "tap ParkingLot/Lot0", "wait 3", "drag ParkingLot/Lot3 ParkingLot/Lot0", "wait 2", "drag ParkingLot/Lot0 StartBelt", "wait 2", TAP_DIALOG, "wait 2" };
+    static readonly string[] FIRST_IN_MERGE = { TAP_DIALOG, "wait 1", "drag ParkingLot/Lot1 ParkingLot/Lot0", CELEBRATE, "wait 2", TAP_DIALOG, "wait 1", "drag ParkingLot/Lot0 StartBelt", "wait 8" };
+    static readonly string[] FIRST_IN_RECALL = { TAP_DIALOG, "wait 1", "tap ParkingLot/Lot0", "wait 3", "drag ParkingLot/Lot3 ParkingLot/Lot0", CELEBRATE, "wait 2", "drag ParkingLot/Lot0 StartBelt", "wait 2", TAP_DIALOG, "wait 2" };
 
     // A new player who has played the first-in guide through.
     static void StartAfterFirstIn()
@@ -42,11 +42,31 @@ public class JobsGuidesTests : IDisposable
 
     static bool FingerShown() { return UnityEngine.Object.FindObjectOfType<UIFreshGuideMain>()._Finger.gameObject.activeInHierarchy; }
 
+    const string CELEBRATE = "celebrate";
+
+    // Runs commands; CELEBRATE leaves the level-up panel as a player does (it takes a tap only after 3 s
+    // of the phone's clock, Main.GetSystemTime: the test waits in real time and taps), then lets a
+    // feature unlock fly.
     static void Run(params string[] commands)
     {
         foreach (string c in commands)
         {
-            Player.Command(c);
+            if (c != CELEBRATE)
+            {
+                Player.Command(c);
+                continue;
+            }
+            UIBase panel = UIManager.GetInstance().GetUI(UIManager.eUIId.unlock_new_level);
+            Player.Command("wait 1");
+            for (int i = 0; i < 100 && panel.IsVisible(); i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                Player.Command("tap RecycleBox");
+            }
+            for (int i = 0; i < 20 && UIManager.GetInstance().GetUI(UIManager.eUIId.unlock_main).IsVisible(); i++)
+            {
+                Player.Command("wait 0.5");
+            }
         }
     }
 
@@ -79,6 +99,30 @@ public class JobsGuidesTests : IDisposable
         Run("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "wait 1", "tap UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)/_goCounterList/preVehicleCounter(Clone)/btnBuy", "wait 1");
         Assert.Equal(UIGuideBase.END_VALUE, GuideStep(Def.eGuideId.free_auto));
         Assert.True(Player.Find("UI(Activity)/_containerUI/UI_GetFreeAuto_Main(Clone)/_containerUI/_txtUpName").activeInHierarchy);
+        Player.Stop();
+    }
+
+    const string BIGMAP = "tap UI(Activity)/Bottom/_containerUI/btnBigMap";
+
+    // The talent button is hidden until track level 2 (viewOpen), then flies in after the level-up; the
+    // big-map button's tip arrow (triggerTips) shows once no guide runs, and a tap on it finishes the tip.
+    [Fact]
+    public void TipArrowAndFeatureUnlock()
+    {
+        Player.Start(NewFolder());
+        Run(BIGMAP, "wait 1", "tap UI(Activity)/_containerUI/UI_BigMap_Main(Clone)/_containerUI/btnClose");
+        GameObject talent = Player.Find("UI(Activity)/_containerUI/UI_BigMap_Main(Clone)/_containerUI/btnTalent");
+        Assert.False(talent.activeSelf);
+        Run(FIRST_IN_BUY);
+        Run(FIRST_IN_MERGE);
+        Assert.True(talent.activeSelf);
+        Run(FIRST_IN_RECALL);
+        Run("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "wait 1", "tap UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)/_goCounterList/preVehicleCounter(Clone)/btnBuy", "wait 1");
+        GameObject arrow = Player.Find("UI(Activity)/Bottom/_containerUI/btnBigMap/Guide/Arrow");
+        Assert.True(arrow.activeInHierarchy);
+        Player.Command(BIGMAP);
+        Assert.False(arrow.activeInHierarchy);
+        Assert.Equal(1, Models.GetInstance().GetUserInfo().GetTriggerTips().GetStep(1).GetCount());
         Player.Stop();
     }
 

@@ -863,6 +863,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject src, Transform parent, Dictionary<object, object> map)
         {
+            List<Transform> children = src.transform.m_Children.Where(t => !t.m_Destroyed).ToList(); // before the copy may join them
             var dst = new GameObject(src.name);
             dst.m_ActiveSelf = src.m_ActiveSelf;
             dst.tag = src.tag;
@@ -881,7 +882,7 @@ namespace UnityEngine
                 map[c] = n;
                 Added(n);
             }
-            foreach (Transform child in src.transform.m_Children.Where(t => !t.m_Destroyed))
+            foreach (Transform child in children)
             {
                 CopyTree(child.gameObject, dst.transform, map);
             }
