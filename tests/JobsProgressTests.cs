@@ -1,0 +1,124 @@
+// Progress systems (jobs 22-27): science tree, adventure cards, UFO, admins, item bag and buffs, tasks,
+// played through the Player in a fresh save folder and read through the game's Text and models.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class JobsProgressTests : IDisposable
+{
+    const string UI = "UI(Activity)/_containerUI/";
+
+    // A run ends as the app does: the SDK's static events forget the game's handlers.
+    public void Dispose()
+    {
+        Engine.Reset();
+        foreach (Type t in new[] { typeof(BELNERENIronSourceManager), typeof(IronSourceEvents) })
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            {
+                f.SetValue(null, null);
+            }
+        }
+    }
+
+    static void Start()
+    {
+        Player.Start(Path.Combine(Path.GetTempPath(), "progress-test-" + Guid.NewGuid().ToString("N")));
+    }
+
+    static void Do(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            Player.Command(line);
+        }
+    }
+
+    static string Text(string path)
+    {
+        return Player.Find(path).GetComponent<Text>().text;
+    }
+
+    const string ADMIN = UI + "UI_Admin_Main(Clone)/_containerUI/";
+    const string COUNTER = ADMIN + "_containerNotUsing/preAdminCounter(Clone)/";
+
+    static string Admins()
+    {
+        return string.Join(",", MapManager.GetInstance().GetCurDistrict().GetWorkerList().Select(w => w.GetId() + ":" + w.GetUsing() + ":" + w.GetStatus()))
+            + " coins " + Text("UI_LOW(Activity)/Dps/_txtCurTotalCoin");
+    }
+
+    const string COINS = "UI_LOW(Activity)/Dps/_txtCurTotalCoin";
+    const string CASH = "UI(Activity)/Top/Cash/Text";
+    const string BIGMAP = "tap UI(Activity)/Bottom/_containerUI/btnBigMap";
+    const string MAP = UI + "UI_BigMap_Main(Clone)/_containerUI/";
+
+    // Two recommended vehicles merged: the track reaches level 2 (admins, UFO and free offers unlock).
+    static void ReachLevel2()
+    {
+        Do("tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "wait 1",
+            "drag ParkingLot/Lot0 ParkingLot/Lot1", "wait 3");
+    }
+
+    // Hire an admin (10 coins), assign it, cast its skill, dismiss it, and sell it for half its price.
+    [Fact]
+    public void AdminIsHiredAssignedCastDismissedAndSold()
+    {
+        Start();
+        ReachLevel2();
+        Do("tap UI_LOW(Activity)/CPos/AdminButton/btnOpenAdminMain", "tap " + ADMIN + "btnBuy", "wait 0.5");
+        Assert.Equal("19", Text(COINS));
+        Assert.Equal("Ace", Text(COUNTER + "_txtName"));
+        WorkerInfo admin = MapManager.GetInstance().GetCurDistrict().GetWorkerList().Single();
+        Do("tap " + COUNTER + "btnAssign", "wait 2");
+        Assert.True(admin.GetUsing());
+        Do("tap UI_LOW(Activity)/CPos/AdminButton/btnCastSkill", "wait 2");
+        Assert.Equal(WorkStatus.Casting, admin.GetStatus());
+        Assert.NotEmpty(Text("UI_LOW(Activity)/CPos/AdminButton/_txtLeftTime"));
+        Do("tap " + ADMIN + "_containerUsing/preAdminCounter(Clone)/btnCancel", "wait 2");
+        Assert.False(admin.GetUsing());
+        Do("tap " + COUNTER + "btnSell", "wait 0.5", "tap " + UI + "UI_Common_Confirm(Clone)/_containerUI/Admin/btnHalfSell", "wait 1");
+        Assert.Empty(MapManager.GetInstance().GetCurDistrict().GetWorkerList());
+        Assert.Equal("24", Text(COINS));
+        Player.Stop();
+    }
+
+    // A UFO comes once the track is at level 2 and its first interval has passed (the interval is on the
+    // machine's clock, so its start is set back); caught and rewarded by an ad, it drops a free vehicle.
+    [Fact]
+    public void UfoIsCaughtAndRewardedByAnAd()
+    {
+        Start();
+        ReachLevel2();
+        Models.GetInstance().GetUserInfo().GetUFO().SetLastTimestamp(SystemTime.GetInstance().GetTimestamp() - 60);
+        Do("wait 2", "tap AirlineManager/UfoAnimationController(Clone)/Ufo", "wait 0.5");
+        Assert.Equal("A UFO brings a gift", Text(UI + "UI_UFO_Main(Clone)/_containerUI/_txtDesc"));
+        Do("tap " + UI + "UI_UFO_Main(Clone)/_containerUI/btnWatchAds", "wait 7");
+        Assert.Equal(2, MapManager.GetInstance().GetCurModelTrackInfo().GetAutomobiles().Count);
+        Assert.Empty(Models.GetInstance().GetUserInfo().GetUFO().GetRewards());
+        Player.Stop();
+    }
+
+    // An adventure card begins, an ad takes 30 s off its 10 s, its reward (cash) is collected with the reward panel.
+    [Fact]
+    public void AdventureBeginsIsSpedUpByAnAdAndCollected()
+    {
+        Start();
+        string adv = UI + "UI_Adventure_Main(Clone)/_containerUI/";
+        Do(BIGMAP, "tap " + MAP + "btnAdventure");
+        string reward = Text(adv + "List/Card0/Rewards/Reward0/_txtNum");
+        Do("tap " + adv + "List/Card0/btnBegin", "wait 0.5");
+        Assert.NotEqual("Done", Text(adv + "Adventuring/Card/_txtTotalTime"));
+        Do("tap " + adv + "Adventuring/Card/btnWatchAds", "wait 1");
+        Assert.Equal("Done", Text(adv + "Adventuring/Card/_txtTotalTime"));
+        Do("tap " + adv + "Adventuring/Card/btnCollect", "wait 1");
+        Assert.Equal(reward, Text(CASH));
+        Assert.Equal("x" + reward, Text(UI + "UI_CommonReward_Main(Clone)/_containerUI/_txtRewardNum"));
+        Assert.True(Player.Find(adv + "List/Card0/btnBegin").activeInHierarchy);
+        Player.Stop();
+    }
+}
