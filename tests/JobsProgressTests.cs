@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -25,9 +26,18 @@ public class JobsProgressTests : IDisposable
         }
     }
 
-    static void Start()
+    // Starts a new player, whose save (config_default.json) is first arranged when asked.
+    static void Start(Action<JsonData> arrange = null)
     {
-        Player.Start(Path.Combine(Path.GetTempPath(), "progress-test-" + Guid.NewGuid().ToString("N")));
+        string folder = Path.Combine(Path.GetTempPath(), "progress-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        if (arrange != null)
+        {
+            JsonData save = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Configs/config_default.json")));
+            arrange(save);
+            MTUtils.SaveJsonToFile(save, Path.Combine(folder, "mt.d0"), true);
+        }
+        Player.Start(folder);
     }
 
     static void Do(params string[] lines)
@@ -36,6 +46,11 @@ public class JobsProgressTests : IDisposable
         {
             Player.Command(line);
         }
+    }
+
+    static string[] Texts(string path)
+    {
+        return Engine.AllObjects().Where(g => g.activeInHierarchy && Engine.PathOf(g) == path).Select(g => g.GetComponent<Text>().text).ToArray();
     }
 
     static string Text(string path)
@@ -119,6 +134,42 @@ public class JobsProgressTests : IDisposable
         Assert.Equal(reward, Text(CASH));
         Assert.Equal("x" + reward, Text(UI + "UI_CommonReward_Main(Clone)/_containerUI/_txtRewardNum"));
         Assert.True(Player.Find(adv + "List/Card0/btnBegin").activeInHierarchy);
+        Player.Stop();
+    }
+
+    // Taps the bag's counter of the named item.
+    static void UseItem(string name)
+    {
+        Engine.Tap(Engine.AllObjects().First(g => g.name == "preShopItemCounter(Clone)" && g.activeInHierarchy && g.transform.Find("_txtName").GetComponent<Text>().text == name));
+    }
+
+    // Three items in the save; with a vehicle on the track: the coin boost and speed boost run (their buff
+    // icons and detail panel show), the coin bag pays 60 s of income at once.
+    [Fact]
+    public void ItemsAreUsedFromTheBagAndShownAsBuffs()
+    {
+        Start(save =>
+        {
+            foreach (int id in new[] { 140101, 140201, 140301 })
+            {
+                save["items"].Add(JsonMapper.ToObject("{\"id\": " + id + ", \"state\": 0}"));
+            }
+        });
+        Do("tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "drag ParkingLot/Lot0 StartBelt", "wait 1");
+        Do("tap UI(Activity)/Bottom/_containerUI/btnItemBag", "wait 0.5");
+        UseItem("Income boost");
+        double coins = AccountSystem.GetInstance().GetCoin(1);
+        UseItem("Coin bag");
+        double cps = MapManager.GetInstance().GetCurDistrict().GetCPS();
+        Assert.InRange(AccountSystem.GetInstance().GetCoin(1) - coins, 60 * cps, 60 * cps + 5);    // a lap may pay in the tap's frame
+        UseItem("Speed boost");
+        Assert.Equal(new[] { "Income boost", "Speed boost" }, Texts(UI + "UI_ItemBag_Main(Clone)/_objContentWorking/preUsedItemCounter(Clone)/_txtName"));
+        Assert.DoesNotContain(Models.GetInstance().GetUserInfo().GetItems(), i => i.GetStaus() == ItemStaus.Idle);
+        Do("wait 1.5", "tap " + UI + "UI_ItemBag_Main(Clone)/_containerUI/btnClose", "wait 1.5");
+        Assert.Equal(new[] { "x2.0", "x2.0" }, Texts("UI(Activity)/Buffs/Buff1/_txtValue").Concat(Texts("UI(Activity)/Buffs/Buff2/_txtValue")));
+        Do("tap UI(Activity)/Buffs/Buff1", "wait 1.5");
+        Assert.Equal("2.0x Income\n\n2.0x Income", Text(UI + "UI_BuffDetails_Main(Clone)/_txtCoin_Value"));
+        Assert.Equal("2.0x Speed\n\n2.0x Speed", Text(UI + "UI_BuffDetails_Main(Clone)/_txtSpeed_Value"));
         Player.Stop();
     }
 }
