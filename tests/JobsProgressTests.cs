@@ -172,4 +172,24 @@ public class JobsProgressTests : IDisposable
         Assert.Equal("2.0x Speed\n\n2.0x Speed", Text(UI + "UI_BuffDetails_Main(Clone)/_txtSpeed_Value"));
         Player.Stop();
     }
+
+    // Two merges fill the merge task (2/2, the task button's flag shows); its reward (5 cash) is collected
+    // with the reward panel.
+    [Fact]
+    public void TaskProgressesAndItsRewardIsCollected()
+    {
+        Start();
+        string row = UI + "UI_Task_Main(Clone)/_containerUI/Content/UI_Task_Counter(Clone)/";
+        Do(Enumerable.Repeat("tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", 4).ToArray());
+        Do("wait 1", "drag ParkingLot/Lot0 ParkingLot/Lot1", "wait 2", "drag ParkingLot/Lot2 ParkingLot/Lot3", "wait 2", "tap UI(Activity)/Bottom/_containerUI/btnTask", "wait 1");
+        Assert.Equal("Task done", Text("UI(Activity)/Bottom/FlagTask/Text"));
+        Assert.Equal(new[] { "2/2", "0/2", "0/2", "0/2" }, Texts(row + "_progressbar/_txtContent"));
+        int cash = int.Parse(Text(CASH));
+        Do("tap " + row + "btnCollect", "wait 1");
+        Assert.Equal(cash + 5, int.Parse(Text(CASH)));
+        Assert.Equal("x5", Text(UI + "UI_CommonReward_Main(Clone)/_containerUI/_txtRewardNum"));
+        long now = SystemTime.GetInstance().GetTimestamp();
+        Assert.Equal(TaskStatus.Received, Models.GetInstance().GetUserInfo().GetTask(101, now).GetStatus(now));
+        Player.Stop();
+    }
 }
