@@ -118,7 +118,7 @@ public class JobsProgressTests : IDisposable
         Player.Stop();
     }
 
-    // An adventure card begins, an ad takes 30 s off its 10 s, its reward (cash) is collected with the reward panel.
+    // An adventure card begins, an ad takes 30 s off its 10 s, its reward (cash) is collected with the reward panel; the list is refreshed.
     [Fact]
     public void AdventureBeginsIsSpedUpByAnAdAndCollected()
     {
@@ -134,6 +134,8 @@ public class JobsProgressTests : IDisposable
         Assert.Equal(reward, Text(CASH));
         Assert.Equal("x" + reward, Text(UI + "UI_CommonReward_Main(Clone)/_containerUI/_txtRewardNum"));
         Assert.True(Player.Find(adv + "List/Card0/btnBegin").activeInHierarchy);
+        Do("tap " + adv + "List/btnRefresh", "wait 1.5");
+        Assert.NotEqual("Refresh", Text(UI + "UI_Adventure_Main(Clone)/_txtResetLeftTime"));    // its cooldown runs
         Player.Stop();
     }
 
@@ -210,6 +212,26 @@ public class JobsProgressTests : IDisposable
         Do("tap " + tree + "UpgradePanel/_containerUI/btnUpgrade");
         Assert.Equal("Level: 1", Text(tree + "UpgradePanel/_txtLevel"));
         Assert.Equal(1, ScienceTree.GetInstance().GetSkillPoint(1));
+        Player.Stop();
+    }
+
+    // A second UFO's reward is paid with the 5 cash of the level-up (a free vehicle), a third UFO is closed
+    // (no reward, the UFO counted).
+    [Fact]
+    public void UfoIsPaidWithCashOrClosed()
+    {
+        Start();
+        ReachLevel2();
+        UFOInfo ufo = Models.GetInstance().GetUserInfo().GetUFO();
+        ufo.SetLastTimestamp(SystemTime.GetInstance().GetTimestamp() - 60);
+        Do("wait 2", "tap AirlineManager/UfoAnimationController(Clone)/Ufo", "tap " + UI + "UI_UFO_Main(Clone)/_containerUI/btnUseCash", "wait 7");
+        Assert.Equal("0", Text(CASH));
+        Assert.Equal(2, MapManager.GetInstance().GetCurModelTrackInfo().GetAutomobiles().Count);
+        ufo.SetLastTimestamp(SystemTime.GetInstance().GetTimestamp() - 60);
+        Do("wait 2", "tap AirlineManager/UfoAnimationController(Clone)/Ufo", "tap " + UI + "UI_UFO_Main(Clone)/_containerUI/btnClose", "wait 7");
+        Assert.Equal(UFOStatus.Empty, ufo.GetState());
+        Assert.Equal(2, ufo.GetCount());
+        Assert.Empty(Models.GetInstance().GetUserInfo().GetItems());
         Player.Stop();
     }
 }
