@@ -206,7 +206,7 @@ public class UIManager : MonoBehaviour
         //BigMap大地图
         CreateUI(eUIId.bigmap_main);
         UIBigMapMain uiBigMap = GetUI(eUIId.bigmap_main) as UIBigMapMain;
-        uiBigMap.SetVisible(false);
+        uiBigMap.SetVisible(false, true); // only its UI, as CloseBigMap: its Start maps the planets before the first open
 
         //科技转生
         CreateUI(eUIId.prestige_panel);

@@ -160,6 +160,7 @@ namespace UnityEngine.UI
                 case Slider s: return "[Slider " + s.value.ToString(CultureInfo.InvariantCulture) + "]";
                 case Dropdown d: return "[Dropdown " + d.value + "]";
                 case InputField f: return "[Input " + Quote(f.text) + "]";
+                case Image i when i.fillAmount < 1f: return "[Fill " + (int)(i.fillAmount * 100) + "%]";
                 case Collider2D _: return "[Collider]";
                 case SpriteRenderer r: return r.enabled && r.sprite != null ? "[Sprite " + r.sprite.name + "]" : null;
                 default: return null;
