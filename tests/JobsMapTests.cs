@@ -144,7 +144,7 @@ public class JobsMapTests : IDisposable
         Assert.True(Track(12).GetAdsLeftTime() > 0);
     }
 
-    // Prestige of the current track from the top button, then again from the map's track list.
+    // Prestige of the current track from the top button, then again from the map's track list; then it is at its max.
     [Fact]
     public void PrestigeATrackTwice()
     {
@@ -153,8 +153,8 @@ public class JobsMapTests : IDisposable
         Tap("UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy");
         Player.Command("wait 1");
         Tap("UI(Activity)/Top/_containerUI/btnPrestige");
-        Assert.Equal("200", Text(PRESTIGE + "_txtCost"));
-        Tap(PRESTIGE + "btnDoPrestige");
+        Assert.Equal("200", Text(PRESTIGE + "_groupNotMaxLevel/_txtCost"));
+        Tap(PRESTIGE + "_groupNotMaxLevel/btnDoPrestige");
         Player.Command("wait 1");
         Assert.Equal(1, Track(11).GetPrestigeTimes());
         Assert.Equal(790, AccountSystem.GetInstance().GetCoin(1));
@@ -162,10 +162,13 @@ public class JobsMapTests : IDisposable
         Tap("UI(Activity)/Bottom/_containerUI/btnBigMap");
         Tap(MAP + "btnTrackManage");
         Tap("UI(Activity)/_containerUI/UI_TrackManage_Main(Clone)/_containerZengShouCounters/preZengShouCounter(Clone)/btnRebuild");
-        Assert.Equal("600", Text(PRESTIGE + "_txtCost"));
-        Tap(PRESTIGE + "btnDoPrestige");
+        Assert.Equal("600", Text(PRESTIGE + "_groupNotMaxLevel/_txtCost"));
+        Tap(PRESTIGE + "_groupNotMaxLevel/btnDoPrestige");
         Player.Command("wait 1");
         Assert.Equal(2, Track(11).GetPrestigeTimes());
         Assert.Equal(190, AccountSystem.GetInstance().GetCoin(1));
+        Tap("UI(Activity)/Top/_containerUI/btnPrestige");
+        Assert.True(Player.Find(PRESTIGE + "_groupMaxLevel/btnOK").activeInHierarchy);
+        Assert.False(Player.Find(PRESTIGE + "_groupNotMaxLevel").activeInHierarchy);
     }
 }
