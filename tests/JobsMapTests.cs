@@ -58,8 +58,9 @@ public class JobsMapTests : IDisposable
         AccountSystem.GetInstance().SetCoin(1, 2500);
         Tap("UI(Activity)/Bottom/_containerUI/btnBigMap");
         Player.Command("wait 1");
-        Tap(MAP + "PageView/Planets/Planet1/Tracks/Track12");
-        Assert.Equal("300", Text("UI(Activity)/_containerUI/UI_Common_Confirm(Clone)/_txtCoinCost"));
+        Tap(MAP + "PageView/Planets/Planet1/Tracks/Track12/_containerMainContent/_groupLock/_btnLock");
+        Assert.Equal("300", Text("UI(Activity)/_containerUI/UI_Common_Confirm(Clone)/_containerUI/UnlockPlanet/_txtCoinCost"));
+        Assert.False(Player.Find("UI(Activity)/_containerUI/UI_Common_Confirm(Clone)/_containerUI/Admin").activeInHierarchy);
         Tap(CONFIRM);
         Assert.True(Player.Find(LOADING).activeInHierarchy);
         Player.Command("wait 2");
@@ -70,7 +71,7 @@ public class JobsMapTests : IDisposable
         Tap(MAP + "btnToRight");
         Tap(MAP + "PageView/Planets/Planet2/btnClickMe");
         Player.Command("wait 0.1");
-        Assert.Equal("2,000", Text("UI(Activity)/_containerUI/UI_Common_Confirm(Clone)/_txtCoinCost"));
+        Assert.Equal("2,000", Text("UI(Activity)/_containerUI/UI_Common_Confirm(Clone)/_containerUI/UnlockPlanet/_txtCoinCost"));
         Tap(CONFIRM);
         Player.Command("wait 2");
         Assert.Equal("Res/Scene/21", Player.Find("JTDHSceneManager/MainBg").GetComponent<SpriteRenderer>().sprite.name);

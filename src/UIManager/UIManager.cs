@@ -285,7 +285,7 @@ public class UIManager : MonoBehaviour
         {
             CreateUI(eUIId.common_confirm);
             UICommonConfirm uiMain = GetUI(eUIId.common_confirm) as UICommonConfirm;
-            uiMain.SetVisible(false);
+            uiMain.SetVisible(false, true); // only its UI: its Start lists the groups before the first open
         }
 
         {
