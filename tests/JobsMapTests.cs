@@ -3,7 +3,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -14,14 +13,7 @@ public class JobsMapTests : IDisposable
 
     public void Dispose()
     {
-        Engine.Reset();
-        foreach (Type t in new[] { typeof(BELNERENIronSourceManager), typeof(IronSourceEvents) })
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-            {
-                f.SetValue(null, null);
-            }
-        }
+        Player.Stop();
     }
 
     static void Start()
@@ -42,6 +34,7 @@ public class JobsMapTests : IDisposable
 
     const string CONFIRM = "UI(Activity)/_containerUI/UI_Common_Confirm(Clone)/_containerUI/UnlockPlanet/btnUnlock";
     const string COINS = "UI_LOW(Activity)/Dps/_txtCurTotalCoin";
+    const string TOAST = "UI(Activity)/_containerUI/MsgBox/_txtMsgOnlyOk";
     const string LOADING = "UILoading/_containerUI/_imgProgressBar";
     const string PRESTIGE = "UI(Activity)/_containerUI/UI_Prestige(Clone)/_containerUI/";
 
@@ -76,6 +69,23 @@ public class JobsMapTests : IDisposable
         Player.Command("wait 2");
         Assert.Equal("Res/Scene/21", Player.Find("JTDHSceneManager/MainBg").GetComponent<SpriteRenderer>().sprite.name);
         Assert.Equal(200, AccountSystem.GetInstance().GetCoin(1));
+    }
+
+    // With 50 coins track 12 is refused after the confirm box; planet 2 is refused before it, Earth's tracks not all open.
+    [Fact]
+    public void UnlockRefusedWhenCoinsShortOrTracksLeft()
+    {
+        Start();
+        Tap("UI(Activity)/Bottom/_containerUI/btnBigMap");
+        Tap(MAP + "PageView/Planets/Planet1/Tracks/Track12");
+        Tap(CONFIRM);
+        Assert.Equal("Not enough Earth coin", Text(TOAST));
+        Assert.Equal(11, MapManager.GetInstance().GetCurDistrict().GetId());
+        Assert.Equal("50", Text(COINS));
+        Player.Command("wait 2");
+        Tap(MAP + "PageView/Planets/Planet2/btnClickMe");
+        Assert.Equal("Unlock every track of Earth first", Text(TOAST));
+        Assert.False(Player.Find(CONFIRM).activeInHierarchy);
     }
 
     // The map pages to the Moon and back; the unlocked track 12 is entered through its Enter button.
