@@ -182,4 +182,16 @@ public class JobsMapTests : IDisposable
         Assert.True(Player.Find(PRESTIGE + "_groupMaxLevel/btnOK").activeInHierarchy);
         Assert.False(Player.Find(PRESTIGE + "_groupNotMaxLevel").activeInHierarchy);
     }
+
+    // A new player's 50 coins are short of the 200 the prestige costs: the button is off, the track stays.
+    [Fact]
+    public void PrestigeRefusedWhenCoinsShort()
+    {
+        Start();
+        Tap("UI(Activity)/Top/_containerUI/btnPrestige");
+        Assert.Equal("200", Text(PRESTIGE + "_groupNotMaxLevel/_txtCost"));
+        Tap(PRESTIGE + "_groupNotMaxLevel/btnDoPrestige");
+        Assert.Equal(0, Track(11).GetPrestigeTimes());
+        Assert.Equal("50", Text(COINS));
+    }
 }
