@@ -112,7 +112,7 @@ public class JobsMapTests : IDisposable
         Assert.DoesNotContain(Debug.Logged.Skip(logged), l => l.Key == LogType.Exception);
     }
 
-    // A vehicle earns on track 11 while the player is on 12; an hour later the map's bulk collect (ad) pays it.
+    // Bulk collect needs two open tracks; a vehicle earns on track 11 while the player is on 12, an hour later the map's bulk collect (ad) pays it.
     [Fact]
     public void BulkCollectAPlanetsOfflineProfit()
     {
@@ -120,6 +120,11 @@ public class JobsMapTests : IDisposable
         Tap("UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy");
         Player.Command("wait 1");
         Player.Command("drag ParkingLot/Lot0 StartBelt");
+        Tap("UI(Activity)/Bottom/_containerUI/btnBigMap");
+        Tap(MAP + "btnBatCollect");
+        Assert.False(Player.Find(MAP + "BatCollect").activeInHierarchy);
+        Assert.Equal("Unlock two tracks first", Text(TOAST));
+        Tap(MAP + "btnClose");
         Track(12).DoUnlock();
         MapManager.GetInstance().EnterDistrict(1, 12);
         Track(11).SetLastCalculateTime(DateTime.Now.AddHours(-1));
@@ -147,6 +152,7 @@ public class JobsMapTests : IDisposable
         Tap("UI(Activity)/_containerUI/UI_Ads_Main(Clone)/_containerUI/btnClose");
         Tap("UI(Activity)/Bottom/_containerUI/btnBigMap");
         Tap(MAP + "btnBulkAds");
+        Assert.Equal("Unlock every track of Earth first", Text(TOAST));
         Player.Command("wait 1");
         Assert.Equal(0, Track(12).GetAdsLeftTime());
         Track(12).DoUnlock();
