@@ -10,6 +10,11 @@ using Xunit;
 public class JobsMapTests : IDisposable
 {
     const string MAP = "UI(Activity)/_containerUI/UI_BigMap_Main(Clone)/_containerUI/";
+    const string CONFIRM = "UI(Activity)/_containerUI/UI_Common_Confirm(Clone)/_containerUI/UnlockPlanet/btnUnlock";
+    const string COINS = "UI_LOW(Activity)/Dps/_txtCurTotalCoin";
+    const string TOAST = "UI(Activity)/_containerUI/MsgBox/_txtMsgOnlyOk";
+    const string LOADING = "UILoading/_containerUI/_imgProgressBar";
+    const string PRESTIGE = "UI(Activity)/_containerUI/UI_Prestige(Clone)/_containerUI/";
 
     public void Dispose()
     {
@@ -31,12 +36,6 @@ public class JobsMapTests : IDisposable
         Assert.NotNull(Player.Find(path));
         Player.Command("tap " + path);
     }
-
-    const string CONFIRM = "UI(Activity)/_containerUI/UI_Common_Confirm(Clone)/_containerUI/UnlockPlanet/btnUnlock";
-    const string COINS = "UI_LOW(Activity)/Dps/_txtCurTotalCoin";
-    const string TOAST = "UI(Activity)/_containerUI/MsgBox/_txtMsgOnlyOk";
-    const string LOADING = "UILoading/_containerUI/_imgProgressBar";
-    const string PRESTIGE = "UI(Activity)/_containerUI/UI_Prestige(Clone)/_containerUI/";
 
     static District Track(int id)
     {
