@@ -96,6 +96,7 @@ public class JobsMapTests : IDisposable
         Track(12).DoUnlock();
         Tap("UI(Activity)/Bottom/_containerUI/btnBigMap");
         Player.Command("wait 1");
+        Assert.False(Player.Find(MAP + "PageView/Planets/Planet3/Tracks/Track31/btnEnter").activeInHierarchy);
         Tap(MAP + "btnToRight");
         Player.Command("wait 1");
         Assert.Equal("Moon", Text(MAP + "_txtPlanetName"));

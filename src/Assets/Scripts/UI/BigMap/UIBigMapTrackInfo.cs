@@ -75,6 +75,7 @@ public class UIBigMapTrackInfo : MonoBehaviour
         _btnEnter.transform.GetComponentInChildren<Text>().text = Configures.GetInfo(10068);
 
         _uiBigMapMain = UIManager.s_Instance.GetUI(UIManager.eUIId.bigmap_main) as UIBigMapMain;
+        SetEnterButtonVisible(false); // shown only for 1.5 s after a tap on an unlocked track
 	}
 	
     void LoadResources()
