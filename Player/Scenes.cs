@@ -110,7 +110,6 @@ public static class Scenes
         belt._containerArrow = Make("Arrows", belt.transform);
         belt.m_aryStartArrows = Many<StartRunArrow>("Arrow", belt._containerArrow.transform, StartBelt.MAX_START_ARROW_NUM);
         belt._txtNumOfRunningPlane = Add<TextMesh>("RunningNum", belt.transform);
-        belt.m_fGap = 0.45f;
         main.m_StartBelt = belt;
         main._moneyTrigger = Add<MoneyTrigger>("MoneyTrigger", null, 4.5f, -1f);
         main._goMoneyTriggerCoinAnimation = Make("MoneyTriggerCoins", null, 4.5f, -1f);
@@ -143,19 +142,25 @@ public static class Scenes
         res.m_preFlyingCoin = Prefab("Prefabs/Templates/preFlyingCoin");
         res.m_preVehicleCounter = Prefab("Prefabs/Templates/preVehicleCounter");
         res.m_preZengShouCounter = Prefab("Prefabs/Templates/preZengShouCounter");
-        int planets = PLANET_SLOTS;
-        res.m_aryCoinIcon = Sprites("Res/Common/coin_", planets);
-        res.m_aryCoinIcon_Special = Sprites("Res/Common/coin_special_", planets);
-        res.m_aryCoinIcon_New = Sprites("Res/Common/coin_new_", planets);
-        res.m_aryCoinIcon_Special_New = Sprites("Res/Common/coin_special_new_", planets);
-        res.m_aryScienceIcon = Sprites("Res/Common/science_", planets);
-        res.m_aryPlanetAvatar = Sprites("Res/BigMap/planet_", planets);
+        res.m_aryCoinIcon = Sprites("Res/Common/coin_", PLANET_SLOTS);
+        res.m_aryCoinIcon_Special = Sprites("Res/Common/coin_special_", PLANET_SLOTS);
+        res.m_aryCoinIcon_New = Sprites("Res/Common/coin_new_", PLANET_SLOTS);
+        res.m_aryCoinIcon_Special_New = Sprites("Res/Common/coin_special_new_", PLANET_SLOTS);
+        res.m_aryScienceIcon = Sprites("Res/Common/science_", PLANET_SLOTS);
+        res.m_aryPlanetAvatar = Sprites("Res/BigMap/planet_", PLANET_SLOTS);
         res.m_aryItemIcon = Sprites("Res/ItemIcon/item_", Enum.GetValues(typeof(ItemType)).Length);
 
         AudioManager audio = Add<AudioManager>("AudioManager");
         audio.m_arySE_New = Many<AudioSource>("SE_New", audio.transform, Enum.GetValues(typeof(AudioManager.eSe_New)).Length);
         audio.m_aryAuidoPrefabs = Many<AudioSource>("SE", audio.transform, Enum.GetValues(typeof(AudioManager.eSE)).Length).Select(a => a.gameObject).ToArray();
         audio.m_aryBGM = Many<AudioSource>("BGM", audio.transform, 2);
+        foreach (AudioSource bgm in audio.m_aryBGM)
+        {
+            bgm.loop = true;
+        }
+        audio._BMG = audio.m_aryBGM[0];
+        // the scene's next-music button
+        Add<UnityEngine.UI.Button>("btnChangeMusic", audio.transform).onClick.AddListener(audio.OnClickButton_ChangeMusic);
 
         EffectManager effects = Add<EffectManager>("EffectManager");
         effects.m_aryEffectPrefabs = new[] { Prefab("Prefabs/Templates/preMergeEffect") };

@@ -181,7 +181,7 @@ public class UIManager : MonoBehaviour
         
         CreateUI(eUIId.exit_game);
         _uiExitGame = GetUI(eUIId.exit_game) as UIExitGame;
-        _uiExitGame.SetVisible(false);
+        _uiExitGame.SetVisible(false, true); // only its UI: its Update polls Escape
 
         //管理员面板
         CreateUI(eUIId.admin_main);
@@ -206,7 +206,7 @@ public class UIManager : MonoBehaviour
         //BigMap大地图
         CreateUI(eUIId.bigmap_main);
         UIBigMapMain uiBigMap = GetUI(eUIId.bigmap_main) as UIBigMapMain;
-        uiBigMap.SetVisible(false);
+        uiBigMap.SetVisible(false, true); // only its UI, as CloseBigMap: its Start maps the planets before the first open
 
         //科技转生
         CreateUI(eUIId.prestige_panel);
@@ -285,7 +285,7 @@ public class UIManager : MonoBehaviour
         {
             CreateUI(eUIId.common_confirm);
             UICommonConfirm uiMain = GetUI(eUIId.common_confirm) as UICommonConfirm;
-            uiMain.SetVisible(false);
+            uiMain.SetVisible(false, true); // only its UI: its Start lists the groups before the first open
         }
 
         {
