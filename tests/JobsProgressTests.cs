@@ -135,7 +135,7 @@ public class JobsProgressTests : IDisposable
         Assert.Equal("x" + reward, Text(UI + "UI_CommonReward_Main(Clone)/_containerUI/_txtRewardNum"));
         Assert.True(Player.Find(adv + "List/Card0/btnBegin").activeInHierarchy);
         Do("tap " + adv + "List/btnRefresh", "wait 1.5");
-        Assert.NotEqual("Refresh", Text(UI + "UI_Adventure_Main(Clone)/_txtResetLeftTime"));    // its cooldown runs
+        Assert.NotEqual("Refresh", Text(adv + "_txtResetLeftTime"));    // its cooldown runs
         Player.Stop();
     }
 

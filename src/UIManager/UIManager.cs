@@ -186,7 +186,7 @@ public class UIManager : MonoBehaviour
         //管理员面板
         CreateUI(eUIId.admin_main);
         _uiAdminMain = GetUI(eUIId.admin_main) as UIAdminMain;
-        _uiAdminMain.SetVisible(false);
+        _uiAdminMain.SetVisible(false, true); // only its UI: its Start finds the admin button before the first open
 
         //轨道管理
         CreateUI(eUIId.tracks_manager);
@@ -201,7 +201,7 @@ public class UIManager : MonoBehaviour
         //阶段突破
         CreateUI(eUIId.adventure_main);
         _uiAdventureMain = GetUI(eUIId.adventure_main) as UIAdventureMain;
-        _uiAdventureMain.SetVisible(false);
+        _uiAdventureMain.SetVisible(false, true); // only its UI: its Start reads its model before the first open
          
         //BigMap大地图
         CreateUI(eUIId.bigmap_main);

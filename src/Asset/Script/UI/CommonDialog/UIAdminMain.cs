@@ -49,7 +49,7 @@ public class UIAdminMain : UIBase {
 	private WorkerInfo m_modelCurOperatingWorker;
 	
 	// Use this for initialization
-	void Awake () {
+	void Start () {
 		m_uiAdminButton =
 			((UIRoot_Low) (UIManager.s_Instance.GetUI(UIManager.eUIId.homepage_main_low))).GetCPosButton()
 			.GetAdminButton();

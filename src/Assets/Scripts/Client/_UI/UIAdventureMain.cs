@@ -26,7 +26,7 @@ public class UIAdventureMain : UIBase
     Dictionary<int, int> m_lstRewardList = new Dictionary<int, int>();
 
     // Start is called before the first frame update
-    void Awake()
+    void Start()
     {
         m_modelAdventureInfo = Models.GetInstance().GetUserInfo().GetAdventure();
 
