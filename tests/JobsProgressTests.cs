@@ -196,7 +196,7 @@ public class JobsProgressTests : IDisposable
     }
 
     // With 2 talent points of the first link in the save: the first talent is unlocked for 1 point, and
-    // its next level (2 points) is refused with the 1 point left.
+    // its next level (2 points) is refused with the 1 point left (toast).
     [Fact]
     public void TalentIsUpgradedWithPointsAndRefusedWithout()
     {
@@ -212,6 +212,7 @@ public class JobsProgressTests : IDisposable
         Do("tap " + tree + "UpgradePanel/_containerUI/btnUpgrade");
         Assert.Equal("Level: 1", Text(tree + "UpgradePanel/_txtLevel"));
         Assert.Equal(1, ScienceTree.GetInstance().GetSkillPoint(1));
+        Assert.Equal("Not enough talent points", UIMsgBox.GetInstance()._txtMsgOnlyOk.text);
         Player.Stop();
     }
 
