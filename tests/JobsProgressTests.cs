@@ -118,7 +118,7 @@ public class JobsProgressTests : IDisposable
         Player.Stop();
     }
 
-    // An adventure card begins, an ad takes 30 s off its 10 s, its reward (cash) is collected with the reward panel; the list is refreshed.
+    // An adventure card begins, an ad takes 30 s off its 10 s, its reward (cash) is collected with the reward panel; the list is refreshed, and not again during its cooldown.
     [Fact]
     public void AdventureBeginsIsSpedUpByAnAdAndCollected()
     {
@@ -136,6 +136,8 @@ public class JobsProgressTests : IDisposable
         Assert.True(Player.Find(adv + "List/Card0/btnBegin").activeInHierarchy);
         Do("tap " + adv + "List/btnRefresh", "wait 1.5");
         Assert.NotEqual("Refresh", Text(adv + "_txtResetLeftTime"));    // its cooldown runs
+        Do("tap " + adv + "List/btnRefresh");
+        Assert.Equal("Not ready yet, please wait", UIMsgBox.GetInstance()._txtMsgOnlyOk.text);
         Player.Stop();
     }
 
@@ -233,6 +235,19 @@ public class JobsProgressTests : IDisposable
         Assert.Equal(UFOStatus.Empty, ufo.GetState());
         Assert.Equal(2, ufo.GetCount());
         Assert.Empty(Models.GetInstance().GetUserInfo().GetItems());
+        Player.Stop();
+    }
+
+    // The second admin (20 coins) is refused with 19 coins: a toast, no admin, no coins taken.
+    [Fact]
+    public void AdminHireRefusedWhenCoinsAreShort()
+    {
+        Start();
+        ReachLevel2();
+        Do("tap UI_LOW(Activity)/CPos/AdminButton/btnOpenAdminMain", "tap " + ADMIN + "btnBuy", "tap " + ADMIN + "btnBuy");
+        Assert.Equal("Not enough coins", UIMsgBox.GetInstance()._txtMsgOnlyOk.text);
+        Assert.Single(MapManager.GetInstance().GetCurDistrict().GetWorkerList());
+        Assert.Equal("19", Text(COINS));
         Player.Stop();
     }
 }
