@@ -174,6 +174,8 @@ public class JobsProgressTests : IDisposable
         Do("tap UI(Activity)/Buffs/Buff1", "wait 1.5");
         Assert.Equal("2.0x Income\n\n2.0x Income", Text(UI + "UI_BuffDetails_Main(Clone)/_txtCoin_Value"));
         Assert.Equal("2.0x Speed\n\n2.0x Speed", Text(UI + "UI_BuffDetails_Main(Clone)/_txtSpeed_Value"));
+        Do("tap " + UI + "UI_BuffDetails_Main(Clone)/_containerUI/btnExit");
+        Assert.Null(Player.Find(UI + "UI_BuffDetails_Main(Clone)"));
         Player.Stop();
     }
 
