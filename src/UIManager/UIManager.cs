@@ -186,7 +186,7 @@ public class UIManager : MonoBehaviour
         //管理员面板
         CreateUI(eUIId.admin_main);
         _uiAdminMain = GetUI(eUIId.admin_main) as UIAdminMain;
-        _uiAdminMain.SetVisible(false);
+        _uiAdminMain.SetVisible(false, true); // only its UI: its Start finds the admin button before the first open
 
         //轨道管理
         CreateUI(eUIId.tracks_manager);
@@ -201,12 +201,12 @@ public class UIManager : MonoBehaviour
         //阶段突破
         CreateUI(eUIId.adventure_main);
         _uiAdventureMain = GetUI(eUIId.adventure_main) as UIAdventureMain;
-        _uiAdventureMain.SetVisible(false);
+        _uiAdventureMain.SetVisible(false, true); // only its UI: its Start reads its model before the first open
          
         //BigMap大地图
         CreateUI(eUIId.bigmap_main);
         UIBigMapMain uiBigMap = GetUI(eUIId.bigmap_main) as UIBigMapMain;
-        uiBigMap.SetVisible(false);
+        uiBigMap.SetVisible(false, true); // only its UI, as CloseBigMap: its Start maps the planets before the first open
 
         //科技转生
         CreateUI(eUIId.prestige_panel);
@@ -285,7 +285,7 @@ public class UIManager : MonoBehaviour
         {
             CreateUI(eUIId.common_confirm);
             UICommonConfirm uiMain = GetUI(eUIId.common_confirm) as UICommonConfirm;
-            uiMain.SetVisible(false);
+            uiMain.SetVisible(false, true); // only its UI: its Start lists the groups before the first open
         }
 
         {
