@@ -233,7 +233,7 @@ public class UIManager : MonoBehaviour
         // 解锁工人界面
         CreateUI(eUIId.unlock_new_level);
         _uiNewLevel = GetUI(eUIId.unlock_new_level) as UIUnlockNewLevel;
-        _uiNewLevel.SetVisible(false);
+        _uiNewLevel.SetVisible(false, true);
           
         // UFO音效图标界面
         CreateUI(eUIId.ufo_main );

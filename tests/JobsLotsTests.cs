@@ -1,0 +1,191 @@
+// Jobs "Vehicles on the lots": shop, boxes, merging, the track, recycling, level-ups, research; through the Player.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class JobsLotsTests : IDisposable
+{
+    const string COINS = "UI_LOW(Activity)/Dps/_txtCurTotalCoin";
+    const string CASH = "UI(Activity)/Top/Cash/Text";
+    const string SHOP = "UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)";
+    const string BUY = SHOP + "/_goCounterList/preVehicleCounter(Clone)/btnBuy";
+    const string MSG = "UI(Activity)/_containerUI/MsgBox/_txtMsgOnlyOk";
+
+    public JobsLotsTests()
+    {
+        Player.Start(Path.Combine(Path.GetTempPath(), "lots-test-" + Guid.NewGuid().ToString("N")));
+    }
+
+    // A run ends as the app does: the SDK's static events forget the game's handlers.
+    public void Dispose()
+    {
+        Player.Stop();
+        Engine.Reset();
+        foreach (Type t in new[] { typeof(BELNERENIronSourceManager), typeof(IronSourceEvents) })
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            {
+                f.SetValue(null, null);
+            }
+        }
+    }
+
+    static void Do(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            Player.Command(line);
+        }
+    }
+
+    static string Text(string path)
+    {
+        GameObject go = Player.Find(path);
+        return go == null ? null : go.GetComponent<Text>().text;
+    }
+
+    static Plane PlaneOn(int lot)
+    {
+        GameObject go = Player.Find("ParkingLot/Lot" + lot + "/prePlane(Clone)");
+        return go == null ? null : go.GetComponent<Plane>();
+    }
+
+    // Buys n vehicles of the first level in the shop, closes it and lets the boxes open.
+    static void Buy(int n)
+    {
+        Do("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe");
+        for (int i = 0; i < n; i++)
+        {
+            Do("tap " + BUY);
+        }
+        Do("tap " + SHOP + "/_containerUI/btnClose", "wait 7");
+    }
+
+    // Job 5: the shop sells with planet coins at a rising price; with every lot taken it refuses with a message.
+    [Fact]
+    public void ShopBuysWithCoinsUntilTheLotsAreFull()
+    {
+        Do("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "tap " + BUY);
+        Assert.Equal("40", Text(COINS));
+        Assert.Equal("11", Text(SHOP + "/_goCounterList/preVehicleCounter(Clone)/_txtPrice"));
+        Assert.Equal(Main.ePlaneStatus.treasure_box, PlaneOn(0).GetPlaneStatus());
+        Do("tap " + BUY, "tap " + BUY, "tap " + BUY, "tap " + BUY);
+        Assert.Equal("4", Text(COINS));
+        Assert.Equal("No free parking lot", Text(MSG));
+    }
+
+    // Job 5: coins short: refused with a message, nothing bought.
+    [Fact]
+    public void ShopRefusesWhenCoinsAreShort()
+    {
+        Buy(4);
+        Do("drag ParkingLot/Lot0 RecycleBox", "tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "tap " + BUY);
+        Assert.Equal("4", Text(COINS));
+        Assert.Equal("Not enough coins", Text(MSG));
+        Assert.Null(PlaneOn(0));
+    }
+
+    // Job 9: the recommended buy places a vehicle on a lot for its coins.
+    [Fact]
+    public void RecommendedBuyPlacesAVehicle()
+    {
+        Do("tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "wait 1");
+        Assert.Equal("40", Text(COINS));
+        Assert.Equal(Main.ePlaneStatus.idle, PlaneOn(0).GetPlaneStatus());
+        Assert.Equal("11", Text("UI_LOW(Activity)/CPos/RecommendButton/_txtPrice"));
+    }
+
+    // Job 10: a bought box opens when tapped, long before it would open by itself.
+    [Fact]
+    public void TappedBoxOpens()
+    {
+        Do("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "tap " + BUY, "wait 1.5");
+        Assert.Equal(Main.ePlaneStatus.treasure_box, PlaneOn(0).GetPlaneStatus());
+        Do("tap ParkingLot/Lot0", "wait 1");
+        Assert.Equal(Main.ePlaneStatus.idle, PlaneOn(0).GetPlaneStatus());
+    }
+
+    // Job 10: a box left alone opens by itself.
+    [Fact]
+    public void BoxOpensByItself()
+    {
+        Do("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "tap " + BUY, "wait 8");
+        Assert.Equal(Main.ePlaneStatus.idle, PlaneOn(0).GetPlaneStatus());
+    }
+
+    // Jobs 11 and 15: two level-1 vehicles merge into level 2; the track levels up (new lot, cash bonus, panel).
+    [Fact]
+    public void MergeLevelsUpTheTrack()
+    {
+        Buy(3);
+        Do("drag ParkingLot/Lot0 ParkingLot/Lot1", "wait 1.5");
+        Assert.Null(PlaneOn(0));
+        Assert.Equal(2, PlaneOn(1).GetLevel());
+        Assert.Equal(2, MapManager.GetInstance().GetCurDistrict().GetLevel());
+        Assert.NotNull(Player.Find("ParkingLot/Lot4"));
+        Assert.Equal("5", Text(CASH));
+        Assert.Equal("+5", Text("UI(Activity)/_containerUI/UI_NewLevel(Clone)/_containerUI/Gains/Cash/_txtNum"));
+    }
+
+    // Job 11: a vehicle moves to an empty lot, and two of different levels swap.
+    [Fact]
+    public void MoveAndSwap()
+    {
+        Buy(3);
+        Do("drag ParkingLot/Lot0 ParkingLot/Lot1", "wait 1.5", "drag ParkingLot/Lot2 ParkingLot/Lot0", "wait 1.5");
+        Assert.Null(PlaneOn(2));
+        Assert.Equal(1, PlaneOn(0).GetLevel());
+        Do("drag ParkingLot/Lot0 ParkingLot/Lot1", "wait 1.5");
+        Assert.Equal(2, PlaneOn(0).GetLevel());
+        Assert.Equal(1, PlaneOn(1).GetLevel());
+    }
+
+    // Job 12: a vehicle sent onto the track earns coins each lap; tapping its lot calls it back.
+    [Fact]
+    public void VehicleOnTheTrackEarnsAndComesBack()
+    {
+        Buy(1);
+        Do("drag ParkingLot/Lot0 StartBelt", "wait 1");
+        Assert.Equal(Main.ePlaneStatus.running_on_airline, Player.Find("RunningPlanes/prePlane(Clone)").GetComponent<Plane>().GetPlaneStatus());
+        Assert.Equal("1/2", Player.Find("StartBelt/RunningNum").GetComponent<TextMesh>().text);
+        Do("wait 10");
+        Assert.True(int.Parse(Text(COINS)) > 40);
+        Do("tap ParkingLot/Lot0", "wait 2");
+        Assert.Equal(Main.ePlaneStatus.idle, PlaneOn(0).GetPlaneStatus());
+        Assert.Equal("0/2", Player.Find("StartBelt/RunningNum").GetComponent<TextMesh>().text);
+    }
+
+    // Job 12: the track takes only its capacity; one more is refused with a message.
+    [Fact]
+    public void FullTrackRefuses()
+    {
+        Buy(3);
+        Do("drag ParkingLot/Lot0 StartBelt", "drag ParkingLot/Lot1 StartBelt", "drag ParkingLot/Lot2 StartBelt", "wait 1");
+        Assert.Equal("2/2", Player.Find("StartBelt/RunningNum").GetComponent<TextMesh>().text);
+        Assert.Equal(Main.ePlaneStatus.idle, PlaneOn(2).GetPlaneStatus());
+        Assert.Equal("The track is full", Text(MSG));
+    }
+
+    // Job 13: a vehicle dropped on the recycle box is gone, without refund.
+    [Fact]
+    public void RecycleRemovesAVehicle()
+    {
+        Buy(1);
+        Do("drag ParkingLot/Lot0 RecycleBox", "wait 1");
+        Assert.Null(PlaneOn(0));
+        Assert.Empty(MapManager.GetInstance().GetCurDistrict().GetModelTrackInfo().GetAutomobiles());
+        Assert.Equal("40", Text(COINS));
+    }
+
+    // Job 14: free boxes drop on their own onto free lots.
+    [Fact]
+    public void FreeBoxesDrop()
+    {
+        Do("wait 25");
+        Assert.NotNull(PlaneOn(0));
+    }
+}
