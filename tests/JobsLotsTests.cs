@@ -15,9 +15,11 @@ public class JobsLotsTests : IDisposable
     const string BUY = SHOP + "/_goCounterList/preVehicleCounter(Clone)/btnBuy";
     const string MSG = "UI(Activity)/_containerUI/MsgBox/_txtMsgOnlyOk";
 
+    readonly string m_Folder = Path.Combine(Path.GetTempPath(), "lots-test-" + Guid.NewGuid().ToString("N"));
+
     public JobsLotsTests()
     {
-        Player.Start(Path.Combine(Path.GetTempPath(), "lots-test-" + Guid.NewGuid().ToString("N")));
+        Player.Start(m_Folder);
     }
 
     // A run ends as the app does: the SDK's static events forget the game's handlers.
@@ -181,11 +183,16 @@ public class JobsLotsTests : IDisposable
         Assert.Equal("40", Text(COINS));
     }
 
-    // Job 14: free boxes drop on their own onto free lots.
+    // Job 14: once the first guide is over (it holds the drops back), free boxes drop on their own onto free lots.
     [Fact]
     public void FreeBoxesDrop()
     {
-        Do("wait 25");
-        Assert.NotNull(PlaneOn(0));
+        Models.GetInstance().GetUserInfo().GetGuide().SetGuideCount((int)UnityEngine.Object.FindObjectOfType<UIGuideFirstIn>().m_eGuidId, -1);
+        Player.Stop();
+        Engine.Reset();
+        Player.Start(m_Folder);
+        Do("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "tap " + SHOP + "/_containerUI/btnClose", "wait 12");
+        Assert.Equal(Main.ePlaneStatus.treasure_box, PlaneOn(0).GetPlaneStatus());
+        Assert.Equal("50", Text(COINS));
     }
 }

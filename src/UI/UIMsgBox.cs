@@ -24,7 +24,7 @@ public class UIMsgBox : UIBase
     void Awake()
     {
         s_Instance = this;
-        SetVisible(false);
+        SetVisible(false, true);
     }
     void Start()
     {
