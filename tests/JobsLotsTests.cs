@@ -67,6 +67,20 @@ public class JobsLotsTests : IDisposable
         Do("tap " + SHOP + "/_containerUI/btnClose", "wait 7");
     }
 
+    // Taps the named button inside the n-th row of type T of the open shop.
+    static void TapRow<T>(int n, string button) where T : Component
+    {
+        Engine.Tap(Player.Find(SHOP).GetComponentsInChildren<T>()[n].GetComponentsInChildren<Button>().First(b => b.name == button).gameObject);
+    }
+
+    // Four level-1 vehicles merged into one of level 3 (track level 3, on Lot3), sent round the track to earn coins.
+    static void ReachLevel3()
+    {
+        Buy(4);
+        Do("drag ParkingLot/Lot0 ParkingLot/Lot1", "wait 2", "drag ParkingLot/Lot2 ParkingLot/Lot3", "wait 2", "drag ParkingLot/Lot1 ParkingLot/Lot3", "wait 2");
+        Do("drag ParkingLot/Lot3 StartBelt", "wait 40", "tap UI_LOW(Activity)/CPos/btnOpenTanGeChe");
+    }
+
     // Job 5: the shop sells with planet coins at a rising price; with every lot taken it refuses with a message.
     [Fact]
     public void ShopBuysWithCoinsUntilTheLotsAreFull()
@@ -119,7 +133,8 @@ public class JobsLotsTests : IDisposable
         Assert.Equal(Main.ePlaneStatus.idle, PlaneOn(0).GetPlaneStatus());
     }
 
-    // Jobs 11 and 15: two level-1 vehicles merge into level 2; the track levels up (new lot, cash bonus, panel).
+    // Jobs 11 and 15: two level-1 vehicles merge into level 2; the track levels up (new lot, cash bonus, panel closed
+    // by a tap once its 3 s on the clock are over).
     [Fact]
     public void MergeLevelsUpTheTrack()
     {
@@ -131,6 +146,9 @@ public class JobsLotsTests : IDisposable
         Assert.NotNull(Player.Find("ParkingLot/Lot4"));
         Assert.Equal("5", Text(CASH));
         Assert.Equal("+5", Text("UI(Activity)/_containerUI/UI_NewLevel(Clone)/_containerUI/Gains/Cash/_txtNum"));
+        System.Threading.Thread.Sleep(3000);
+        Do("wait 1.1", "tap ParkingLot/Lot3");
+        Assert.False(Player.Find("UI(Activity)/_containerUI/UI_NewLevel(Clone)/_containerUI").activeSelf);
     }
 
     // Job 11: a vehicle moves to an empty lot, and two of different levels swap.
@@ -194,5 +212,68 @@ public class JobsLotsTests : IDisposable
         Do("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "tap " + SHOP + "/_containerUI/btnClose", "wait 12");
         Assert.Equal(Main.ePlaneStatus.treasure_box, PlaneOn(0).GetPlaneStatus());
         Assert.Equal("50", Text(COINS));
+    }
+
+    // Job 6: the two highest vehicles sell for cash.
+    [Fact]
+    public void ShopSellsTheHighestForCash()
+    {
+        Buy(2);
+        Do("drag ParkingLot/Lot0 ParkingLot/Lot1", "wait 2", "tap UI_LOW(Activity)/CPos/btnOpenTanGeChe");
+        TapRow<UIVehicleCounter>(1, "btnBuy");
+        Assert.Equal("3", Text(CASH));
+        Assert.Equal(2, PlaneOn(0).GetLevel());
+    }
+
+    // Job 7: buying the highest coin vehicle (level 1: level 2 sells for cash, 3 waits for research) offers a free level-up; paying cash lifts the new vehicle a level.
+    [Fact]
+    public void RandomLevelUpWithCash()
+    {
+        ReachLevel3();
+        TapRow<UIVehicleCounter>(0, "btnBuy");
+        Do("tap UI(Activity)/_containerUI/UI_RandomLevelUp_Main(Clone)/_containerUI/btnUseCash", "wait 2");
+        Assert.Equal(2, PlaneOn(0).GetLevel());
+        Assert.Equal("10", Text(CASH));
+    }
+
+    // Job 16: an energy-lock research row: begun for coins, shortened by an ad, finished with cash, completed.
+    [Fact]
+    public void ResearchBeginsSpeedsUpAndCompletes()
+    {
+        ReachLevel3();
+        EnergyLockInfo info = MapManager.GetInstance().GetCurDistrict().GetModelTrackInfo().GetEnergyLockInfos()[2];
+        Assert.Equal(EnergyLockStatus.can_operate, info.GetStaus());
+        int coins = int.Parse(Text(COINS));
+        TapRow<ResearchCounter>(0, "btnBeginUnlocking");
+        Do("tap UI(Activity)/_containerUI/MsgBox/_containerUI/YesNo/btnYes");
+        Assert.Equal(EnergyLockStatus.unlocking, info.GetStaus());
+        Assert.Equal(coins - 60, int.Parse(Text(COINS)));
+        DateTime end = info.GetUnlockEndTime();
+        TapRow<ResearchCounter>(0, "btnWatchAds");
+        Do("wait 1");
+        Assert.Equal(end.AddSeconds(-5), info.GetUnlockEndTime());
+        TapRow<ResearchCounter>(0, "btnUseCash");
+        Assert.Equal(EnergyLockStatus.can_complete, info.GetStaus());
+        TapRow<ResearchCounter>(0, "btnFinallyCompleted");
+        Assert.Equal(EnergyLockStatus.completed, info.GetStaus());
+        Assert.Equal("14", Text(CASH));
+    }
+
+    // Job 8: on a level-2 track a vehicle turns free for an ad 10 s (clock) after the start; the ad drops it and its panel shows.
+    [Fact]
+    public void FreeVehicleForAnAd()
+    {
+        Buy(2);
+        Do("drag ParkingLot/Lot0 ParkingLot/Lot1", "wait 2");
+        System.Threading.Thread.Sleep(10000);
+        Do("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe");
+        int level = TanGeChe.GetInstance().GetFreeAutoLevel();
+        TapRow<UIVehicleCounter>(level - 1, "btnBuy");
+        Do("wait 1");
+        Assert.True(Player.Find("UI(Activity)/_containerUI/UI_GetFreeAuto_Main(Clone)/_containerUI").activeInHierarchy);
+        Do("tap UI(Activity)/_containerUI/UI_GetFreeAuto_Main(Clone)/_containerUI/btnClose", "wait 2");
+        Assert.False(Player.Find("UI(Activity)/_containerUI/UI_GetFreeAuto_Main(Clone)/_containerUI").activeInHierarchy);
+        Assert.Equal(level, PlaneOn(0).GetLevel());
+        Assert.Equal("29", Text(COINS));
     }
 }
