@@ -225,6 +225,20 @@ public class JobsLotsTests : IDisposable
         Assert.Equal(2, PlaneOn(0).GetLevel());
     }
 
+    // Job 6: cash short: refused with a message, nothing bought.
+    [Fact]
+    public void CashBuyRefusedWhenCashIsShort()
+    {
+        Buy(2);
+        Do("drag ParkingLot/Lot0 ParkingLot/Lot1", "wait 2", "tap UI_LOW(Activity)/CPos/btnOpenTanGeChe");
+        TapRow<UIVehicleCounter>(1, "btnBuy");
+        TapRow<UIVehicleCounter>(1, "btnBuy");
+        TapRow<UIVehicleCounter>(1, "btnBuy");
+        Assert.Equal("1", Text(CASH));
+        Assert.Equal("Not enough cash", Text(MSG));
+        Assert.Null(PlaneOn(3));
+    }
+
     // Job 7: buying the highest coin vehicle (level 1: level 2 sells for cash, 3 waits for research) offers a free level-up; paying cash lifts the new vehicle a level.
     [Fact]
     public void RandomLevelUpWithCash()
@@ -275,5 +289,28 @@ public class JobsLotsTests : IDisposable
         Assert.False(Player.Find("UI(Activity)/_containerUI/UI_GetFreeAuto_Main(Clone)/_containerUI").activeInHierarchy);
         Assert.Equal(level, PlaneOn(0).GetLevel());
         Assert.Equal("29", Text(COINS));
+    }
+
+    // Job 7: the offer taken by watching an ad lifts the vehicle for no cash.
+    [Fact]
+    public void RandomLevelUpWithAnAd()
+    {
+        ReachLevel3();
+        TapRow<UIVehicleCounter>(0, "btnBuy");
+        Do("tap UI(Activity)/_containerUI/UI_RandomLevelUp_Main(Clone)/_containerUI/btnWatchAds", "wait 2");
+        Assert.Equal(2, PlaneOn(0).GetLevel());
+        Assert.Equal("15", Text(CASH));
+    }
+
+    // Job 7: the offer closed leaves the vehicle as bought and closes the shop too.
+    [Fact]
+    public void RandomLevelUpClosed()
+    {
+        ReachLevel3();
+        TapRow<UIVehicleCounter>(0, "btnBuy");
+        Do("tap UI(Activity)/_containerUI/UI_RandomLevelUp_Main(Clone)/_containerUI/btnClose", "wait 2");
+        Assert.Equal(1, PlaneOn(0).GetLevel());
+        Assert.False(Player.Find(SHOP + "/_containerUI").activeInHierarchy);
+        Assert.False(Player.Find("UI(Activity)/_containerUI/UI_RandomLevelUp_Main(Clone)").activeSelf);
     }
 }
