@@ -73,12 +73,17 @@ public class JobsLotsTests : IDisposable
         Engine.Tap(Player.Find(SHOP).GetComponentsInChildren<T>()[n].GetComponentsInChildren<Button>().First(b => b.name == button).gameObject);
     }
 
-    // Four level-1 vehicles merged into one of level 3 (track level 3, on Lot3), sent round the track to earn coins.
-    static void ReachLevel3()
+    // Four level-1 vehicles merged into one of level 3 (track level 3, on Lot3), sent round the track to earn coins
+    // (or not); then the shop opens.
+    static void ReachLevel3(bool earn = true)
     {
         Buy(4);
         Do("drag ParkingLot/Lot0 ParkingLot/Lot1", "wait 2", "drag ParkingLot/Lot2 ParkingLot/Lot3", "wait 2", "drag ParkingLot/Lot1 ParkingLot/Lot3", "wait 2");
-        Do("drag ParkingLot/Lot3 StartBelt", "wait 40", "tap UI_LOW(Activity)/CPos/btnOpenTanGeChe");
+        if (earn)
+        {
+            Do("drag ParkingLot/Lot3 StartBelt", "wait 40");
+        }
+        Do("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe");
     }
 
     // Job 5: the shop sells with planet coins at a rising price; with every lot taken it refuses with a message.
@@ -312,5 +317,38 @@ public class JobsLotsTests : IDisposable
         Assert.Equal(1, PlaneOn(0).GetLevel());
         Assert.False(Player.Find(SHOP + "/_containerUI").activeInHierarchy);
         Assert.False(Player.Find("UI(Activity)/_containerUI/UI_RandomLevelUp_Main(Clone)").activeSelf);
+    }
+
+    // Job 16: a research begun with too few coins is refused with a message; the row stays as it was.
+    [Fact]
+    public void ResearchRefusedWhenCoinsAreShort()
+    {
+        ReachLevel3(false);
+        TapRow<ResearchCounter>(0, "btnBeginUnlocking");
+        Do("tap UI(Activity)/_containerUI/MsgBox/_containerUI/YesNo/btnYes");
+        Assert.Equal(EnergyLockStatus.can_operate, MapManager.GetInstance().GetCurDistrict().GetModelTrackInfo().GetEnergyLockInfos()[2].GetStaus());
+        Assert.Equal("4", Text(COINS));
+        Assert.Equal("Not enough coins", Text(MSG));
+    }
+
+    // Job 11: two level-3 vehicles do not merge while the energy lock above them is not researched; a box says so,
+    // and its button opens the shop.
+    [Fact]
+    public void MergeBlockedByEnergyLock()
+    {
+        ReachLevel3();
+        Do("tap ParkingLot/Lot3", "wait 2");
+        for (int i = 0; i < 4; i++)
+        {
+            TapRow<UIVehicleCounter>(0, "btnBuy");
+        }
+        Do("tap " + SHOP + "/_containerUI/btnClose", "wait 7");
+        Do("drag ParkingLot/Lot0 ParkingLot/Lot1", "wait 2", "drag ParkingLot/Lot2 ParkingLot/Lot4", "wait 2", "drag ParkingLot/Lot1 ParkingLot/Lot4", "wait 2");
+        Do("drag ParkingLot/Lot4 ParkingLot/Lot3", "wait 2");
+        Assert.Equal(3, PlaneOn(3).GetLevel());
+        Assert.Equal(3, PlaneOn(4).GetLevel());
+        Assert.Equal("Research this energy lock before merging", Text("UI(Activity)/_containerUI/UI_Common_Confirm(Clone)/_txtDesc"));
+        Do("tap UI(Activity)/_containerUI/UI_Common_Confirm(Clone)/_containerUI/Common/btnConfirm");
+        Assert.True(Player.Find(SHOP + "/_containerUI").activeInHierarchy);
     }
 }
