@@ -139,7 +139,7 @@ public class JobsLotsTests : IDisposable
     }
 
     // Jobs 11 and 15: two level-1 vehicles merge into level 2; the track levels up (new lot, cash bonus, panel closed
-    // by a tap once its 3 s on the clock are over).
+    // by a tap once its 3 s on the clock are over, then the new lot's flag).
     [Fact]
     public void MergeLevelsUpTheTrack()
     {
@@ -154,6 +154,7 @@ public class JobsLotsTests : IDisposable
         System.Threading.Thread.Sleep(3000);
         Do("wait 1.1", "tap ParkingLot/Lot3");
         Assert.False(Player.Find("UI(Activity)/_containerUI/UI_NewLevel(Clone)/_containerUI").activeSelf);
+        Assert.NotNull(Player.Find("ParkingLot/Lot4").GetComponentInChildren<LotFlag>());
     }
 
     // Job 11: a vehicle moves to an empty lot, and two of different levels swap.
