@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -22,18 +21,11 @@ public class JobsLotsTests : IDisposable
         Player.Start(m_Folder);
     }
 
-    // A run ends as the app does: the SDK's static events forget the game's handlers.
+    // A run ends as the app does.
     public void Dispose()
     {
         Player.Stop();
         Engine.Reset();
-        foreach (Type t in new[] { typeof(BELNERENIronSourceManager), typeof(IronSourceEvents) })
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-            {
-                f.SetValue(null, null);
-            }
-        }
     }
 
     static void Do(params string[] lines)
@@ -245,7 +237,8 @@ public class JobsLotsTests : IDisposable
         Assert.Null(PlaneOn(3));
     }
 
-    // Job 7: buying the highest coin vehicle (level 1: level 2 sells for cash, 3 waits for research) offers a free level-up; paying cash lifts the new vehicle a level.
+    // Job 7: buying the highest coin vehicle (level 1: level 2 sells for cash, 3 waits for research) offers a free
+    // level-up; paying cash lifts the new vehicle a level.
     [Fact]
     public void RandomLevelUpWithCash()
     {
@@ -279,7 +272,8 @@ public class JobsLotsTests : IDisposable
         Assert.Equal("14", Text(CASH));
     }
 
-    // Job 8: on a level-2 track a vehicle turns free for an ad 10 s (clock) after the start; the ad drops it and its panel shows.
+    // Job 8: on a level-2 track a vehicle turns free for an ad 10 s (clock) after the start; the ad drops it and its
+    // panel shows.
     [Fact]
     public void FreeVehicleForAnAd()
     {
