@@ -342,7 +342,7 @@ public class JobsLotsTests : IDisposable
         Do("drag ParkingLot/Lot4 ParkingLot/Lot3", "wait 2");
         Assert.Equal(3, PlaneOn(3).GetLevel());
         Assert.Equal(3, PlaneOn(4).GetLevel());
-        Assert.Equal("Research this energy lock before merging", Text("UI(Activity)/_containerUI/UI_Common_Confirm(Clone)/_txtDesc"));
+        Assert.Equal("Research this energy lock before merging", Text("UI(Activity)/_containerUI/UI_Common_Confirm(Clone)/_containerUI/Common/_txtDesc"));
         Do("tap UI(Activity)/_containerUI/UI_Common_Confirm(Clone)/_containerUI/Common/btnConfirm");
         Assert.True(Player.Find(SHOP + "/_containerUI").activeInHierarchy);
     }
