@@ -1,45 +1,21 @@
 // Jobs "Vehicles on the lots": shop, boxes, merging, the track, recycling, level-ups, research; through the Player.
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class JobsLotsTests : IDisposable
+public class JobsLotsTests : PlayerRun
 {
-    const string COINS = "UI_LOW(Activity)/Dps/_txtCurTotalCoin";
-    const string CASH = "UI(Activity)/Top/Cash/Text";
     const string SHOP = "UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)";
     const string BUY = SHOP + "/_goCounterList/preVehicleCounter(Clone)/btnBuy";
     const string MSG = "UI(Activity)/_containerUI/MsgBox/_txtMsgOnlyOk";
 
-    readonly string m_Folder = Path.Combine(Path.GetTempPath(), "lots-test-" + Guid.NewGuid().ToString("N"));
+    readonly string m_Folder;
 
     public JobsLotsTests()
     {
-        Player.Start(m_Folder);
-    }
-
-    // A run ends as the app does.
-    public void Dispose()
-    {
-        Player.Stop();
-        Engine.Reset();
-    }
-
-    static void Do(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            Player.Command(line);
-        }
-    }
-
-    static string Text(string path)
-    {
-        GameObject go = Player.Find(path);
-        return go == null ? null : go.GetComponent<Text>().text;
+        m_Folder = Start();
     }
 
     static Plane PlaneOn(int lot)

@@ -1,41 +1,17 @@
 // Map, planets, prestige: the big map, unlocking and entering tracks and planets, the loading bar,
 // offline profit collected in bulk, ad boosts and prestige, through the Player.
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-public class JobsMapTests : IDisposable
+public class JobsMapTests : PlayerRun
 {
     const string MAP = "UI(Activity)/_containerUI/UI_BigMap_Main(Clone)/_containerUI/";
     const string CONFIRM = "UI(Activity)/_containerUI/UI_Common_Confirm(Clone)/_containerUI/UnlockPlanet/btnUnlock";
-    const string COINS = "UI_LOW(Activity)/Dps/_txtCurTotalCoin";
     const string TOAST = "UI(Activity)/_containerUI/MsgBox/_txtMsgOnlyOk";
     const string LOADING = "UILoading/_containerUI/_imgProgressBar";
     const string PRESTIGE = "UI(Activity)/_containerUI/UI_Prestige(Clone)/_containerUI/";
-
-    public void Dispose()
-    {
-        Player.Stop();
-    }
-
-    static void Start()
-    {
-        Player.Start(Path.Combine(Path.GetTempPath(), "jobs-map-" + Guid.NewGuid().ToString("N")));
-    }
-
-    static string Text(string path)
-    {
-        return Player.Find(path).GetComponent<Text>().text;
-    }
-
-    static void Tap(string path)
-    {
-        Assert.NotNull(Player.Find(path));
-        Player.Command("tap " + path);
-    }
 
     static District Track(int id)
     {

@@ -1,61 +1,18 @@
 // Progress systems (jobs 22-27): science tree, adventure cards, UFO, admins, item bag and buffs, tasks,
 // played through the Player in a fresh save folder and read through the game's Text and models.
-using System;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class JobsProgressTests : IDisposable
+public class JobsProgressTests : PlayerRun
 {
     const string UI = "UI(Activity)/_containerUI/";
-
-    // A run ends as the app does: the SDK's static events forget the game's handlers.
-    public void Dispose()
-    {
-        Engine.Reset();
-        foreach (Type t in new[] { typeof(BELNERENIronSourceManager), typeof(IronSourceEvents) })
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-            {
-                f.SetValue(null, null);
-            }
-        }
-    }
-
-    // Starts a new player, whose save (config_default.json) is first arranged when asked.
-    static void Start(Action<JsonData> arrange = null)
-    {
-        string folder = Path.Combine(Path.GetTempPath(), "progress-test-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(folder);
-        if (arrange != null)
-        {
-            JsonData save = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Configs/config_default.json")));
-            arrange(save);
-            MTUtils.SaveJsonToFile(save, Path.Combine(folder, "mt.d0"), true);
-        }
-        Player.Start(folder);
-    }
-
-    static void Do(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            Player.Command(line);
-        }
-    }
 
     static string[] Texts(string path)
     {
         return Engine.AllObjects().Where(g => g.activeInHierarchy && Engine.PathOf(g) == path).Select(g => g.GetComponent<Text>().text).ToArray();
-    }
-
-    static string Text(string path)
-    {
-        return Player.Find(path).GetComponent<Text>().text;
     }
 
     const string ADMIN = UI + "UI_Admin_Main(Clone)/_containerUI/";
@@ -67,8 +24,6 @@ public class JobsProgressTests : IDisposable
             + " coins " + Text("UI_LOW(Activity)/Dps/_txtCurTotalCoin");
     }
 
-    const string COINS = "UI_LOW(Activity)/Dps/_txtCurTotalCoin";
-    const string CASH = "UI(Activity)/Top/Cash/Text";
     const string BIGMAP = "tap UI(Activity)/Bottom/_containerUI/btnBigMap";
     const string MAP = UI + "UI_BigMap_Main(Clone)/_containerUI/";
 

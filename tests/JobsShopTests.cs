@@ -2,37 +2,19 @@
 // the Player, read through the game's Text and models.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-public class JobsShopTests : IDisposable
+public class JobsShopTests : PlayerRun
 {
     const string MALL = "UI(Activity)/_containerUI/UI_ShoppinMall_Main(Clone)/_objContent/1/";
     const string SETTINGS = "UI(Activity)/_containerUI/UI_Setting_Main(Clone)/_containerUI/";
 
     public JobsShopTests()
     {
-        Player.Start(Path.Combine(Path.GetTempPath(), "jobs-shop-" + Guid.NewGuid().ToString("N")));
-    }
-
-    public void Dispose()
-    {
-        Player.Stop();
-    }
-
-    static string Text(string path)
-    {
-        return Player.Find(path).GetComponent<Text>().text;
-    }
-
-    static void Tap(string path)
-    {
-        Assert.NotNull(Player.Find(path));
-        Player.Command("tap " + path);
+        Start();
     }
 
     static double Cash()

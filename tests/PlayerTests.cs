@@ -1,31 +1,11 @@
 // The start: the Player's own scenes and commands in a fresh save folder, read through the game's Text.
-using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-public class PlayerTests : IDisposable
+public class PlayerTests : PlayerRun
 {
-    const string COINS = "UI_LOW(Activity)/Dps/_txtCurTotalCoin";
-    const string CASH = "UI(Activity)/Top/Cash/Text";
-
-    public void Dispose()
-    {
-        Player.Stop();
-    }
-
-    static string NewFolder()
-    {
-        return Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
-    }
-
-    static string Text(string path)
-    {
-        return Player.Find(path).GetComponent<Text>().text;
-    }
-
     // A new player starts on the first track with config_default.json's coins and cash, nothing logged as an error.
     [Fact]
     public void NewPlayerStartsOnTheFirstTrack()

@@ -1,23 +1,16 @@
 // Prefabs (Resources/Prefabs): panels opened through the buttons' prefab listeners, as the Player taps them.
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class PrefabTests : IDisposable
+public class PrefabTests : PlayerRun
 {
-    public void Dispose()
-    {
-        Engine.Reset();
-    }
-
     // Settings (top button) → Language: one row per language of the texts, built from preSettingLanguage.
     [Fact]
     public void SettingsButtonOpensTheLanguageList()
     {
-        Player.Start(Path.Combine(Path.GetTempPath(), "prefab-test-" + Guid.NewGuid().ToString("N")));
+        Player.Start(NewFolder());
         Player.Command("tap UI(Activity)/Top/_containerUI/btnSettings");
         Player.Command("tap UI(Activity)/_containerUI/UI_Setting_Main(Clone)/_containerUI/Settings/btnLanguage");
         string[] rows = Engine.AllObjects().Where(g => g.activeInHierarchy && g.name == "_txtLanguage" && g.transform.parent.name == "preSettingLanguage(Clone)")
