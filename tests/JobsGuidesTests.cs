@@ -1,3 +1,5 @@
+// Jobs "Guides and debug": the fresh-player guides (first-in, free vehicle), trigger tips and feature unlock,
+// the cheat panel; through the Player from a new player's start.
 using System;
 using System.IO;
 using System.Linq;
