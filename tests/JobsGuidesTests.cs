@@ -128,6 +128,23 @@ public class JobsGuidesTests : IDisposable
         Player.Stop();
     }
 
+    // With the coins for a first prestige, the prestige guide points at the top button, then at the panel's
+    // prestige button; the tap there ends the guide.
+    [Fact]
+    public void PrestigeGuideLeadsToTheFirstPrestige()
+    {
+        Player.Start(NewFolder());
+        UnityEngine.Object.FindObjectOfType<UIGuideFirstIn>().EndGuide();
+        UnityEngine.Object.FindObjectOfType<UIGuideFreeAuto>().EndGuide();
+        AccountSystem.GetInstance().SetCoin(1, 250);
+        Player.Command("wait 1");
+        Assert.True(UnityEngine.Object.FindObjectOfType<UIGuidePrestige>().IsDoing() && FingerShown());
+        Run("tap UI(Activity)/Top/_containerUI/btnPrestige", "wait 1", "tap UI(Activity)/_containerUI/UI_Prestige(Clone)/_containerUI/_groupNotMaxLevel/btnDoPrestige", "wait 1");
+        Assert.Equal(UIGuideBase.END_VALUE, GuideStep((Def.eGuideId)501));
+        Assert.Equal(1, MapManager.GetInstance().GetTrackById(11).GetPrestigeTimes());
+        Player.Stop();
+    }
+
     const string CHEAT = "DebugCanvas/DebugPanel/";
 
     static void Type(string input, string text)
