@@ -3,27 +3,12 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class JobsGuidesTests : IDisposable
+public class JobsGuidesTests : PlayerRun
 {
-    public void Dispose()
-    {
-        Engine.Reset();
-        foreach (Type t in new[] { typeof(BELNERENIronSourceManager), typeof(IronSourceEvents) })
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-            {
-                f.SetValue(null, null);
-            }
-        }
-    }
-
-    static string NewFolder() { return Path.Combine(Path.GetTempPath(), "guides-test-" + Guid.NewGuid().ToString("N")); }
-
     const string TAP_DIALOG = "tap UI(Activity)/_containerUI/UI_Dialog_Main(Clone)/_containerUI/btnTapMe";
     const string DIALOG_TEXT = "UI(Activity)/_containerUI/UI_Dialog_Main(Clone)/_containerUI/_txtDialogContent";
 
