@@ -21,6 +21,8 @@ public static class Scenes
     {
         Engine.RegisterScene("SceneManager", BuildLoader);
         Engine.RegisterScene("MainScene", BuildMain);
+        // The project's script execution order: MainController runs after every other script.
+        Engine.ExecutionOrder[typeof(MainController)] = 100;
     }
 
     static GameObject Make(string name, Transform parent = null, float x = 0, float y = 0)

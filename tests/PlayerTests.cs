@@ -1,6 +1,7 @@
 // The start: the Player's own scenes and commands in a fresh save folder, read through the game's Text.
 using System.IO;
 using System.Linq;
+using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -34,5 +35,29 @@ public class PlayerTests : PlayerRun
         File.Delete(Path.Combine(folder, "mt.d0"));
         Player.Start(folder);
         Assert.Equal("40", Text(COINS));
+    }
+
+    // Back an hour later with a vehicle on the track: the offline panel shows at the start, after the panels it
+    // closes have run their Start: the big map and the adventure cards open clean, Escape shows the exit panel.
+    [Fact]
+    public void AResumedGameWithOfflineEarningsOpensItsPanels()
+    {
+        string folder = Start();
+        Do("tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "drag ParkingLot/Lot0 StartBelt");
+        Player.Stop();
+        string save = Path.Combine(folder, "mt.d0");
+        JsonData data = MTUtils.LoadJsonFromFile(save, true);
+        data["planets"][0]["tracks"][0]["lastOnline"] = (long)data["planets"][0]["tracks"][0]["lastOnline"] - 3600;
+        MTUtils.SaveJsonToFile(data, save, true);
+        Player.Start(folder);
+        int logged = Debug.Logged.Count;
+        Assert.True(UIManager.GetInstance().GetUI(UIManager.eUIId.offline_profit).IsVisible());
+        Do("tap UI(Activity)/_containerUI/UI_OfflineProfit_Main(Clone)/_containerUI/btnCollect", "wait 2");
+        Do("tap UI(Activity)/Bottom/_containerUI/btnBigMap", "wait 1", "tap UI(Activity)/_containerUI/UI_BigMap_Main(Clone)/_containerUI/btnAdventure");
+        string cards = "UI(Activity)/_containerUI/UI_Adventure_Main(Clone)/_containerUI/List/Card0/";
+        Assert.True(Player.Find(cards + "btnBegin").activeInHierarchy);
+        Player.Command("key Escape");
+        Assert.Equal("Exit the game?", Text("UI(Activity)/_containerUI/UI_ExitGame(Clone)/_containerUI/_txtExitTitle"));
+        Assert.DoesNotContain(Debug.Logged.Skip(logged), l => l.Key == LogType.Exception);
     }
 }

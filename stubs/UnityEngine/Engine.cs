@@ -28,6 +28,10 @@ namespace UnityEngine
         /// <summary>Describe a component for the text screen (null when there is nothing to say).</summary>
         public static readonly List<Func<Component, string>> Describers = new List<Func<Component, string>>();
 
+        /// <summary>Script execution order by type (Unity's project setting): a higher order runs later in each
+        /// phase (Start, Update...); types not named are 0.</summary>
+        public static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
+
         /// <summary>Set by Application.Quit; the host ends the run.</summary>
         public static bool QuitRequested;
 
@@ -331,7 +335,8 @@ namespace UnityEngine
         {
             if (c is MonoBehaviour mb && !c.gameObject.m_Prefab)
             {
-                s_Behaviours.Add(mb);
+                int at = s_Behaviours.FindIndex(b => Order(b) > Order(mb));
+                s_Behaviours.Insert(at < 0 ? s_Behaviours.Count : at, mb);
                 if (s_BuildDepth > 0)
                 {
                     mb.m_Pending = true;
@@ -594,6 +599,11 @@ namespace UnityEngine
                     Call(mb, message);
                 }
             }
+        }
+
+        static int Order(MonoBehaviour mb)
+        {
+            return ExecutionOrder.TryGetValue(mb.GetType(), out int order) ? order : 0;
         }
 
         static void RunStarts()
