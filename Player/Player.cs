@@ -61,6 +61,9 @@ public static class Player
             case "tap" when words.Length == 2:
                 Act(words[1], go => Engine.Tap(go));
                 break;
+            case "type" when words.Length >= 2:
+                Act(words[1], go => Type(go, string.Join(" ", words.Skip(2))));
+                break;
             case "drag" when words.Length == 3:
                 Act(words[1], from => Act(words[2], to => Engine.DragObjects(from, to)));
                 break;
@@ -75,7 +78,7 @@ public static class Player
             case "quit":
                 return false;
             default:
-                Console.Error.WriteLine("commands: tap PATH | drag FROM TO | key NAME | wait SECONDS | screen | quit");
+                Console.Error.WriteLine("commands: tap PATH | type PATH TEXT | drag FROM TO | key NAME | wait SECONDS | screen | quit");
                 break;
         }
         return !Engine.QuitRequested;
@@ -90,6 +93,17 @@ public static class Player
             return;
         }
         act(go);
+    }
+
+    /// <summary>Types a text into an input field (its text, value-changed and end-edit events), then a frame runs.</summary>
+    static void Type(GameObject go, string text)
+    {
+        if (!UnityEngine.UI.UIHost.Type(go, text))
+        {
+            Console.Error.WriteLine("no input field " + Engine.PathOf(go));
+            return;
+        }
+        Engine.Step();
     }
 
     /// <summary>The phone leaves the game: pause, then quit (the game saves). The app's process ends

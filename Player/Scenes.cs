@@ -182,12 +182,19 @@ public static class Scenes
         // corner button shows the debug buttons, whose button opens the panel; all on a debug canvas drawn
         // over the game's UI (a debug build's scene).
         Cheat cheat = Add<Cheat>("Cheat");
-        cheat.uiCheatPanel = Panel(cheat, typeof(Cheat).GetFields().Where(f => f.Name != "uiCheatPanel" && f.Name != "_sprAirline"
+        cheat.uiCheatPanel = Panel(cheat, typeof(Cheat).GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => f.Name != "uiCheatPanel" && f.Name != "_sprAirline"
             && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))).Select(f => f.Name).ToArray());
         cheat._isCanShowPanel = true;
         foreach (MethodInfo m in typeof(Cheat).GetMethods().Where(m => m.Name.StartsWith("OnClick") && m.GetParameters().Length == 0))
         {
             Add<Button>("btn" + m.Name, cheat.uiCheatPanel.transform).onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), cheat, m));
+        }
+        // a field's handler (OnInput..._X) listens to its value changes (the field _inputX or _txtX)
+        foreach (MethodInfo m in typeof(Cheat).GetMethods().Where(m => m.Name.StartsWith("OnInput")))
+        {
+            string x = m.Name.Substring(m.Name.IndexOf('_') + 1);
+            Transform field = cheat.uiCheatPanel.transform.Find("_input" + x) ?? cheat.uiCheatPanel.transform.Find("_txt" + x);
+            field?.GetComponent<InputField>().onValueChanged.AddPersistentListener(cheat, m.Name);
         }
         Canvas debug = Add<Canvas>("DebugCanvas");
         debug.sortingOrder = 100;

@@ -132,13 +132,9 @@ public class JobsGuidesTests : PlayerRun
 
     const string CHEAT = "DebugCanvas/DebugPanel/";
 
-    static void Type(string input, string text)
-    {
-        Player.Find(CHEAT + input).GetComponent<InputField>().text = text;
-    }
-
-    // A double tap shows the debug buttons, which open the cheat panel; its buttons drop a box, add coins,
-    // set the start arrows and upload the save to the server the host map points at.
+    // A double tap shows the debug buttons, which open the cheat panel, as the UI's cheat button does again
+    // after a close; its buttons drop a box, add the typed coins, set the typed start arrows and upload the
+    // save to the server the host map points at.
     [Fact]
     public void CheatPanelActs()
     {
@@ -150,8 +146,7 @@ public class JobsGuidesTests : PlayerRun
         Player.Start(NewFolder());
         Run("tap DebugCanvas/btnShowMeTheCheat", "tap DebugCanvas/btnShowMeTheCheat", "tap DebugCanvas/DebugButtons/btnOpenCheat");
         Assert.StartsWith("UID: ", Player.Find(CHEAT + "_FileId").GetComponent<Text>().text);
-        Type("_inputTrackId", "100");
-        Type("_inputStartArrowNum", "5");
+        Run("tap " + CHEAT + "btnOnClick_Close", "tap UI(Activity)/btnCheat", "type " + CHEAT + "_inputTrackId 100", "type " + CHEAT + "_inputStartArrowNum 5");
         Run("tap " + CHEAT + "btnOnClick_IncCoin", "tap " + CHEAT + "btnOnClickButton_DoDrop", "tap " + CHEAT + "btnOnClickButton_ReArrangeStartBelt", "wait 1");
         Assert.Equal("150", Player.Find("UI_LOW(Activity)/Dps/_txtCurTotalCoin").GetComponent<Text>().text);
         Assert.NotNull(Player.Find("ParkingLot/Lot0/prePlane(Clone)"));

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.UI controls: Selectable (pointer handlers, image), Button (onClick),
-// Toggle (isOn, onValueChanged, group), ToggleGroup, Slider, Dropdown, InputField and ScrollRect.
-// They hold their state; taps come from the host (UIHost.Tap).
+// Toggle (isOn, onValueChanged, group), ToggleGroup, Slider, Dropdown, InputField (text, onValueChanged,
+// onEndEdit) and ScrollRect. They hold their state; taps and typing come from the host (UIHost.Tap, UIHost.Type).
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -173,6 +173,11 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
+        public class OnChangeEvent : UnityEvent<string> { }
+        public class SubmitEvent : UnityEvent<string> { }
+
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+        public SubmitEvent onEndEdit = new SubmitEvent();
         public string text = "";
     }
 

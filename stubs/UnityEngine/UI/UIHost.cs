@@ -123,6 +123,26 @@ namespace UnityEngine.UI
             return true;
         }
 
+        /// <summary>Types a text into an input field, in place of its text, as the phone's keyboard does:
+        /// the field's text, its value-changed and end-edit events; false when the object has none.</summary>
+        public static bool Type(GameObject go, string text)
+        {
+            InputField field = go.GetComponent<InputField>();
+            if (field == null)
+            {
+                return false;
+            }
+            if (!go.activeInHierarchy)
+            {
+                Debug.LogWarning("Type: " + Engine.PathOf(go) + " is not active");
+                return true;
+            }
+            field.text = text;
+            field.onValueChanged.Invoke(text);
+            field.onEndEdit.Invoke(text);
+            return true;
+        }
+
         /// <summary>Drawing order of a UI object: its canvas's sorting order, its root's place, then its
         /// sibling places down to it (later is drawn over earlier).</summary>
         static List<int> DrawOrder(GameObject go)
