@@ -1,8 +1,14 @@
 // Stands for BELNERENPurchaseUtils, the publisher SDK's store (BELNERENSdkHelper and PayHelper call it).
-// The store is never reached: requestProducts answers an empty product list and buyProduct answers an
-// unpaid order (status 0) through purchaseCompleteEvent, in the JSON shape BELNERENOrderInfo reads;
-// only after BillingTest.SetPaidForTest(true) does it answer paid (status 100).
+// The store is never reached: requestProducts answers, through productListReceivedEvent, the asked ids
+// that its catalogue (BillingCatalogue.json beside this file: product id and price text) holds, in the
+// JSON shape BELNERENPruductInfo reads; buyProduct answers an unpaid order (status 0) through
+// purchaseCompleteEvent, in the JSON shape BELNERENOrderInfo reads; only after
+// BillingTest.SetPaidForTest(true) does it answer paid (status 100).
 using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using System.Text.Json.Nodes;
 
 public class BELNERENPurchaseUtils
 {
@@ -21,7 +27,10 @@ public class BELNERENPurchaseUtils
 
     public void requestProducts(string skuListJson)
     {
-        productListReceivedEvent?.Invoke("[]");
+        string[] asked = JsonSerializer.Deserialize<string[]>(skuListJson);
+        JsonArray catalogue = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "BillingCatalogue.json"))).AsArray();
+        var held = catalogue.Where(p => asked.Contains((string)p["productId"])).Select(p => p.DeepClone());
+        productListReceivedEvent?.Invoke(new JsonArray(held.ToArray()).ToJsonString());
     }
 
     public void buyProduct(string userId, string serverId, string productId)

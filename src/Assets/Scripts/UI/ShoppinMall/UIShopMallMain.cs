@@ -478,6 +478,10 @@ public class UIShopMallMain : UIBase
         {
             itemCounter = GetRechargeCashCounter();
         }
+        else if (itemCfg.type == MallCfgViewType.TabPlus)
+        {
+            itemCounter = GetRechargeCashCounter(); // a pack whose row opens its sub-panel
+        }
         _shopItemList.Add(itemCounter);
         itemCounter.transform.SetParent(GridGroup.transform);
         itemCounter.SetMallItemInfo(_mallInfo.GetItemInfo(itemCfg.id));
