@@ -130,6 +130,29 @@ public class JobsGuidesTests : PlayerRun
         Player.Stop();
     }
 
+    // When the track's first research can be begun, the energy-begin guide points at the shop, then at the
+    // research's begin button; the research begun there (yes in its box) ends the guide.
+    [Fact]
+    public void EnergyBeginGuideLeadsToTheFirstResearch()
+    {
+        Start();
+        UIGuideEnergyBeginUnlock guide = UnityEngine.Object.FindObjectOfType<UIGuideEnergyBeginUnlock>();
+        foreach (UIGuideBase other in UnityEngine.Object.FindObjectsOfType<UIGuideBase>().Where(g => g != guide))
+        {
+            other.EndGuide();   // a player who has done the others
+        }
+        MapManager.GetInstance().GetCurDistrict().UpdateTrackLevel(3, false);
+        AccountSystem.GetInstance().SetCoin(1, 100);
+        Run(CELEBRATE, "wait 1");
+        Assert.True(guide.IsDoing() && FingerShown());
+        Run("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "wait 1");
+        Assert.True(FingerShown());
+        string begin = "UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)/_goCounterList/preResearchCounter(Clone)/BeforePreUnlock/btnBeginUnlocking";
+        Run("tap " + begin, "wait 1", "tap UI(Activity)/_containerUI/MsgBox/_containerUI/YesNo/btnYes", "wait 1");
+        Assert.Equal(UIGuideBase.END_VALUE, GuideStep((Def.eGuideId)1101));
+        Assert.Equal(EnergyLockStatus.unlocking, MapManager.GetInstance().GetCurDistrict().GetModelTrackInfo().GetEnergyLockInfos()[2].GetStaus());
+    }
+
     const string CHEAT = "DebugCanvas/DebugPanel/";
 
     // A double tap shows the debug buttons, which open the cheat panel, as the UI's cheat button does again

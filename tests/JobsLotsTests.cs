@@ -88,6 +88,25 @@ public class JobsLotsTests : PlayerRun
         Assert.Equal("11", Text("UI_LOW(Activity)/CPos/RecommendButton/_txtPrice"));
     }
 
+    // Job 9: on a level-3 track the recommended row sells for cash, but the quick buy charges coins: with cash 1
+    // it buys for the shown coin price, and with too few coins it is refused for coins.
+    [Fact]
+    public void RecommendedBuyOfACashRowPaysCoins()
+    {
+        MapManager.GetInstance().GetCurDistrict().UpdateTrackLevel(3, false);
+        AccountSystem.GetInstance().SetGreenCash(1, Def.eUseCashType.none);
+        Do("wait 1.5");
+        AccountSystem.GetInstance().SetCoin(1, 39);     // spent since the button last looked
+        Do("tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy");
+        Assert.Equal("Not enough coins", Text(MSG));
+        Assert.Null(PlaneOn(0));
+        AccountSystem.GetInstance().SetCoin(1, 100);
+        Do("wait 1.5", "tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "wait 1");
+        Assert.Equal(2, PlaneOn(0).GetLevel());
+        Assert.Equal("60", Text(COINS));
+        Assert.Equal("1", Text(CASH));
+    }
+
     // Job 10: a bought box opens when tapped, long before it would open by itself.
     [Fact]
     public void TappedBoxOpens()

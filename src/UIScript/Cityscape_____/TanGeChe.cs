@@ -725,6 +725,12 @@ public class TanGeChe : MonoBehaviour
     {
         AddAutomobileSrcType srcType = AddAutomobileSrcType.Factory_Common;
 
+        if (bRecommend) // 开局推荐
+        {
+            srcType = AddAutomobileSrcType.Count;
+            info.eCostType = DataManager.eCostType.coin;
+        }
+
         //==========================
         // 购买方式设置
         //==========================
@@ -754,12 +760,6 @@ public class TanGeChe : MonoBehaviour
             }
         }
 
-
-        if (bRecommend) // 开局推荐
-        {
-            srcType = AddAutomobileSrcType.Count;
-            info.eCostType = DataManager.eCostType.coin;
-        }
 
         AutomobileInfo auto_info = null;
         bool bResult = TanGeChe.s_Instance.BuyOneVehicle(info.nAutomobileId, srcType, ref auto_info);

@@ -2,9 +2,9 @@
 public enum EnergyLockStatus
 {
     none = 0,
-    locked,
     can_not_operate,
     can_operate,
+    locked,
     unlocking,
     can_complete,
     completed,
