@@ -136,6 +136,9 @@ public static class Scenes
         lots.m_aryXGapByOneRowLotNum = new[] { 0, 1.6f, 1.6f, 1.6f };
         lots.m_fLotYGap_Max = 2f;
         lots.m_fLotYGap_Min = 1.6f;
+        // the new lot's flag scales itself (the lot re-activates it for each new lot)
+        lots._LotFlag = Add<LotFlag>("LotFlag", lots.transform);
+        lots._LotFlag._basescale = lots._LotFlag.gameObject.AddComponent<BaseScale>();
 
         ResourceManager res = Add<ResourceManager>("ResourceManager");
         res.m_prePlane = Prefab("Prefabs/Templates/prePlane");

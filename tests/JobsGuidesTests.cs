@@ -10,7 +10,7 @@ using Xunit;
 public class JobsGuidesTests : PlayerRun
 {
     const string TAP_DIALOG = "tap UI(Activity)/_containerUI/UI_Dialog_Main(Clone)/_containerUI/btnTapMe";
-    const string DIALOG_TEXT = "UI(Activity)/_containerUI/UI_Dialog_Main(Clone)/_containerUI/_txtDialogContent";
+    const string DIALOG_TEXT = "UI(Activity)/_containerUI/UI_Dialog_Main(Clone)/_containerUI/_groupDialog/_basescaleDialog/_txtDialogContent";
 
     static readonly string[] FIRST_IN_BUY = { "tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "wait 1", "tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "wait 2" };
     static readonly string[] FIRST_IN_MERGE = { TAP_DIALOG, "wait 1", "drag ParkingLot/Lot1 ParkingLot/Lot0", CELEBRATE, "wait 2", TAP_DIALOG, "wait 1", "drag ParkingLot/Lot0 StartBelt", "wait 8" };

@@ -9,7 +9,7 @@ public class JobsLotsTests : PlayerRun
 {
     const string SHOP = "UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)";
     const string BUY = SHOP + "/_goCounterList/preVehicleCounter(Clone)/btnBuy";
-    const string MSG = "UI(Activity)/_containerUI/MsgBox/_txtMsgOnlyOk";
+    const string MSG = "UI(Activity)/_containerUI/MsgBox/_containerUI/OnlyOk/_txtMsgOnlyOk";
 
     readonly string m_Folder;
 
@@ -214,13 +214,15 @@ public class JobsLotsTests : PlayerRun
     }
 
     // Job 7: buying the highest coin vehicle (level 1: level 2 sells for cash, 3 waits for research) offers a free
-    // level-up; paying cash lifts the new vehicle a level.
+    // level-up; paying cash lifts the new vehicle a level, once: the offer's buttons are gone and a further tap
+    // changes nothing.
     [Fact]
     public void RandomLevelUpWithCash()
     {
         ReachLevel3();
         TapRow<UIVehicleCounter>(0, "btnBuy");
-        Do("tap UI(Activity)/_containerUI/UI_RandomLevelUp_Main(Clone)/_containerUI/btnUseCash", "wait 2");
+        string useCash = "tap UI(Activity)/_containerUI/UI_RandomLevelUp_Main(Clone)/_containerUI/_groupButtons/btnUseCash";
+        Do(useCash, "wait 2", useCash, "wait 2");
         Assert.Equal(2, PlaneOn(0).GetLevel());
         Assert.Equal("10", Text(CASH));
     }
@@ -273,7 +275,7 @@ public class JobsLotsTests : PlayerRun
     {
         ReachLevel3();
         TapRow<UIVehicleCounter>(0, "btnBuy");
-        Do("tap UI(Activity)/_containerUI/UI_RandomLevelUp_Main(Clone)/_containerUI/btnWatchAds", "wait 2");
+        Do("tap UI(Activity)/_containerUI/UI_RandomLevelUp_Main(Clone)/_containerUI/_groupButtons/btnWatchAds", "wait 2");
         Assert.Equal(2, PlaneOn(0).GetLevel());
         Assert.Equal("15", Text(CASH));
     }

@@ -9,7 +9,7 @@ public class JobsMapTests : PlayerRun
 {
     const string MAP = "UI(Activity)/_containerUI/UI_BigMap_Main(Clone)/_containerUI/";
     const string CONFIRM = "UI(Activity)/_containerUI/UI_Common_Confirm(Clone)/_containerUI/UnlockPlanet/btnUnlock";
-    const string TOAST = "UI(Activity)/_containerUI/MsgBox/_txtMsgOnlyOk";
+    const string TOAST = "UI(Activity)/_containerUI/MsgBox/_containerUI/OnlyOk/_txtMsgOnlyOk";
     const string LOADING = "UILoading/_containerUI/_imgProgressBar";
     const string PRESTIGE = "UI(Activity)/_containerUI/UI_Prestige(Clone)/_containerUI/";
 

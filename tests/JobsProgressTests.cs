@@ -127,8 +127,8 @@ public class JobsProgressTests : PlayerRun
         Do("wait 1.5", "tap " + UI + "UI_ItemBag_Main(Clone)/_containerUI/btnClose", "wait 1.5");
         Assert.Equal(new[] { "x2.0", "x2.0" }, Texts("UI(Activity)/Buffs/Buff1/_txtValue").Concat(Texts("UI(Activity)/Buffs/Buff2/_txtValue")));
         Do("tap UI(Activity)/Buffs/Buff1", "wait 1.5");
-        Assert.Equal("2.0x Income\n\n2.0x Income", Text(UI + "UI_BuffDetails_Main(Clone)/_txtCoin_Value"));
-        Assert.Equal("2.0x Speed\n\n2.0x Speed", Text(UI + "UI_BuffDetails_Main(Clone)/_txtSpeed_Value"));
+        Assert.Equal("2.0x Income\n\n2.0x Income", Text(UI + "UI_BuffDetails_Main(Clone)/_containerUI/_groupUp/_groupCoin/_txtCoin_Value"));
+        Assert.Equal("2.0x Speed\n\n2.0x Speed", Text(UI + "UI_BuffDetails_Main(Clone)/_containerUI/_groupDown/_groupSpeed/_txtSpeed_Value"));
         Do("tap " + UI + "UI_BuffDetails_Main(Clone)/_containerUI/btnExit");
         Assert.Null(Player.Find(UI + "UI_BuffDetails_Main(Clone)"));
         Player.Stop();
@@ -163,13 +163,13 @@ public class JobsProgressTests : PlayerRun
             + "\"3\": [{\"id\": 301, \"lv\": 0}]}, \"skills\": [{\"id\": 1, \"count\": 2, \"buy\": 0}, {\"id\": 2, \"count\": 0, \"buy\": 0}, {\"id\": 3, \"count\": 0, \"buy\": 0}]}"));
         string tree = UI + "UI_ScienceTree_Main(Clone)/_containerUI/";
         Do(BIGMAP, "tap " + MAP + "btnTalent", "tap " + tree + "Tree/Link0/Leaf0/_btn");
-        Assert.Equal("Locked", Text(tree + "UpgradePanel/_txtLevel"));
+        Assert.Equal("Locked", Text(tree + "UpgradePanel/_containerUI/_txtLevel"));
         Do("tap " + tree + "UpgradePanel/_containerUI/btnUpgrade");
-        Assert.Equal("Level: 1", Text(tree + "UpgradePanel/_txtLevel"));
+        Assert.Equal("Level: 1", Text(tree + "UpgradePanel/_containerUI/_txtLevel"));
         Assert.Equal(1, ScienceTree.GetInstance().GetSkillPoint(1));
         Assert.Equal(0.1f, ScienceTree.GetInstance().GetValue(1, SkillPointType.TrackCoinAdd, -1), 3);
         Do("tap " + tree + "UpgradePanel/_containerUI/btnUpgrade");
-        Assert.Equal("Level: 1", Text(tree + "UpgradePanel/_txtLevel"));
+        Assert.Equal("Level: 1", Text(tree + "UpgradePanel/_containerUI/_txtLevel"));
         Assert.Equal(1, ScienceTree.GetInstance().GetSkillPoint(1));
         Assert.Equal("Not enough talent points", UIMsgBox.GetInstance()._txtMsgOnlyOk.text);
         Player.Stop();

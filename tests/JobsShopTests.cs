@@ -157,7 +157,8 @@ public class JobsShopTests : PlayerRun
         Assert.True(bgm[1].isPlaying);
     }
 
-    // Toasts: the activity button's "not open" shows and goes; the yes/no box waits for an answer.
+    // Toasts: the activity button's "not open" shows and goes; the yes/no box waits for an answer. Each kind
+    // shows only its own text: the box not the last toast, the next toast not the last question.
     [Fact]
     public void ActivityToastAndYesNoBox()
     {
@@ -168,8 +169,12 @@ public class JobsShopTests : PlayerRun
         NotificationCenter.GetInstance().ShowMsgBox("Sure?", NotificationCenter.eCallBackEventType.refresh_adventrue);
         Engine.Step();
         Assert.Equal("Sure?", UIMsgBox.GetInstance()._txtMsgYesNo.text);
+        Assert.False(UIMsgBox.GetInstance()._txtMsgOnlyOk.gameObject.activeInHierarchy);
         Tap("UI(Activity)/_containerUI/MsgBox/_containerUI/YesNo/btnNo");
         Assert.False(UIMsgBox.GetInstance().IsVisible());
+        Tap("UI(Activity)/Bottom/_containerUI/btnActivity");
+        Assert.Equal("Coming soon", Toast());
+        Assert.False(UIMsgBox.GetInstance()._txtMsgYesNo.gameObject.activeInHierarchy);
     }
 
     // Escape once shows the exit panel; again within 120 frames quits.
