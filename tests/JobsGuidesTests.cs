@@ -83,7 +83,7 @@ public class JobsGuidesTests : PlayerRun
         StartAfterFirstIn();
         Player.Command("wait 1");
         Assert.True(UnityEngine.Object.FindObjectOfType<UIGuideFreeAuto>().IsDoing() && FingerShown());
-        Run("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "wait 1", "tap UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)/_goCounterList/preVehicleCounter(Clone)/btnBuy", "wait 1");
+        Run("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "wait 1", "tap UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)/_containerUI/_objScrollView/_viewPort/_goCounterList/preVehicleCounter(Clone)/btnBuy", "wait 1");
         Assert.Equal(UIGuideBase.END_VALUE, GuideStep(Def.eGuideId.free_auto));
         Assert.True(Player.Find("UI(Activity)/_containerUI/UI_GetFreeAuto_Main(Clone)/_containerUI/_txtUpName").activeInHierarchy);
         Player.Stop();
@@ -104,7 +104,7 @@ public class JobsGuidesTests : PlayerRun
         Run(FIRST_IN_MERGE);
         Assert.True(talent.activeSelf);
         Run(FIRST_IN_RECALL);
-        Run("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "wait 1", "tap UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)/_goCounterList/preVehicleCounter(Clone)/btnBuy", "wait 1");
+        Run("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "wait 1", "tap UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)/_containerUI/_objScrollView/_viewPort/_goCounterList/preVehicleCounter(Clone)/btnBuy", "wait 1");
         GameObject arrow = Player.Find("UI(Activity)/Bottom/_containerUI/btnBigMap/Guide/Arrow");
         Assert.True(arrow.activeInHierarchy);
         Player.Command(BIGMAP);

@@ -8,7 +8,7 @@ using Xunit;
 public class JobsLotsTests : PlayerRun
 {
     const string SHOP = "UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)";
-    const string BUY = SHOP + "/_goCounterList/preVehicleCounter(Clone)/btnBuy";
+    const string BUY = SHOP + "/_containerUI/_objScrollView/_viewPort/_goCounterList/preVehicleCounter(Clone)/btnBuy";
     const string MSG = "UI(Activity)/_containerUI/MsgBox/_containerUI/OnlyOk/_txtMsgOnlyOk";
 
     readonly string m_Folder;
@@ -60,7 +60,7 @@ public class JobsLotsTests : PlayerRun
     {
         Do("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "tap " + BUY);
         Assert.Equal("40", Text(COINS));
-        Assert.Equal("11", Text(SHOP + "/_goCounterList/preVehicleCounter(Clone)/_txtPrice"));
+        Assert.Equal("11", Text(SHOP + "/_containerUI/_objScrollView/_viewPort/_goCounterList/preVehicleCounter(Clone)/btnBuy/_containerPrice/_txtPrice"));
         Assert.Equal(Main.ePlaneStatus.treasure_box, PlaneOn(0).GetPlaneStatus());
         Do("tap " + BUY, "tap " + BUY, "tap " + BUY, "tap " + BUY);
         Assert.Equal("4", Text(COINS));
@@ -85,7 +85,7 @@ public class JobsLotsTests : PlayerRun
         Do("tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "wait 1");
         Assert.Equal("40", Text(COINS));
         Assert.Equal(Main.ePlaneStatus.idle, PlaneOn(0).GetPlaneStatus());
-        Assert.Equal("11", Text("UI_LOW(Activity)/CPos/RecommendButton/_txtPrice"));
+        Assert.Equal("11", Text("UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy/_objGroupPrice/_txtPrice"));
     }
 
     // Job 10: a bought box opens when tapped, long before it would open by itself.

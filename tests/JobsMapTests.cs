@@ -154,7 +154,7 @@ public class JobsMapTests : PlayerRun
         Assert.Null(Player.Find("ParkingLot/Lot0/prePlane(Clone)"));
         Tap("UI(Activity)/Bottom/_containerUI/btnBigMap");
         Tap(MAP + "btnTrackManage");
-        Tap("UI(Activity)/_containerUI/UI_TrackManage_Main(Clone)/_containerZengShouCounters/preZengShouCounter(Clone)/btnRebuild");
+        Tap("UI(Activity)/_containerUI/UI_TrackManage_Main(Clone)/_containerUI/_objGroupScrollView/_viewPort/_objContent/preZengShouCounter(Clone)/btnRebuild");
         Assert.Equal("600", Text(PRESTIGE + "_groupNotMaxLevel/_txtCost"));
         Tap(PRESTIGE + "_groupNotMaxLevel/btnDoPrestige");
         Player.Command("wait 1");

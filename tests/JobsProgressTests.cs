@@ -122,7 +122,7 @@ public class JobsProgressTests : PlayerRun
         double cps = MapManager.GetInstance().GetCurDistrict().GetCPS();
         Assert.InRange(AccountSystem.GetInstance().GetCoin(1) - coins, 60 * cps, 60 * cps + 5);    // a lap may pay in the tap's frame
         UseItem("Speed boost");
-        Assert.Equal(new[] { "Income boost", "Speed boost" }, Texts(UI + "UI_ItemBag_Main(Clone)/_objContentWorking/preUsedItemCounter(Clone)/_txtName"));
+        Assert.Equal(new[] { "Income boost", "Speed boost" }, Texts(UI + "UI_ItemBag_Main(Clone)/_containerUI/_objGroupScrollView/_objContent/_objContentWorking/preUsedItemCounter(Clone)/_txtName"));
         Assert.DoesNotContain(Models.GetInstance().GetUserInfo().GetItems(), i => i.GetStaus() == ItemStaus.Idle);
         Do("wait 1.5", "tap " + UI + "UI_ItemBag_Main(Clone)/_containerUI/btnClose", "wait 1.5");
         Assert.Equal(new[] { "x2.0", "x2.0" }, Texts("UI(Activity)/Buffs/Buff1/_txtValue").Concat(Texts("UI(Activity)/Buffs/Buff2/_txtValue")));

@@ -9,7 +9,7 @@ using Xunit;
 
 public class JobsShopTests : PlayerRun
 {
-    const string MALL = "UI(Activity)/_containerUI/UI_ShoppinMall_Main(Clone)/_objContent/1/";
+    const string MALL = "UI(Activity)/_containerUI/UI_ShoppinMall_Main(Clone)/_containerUI/_objGroupScrollView/_viewPort/_objContent/1/";
     const string SETTINGS = "UI(Activity)/_containerUI/UI_Setting_Main(Clone)/_containerUI/";
 
     public JobsShopTests()
@@ -144,7 +144,7 @@ public class JobsShopTests : PlayerRun
             Engine.Step();
         }
         Engine.RunSeconds(2.5f);
-        Assert.Equal("车辆商店", Text("UI_LOW(Activity)/CPos/_txtBuyName"));
+        Assert.Equal("车辆商店", Text("UI_LOW(Activity)/CPos/btnOpenTanGeChe/_txtBuyName"));
     }
 
     // The scene's music button moves to the next background music.
