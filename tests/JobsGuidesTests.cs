@@ -85,7 +85,7 @@ public class JobsGuidesTests : PlayerRun
         Assert.True(UnityEngine.Object.FindObjectOfType<UIGuideFreeAuto>().IsDoing() && FingerShown());
         Run("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "wait 1", "tap UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)/_containerUI/_objScrollView/_viewPort/_goCounterList/preVehicleCounter(Clone)/btnBuy", "wait 1");
         Assert.Equal(UIGuideBase.END_VALUE, GuideStep(Def.eGuideId.free_auto));
-        Assert.True(Player.Find("UI(Activity)/_containerUI/UI_GetFreeAuto_Main(Clone)/_containerUI/_txtUpName").activeInHierarchy);
+        Assert.True(Player.Find("UI(Activity)/_containerUI/UI_GetFreeAuto_Main(Clone)/_containerUI/_groupUpAuto/_txtUpName").activeInHierarchy);
         Player.Stop();
     }
 
