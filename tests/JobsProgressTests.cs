@@ -90,7 +90,7 @@ public class JobsProgressTests : PlayerRun
         Assert.Equal("x" + reward, Text(UI + "UI_CommonReward_Main(Clone)/_containerUI/_txtRewardNum"));
         Assert.True(Player.Find(adv + "List/Card0/btnBegin").activeInHierarchy);
         Do("tap " + adv + "List/btnRefresh", "wait 1.5");
-        Assert.NotEqual("Refresh", Text(adv + "_txtResetLeftTime"));    // its cooldown runs
+        Assert.NotEqual("Refresh", Text(adv + "List/btnRefresh/_txtResetLeftTime"));    // its cooldown runs
         Do("tap " + adv + "List/btnRefresh");
         Assert.Equal("Not ready yet, please wait", UIMsgBox.GetInstance()._txtMsgOnlyOk.text);
         Player.Stop();
