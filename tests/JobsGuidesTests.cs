@@ -10,7 +10,7 @@ using Xunit;
 public class JobsGuidesTests : PlayerRun
 {
     const string TAP_DIALOG = "tap UI(Activity)/_containerUI/UI_Dialog_Main(Clone)/_containerUI/btnTapMe";
-    const string DIALOG_TEXT = "UI(Activity)/_containerUI/UI_Dialog_Main(Clone)/_containerUI/_txtDialogContent";
+    const string DIALOG_TEXT = "UI(Activity)/_containerUI/UI_Dialog_Main(Clone)/_containerUI/_groupDialog/_basescaleDialog/_txtDialogContent";
 
     static readonly string[] FIRST_IN_BUY = { "tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "wait 1", "tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "wait 2" };
     static readonly string[] FIRST_IN_MERGE = { TAP_DIALOG, "wait 1", "drag ParkingLot/Lot1 ParkingLot/Lot0", CELEBRATE, "wait 2", TAP_DIALOG, "wait 1", "drag ParkingLot/Lot0 StartBelt", "wait 8" };
@@ -83,9 +83,9 @@ public class JobsGuidesTests : PlayerRun
         StartAfterFirstIn();
         Player.Command("wait 1");
         Assert.True(UnityEngine.Object.FindObjectOfType<UIGuideFreeAuto>().IsDoing() && FingerShown());
-        Run("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "wait 1", "tap UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)/_goCounterList/preVehicleCounter(Clone)/btnBuy", "wait 1");
+        Run("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "wait 1", "tap UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)/_containerUI/_objScrollView/_viewPort/_goCounterList/preVehicleCounter(Clone)/btnBuy", "wait 1");
         Assert.Equal(UIGuideBase.END_VALUE, GuideStep(Def.eGuideId.free_auto));
-        Assert.True(Player.Find("UI(Activity)/_containerUI/UI_GetFreeAuto_Main(Clone)/_containerUI/_txtUpName").activeInHierarchy);
+        Assert.True(Player.Find("UI(Activity)/_containerUI/UI_GetFreeAuto_Main(Clone)/_containerUI/_groupUpAuto/_txtUpName").activeInHierarchy);
         Player.Stop();
     }
 
@@ -104,7 +104,7 @@ public class JobsGuidesTests : PlayerRun
         Run(FIRST_IN_MERGE);
         Assert.True(talent.activeSelf);
         Run(FIRST_IN_RECALL);
-        Run("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "wait 1", "tap UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)/_goCounterList/preVehicleCounter(Clone)/btnBuy", "wait 1");
+        Run("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "wait 1", "tap UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)/_containerUI/_objScrollView/_viewPort/_goCounterList/preVehicleCounter(Clone)/btnBuy", "wait 1");
         GameObject arrow = Player.Find("UI(Activity)/Bottom/_containerUI/btnBigMap/Guide/Arrow");
         Assert.True(arrow.activeInHierarchy);
         Player.Command(BIGMAP);

@@ -8,8 +8,8 @@ using Xunit;
 public class JobsLotsTests : PlayerRun
 {
     const string SHOP = "UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)";
-    const string BUY = SHOP + "/_goCounterList/preVehicleCounter(Clone)/btnBuy";
-    const string MSG = "UI(Activity)/_containerUI/MsgBox/_txtMsgOnlyOk";
+    const string BUY = SHOP + "/_containerUI/_objScrollView/_viewPort/_goCounterList/preVehicleCounter(Clone)/btnBuy";
+    const string MSG = "UI(Activity)/_containerUI/MsgBox/_containerUI/OnlyOk/_txtMsgOnlyOk";
 
     readonly string m_Folder;
 
@@ -60,7 +60,7 @@ public class JobsLotsTests : PlayerRun
     {
         Do("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "tap " + BUY);
         Assert.Equal("40", Text(COINS));
-        Assert.Equal("11", Text(SHOP + "/_goCounterList/preVehicleCounter(Clone)/_txtPrice"));
+        Assert.Equal("11", Text(SHOP + "/_containerUI/_objScrollView/_viewPort/_goCounterList/preVehicleCounter(Clone)/btnBuy/_containerPrice/_txtPrice"));
         Assert.Equal(Main.ePlaneStatus.treasure_box, PlaneOn(0).GetPlaneStatus());
         Do("tap " + BUY, "tap " + BUY, "tap " + BUY, "tap " + BUY);
         Assert.Equal("4", Text(COINS));
@@ -85,7 +85,7 @@ public class JobsLotsTests : PlayerRun
         Do("tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "wait 1");
         Assert.Equal("40", Text(COINS));
         Assert.Equal(Main.ePlaneStatus.idle, PlaneOn(0).GetPlaneStatus());
-        Assert.Equal("11", Text("UI_LOW(Activity)/CPos/RecommendButton/_txtPrice"));
+        Assert.Equal("11", Text("UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy/_objGroupPrice/_txtPrice"));
     }
 
     // Job 9: on a level-3 track the recommended row sells for cash, but the quick buy charges coins: with cash 1
@@ -233,13 +233,15 @@ public class JobsLotsTests : PlayerRun
     }
 
     // Job 7: buying the highest coin vehicle (level 1: level 2 sells for cash, 3 waits for research) offers a free
-    // level-up; paying cash lifts the new vehicle a level.
+    // level-up; paying cash lifts the new vehicle a level, once: the offer's buttons are gone and a further tap
+    // changes nothing.
     [Fact]
     public void RandomLevelUpWithCash()
     {
         ReachLevel3();
         TapRow<UIVehicleCounter>(0, "btnBuy");
-        Do("tap UI(Activity)/_containerUI/UI_RandomLevelUp_Main(Clone)/_containerUI/btnUseCash", "wait 2");
+        string useCash = "tap UI(Activity)/_containerUI/UI_RandomLevelUp_Main(Clone)/_containerUI/_groupButtons/btnUseCash";
+        Do(useCash, "wait 2", useCash, "wait 2");
         Assert.Equal(2, PlaneOn(0).GetLevel());
         Assert.Equal("10", Text(CASH));
     }
@@ -292,7 +294,7 @@ public class JobsLotsTests : PlayerRun
     {
         ReachLevel3();
         TapRow<UIVehicleCounter>(0, "btnBuy");
-        Do("tap UI(Activity)/_containerUI/UI_RandomLevelUp_Main(Clone)/_containerUI/btnWatchAds", "wait 2");
+        Do("tap UI(Activity)/_containerUI/UI_RandomLevelUp_Main(Clone)/_containerUI/_groupButtons/btnWatchAds", "wait 2");
         Assert.Equal(2, PlaneOn(0).GetLevel());
         Assert.Equal("15", Text(CASH));
     }

@@ -9,7 +9,7 @@ public class JobsMapTests : PlayerRun
 {
     const string MAP = "UI(Activity)/_containerUI/UI_BigMap_Main(Clone)/_containerUI/";
     const string CONFIRM = "UI(Activity)/_containerUI/UI_Common_Confirm(Clone)/_containerUI/UnlockPlanet/btnUnlock";
-    const string TOAST = "UI(Activity)/_containerUI/MsgBox/_txtMsgOnlyOk";
+    const string TOAST = "UI(Activity)/_containerUI/MsgBox/_containerUI/OnlyOk/_txtMsgOnlyOk";
     const string LOADING = "UILoading/_containerUI/_imgProgressBar";
     const string PRESTIGE = "UI(Activity)/_containerUI/UI_Prestige(Clone)/_containerUI/";
 
@@ -154,7 +154,7 @@ public class JobsMapTests : PlayerRun
         Assert.Null(Player.Find("ParkingLot/Lot0/prePlane(Clone)"));
         Tap("UI(Activity)/Bottom/_containerUI/btnBigMap");
         Tap(MAP + "btnTrackManage");
-        Tap("UI(Activity)/_containerUI/UI_TrackManage_Main(Clone)/_containerZengShouCounters/preZengShouCounter(Clone)/btnRebuild");
+        Tap("UI(Activity)/_containerUI/UI_TrackManage_Main(Clone)/_containerUI/_objGroupScrollView/_viewPort/_objContent/preZengShouCounter(Clone)/btnRebuild");
         Assert.Equal("600", Text(PRESTIGE + "_groupNotMaxLevel/_txtCost"));
         Tap(PRESTIGE + "_groupNotMaxLevel/btnDoPrestige");
         Player.Command("wait 1");

@@ -9,7 +9,7 @@ using Xunit;
 
 public class JobsShopTests : PlayerRun
 {
-    const string MALL = "UI(Activity)/_containerUI/UI_ShoppinMall_Main(Clone)/_objContent/1/";
+    const string MALL = "UI(Activity)/_containerUI/UI_ShoppinMall_Main(Clone)/_containerUI/_objGroupScrollView/_viewPort/_objContent/1/";
     const string SETTINGS = "UI(Activity)/_containerUI/UI_Setting_Main(Clone)/_containerUI/";
 
     public JobsShopTests()
@@ -163,7 +163,7 @@ public class JobsShopTests : PlayerRun
             Engine.Step();
         }
         Engine.RunSeconds(2.5f);
-        Assert.Equal("车辆商店", Text("UI_LOW(Activity)/CPos/_txtBuyName"));
+        Assert.Equal("车辆商店", Text("UI_LOW(Activity)/CPos/btnOpenTanGeChe/_txtBuyName"));
     }
 
     // The scene's music button moves to the next background music.
@@ -176,7 +176,8 @@ public class JobsShopTests : PlayerRun
         Assert.True(bgm[1].isPlaying);
     }
 
-    // Toasts: the activity button's "not open" shows and goes; the yes/no box waits for an answer.
+    // Toasts: the activity button's "not open" shows and goes; the yes/no box waits for an answer. Each kind
+    // shows only its own text: the box not the last toast, the next toast not the last question.
     [Fact]
     public void ActivityToastAndYesNoBox()
     {
@@ -187,8 +188,12 @@ public class JobsShopTests : PlayerRun
         NotificationCenter.GetInstance().ShowMsgBox("Sure?", NotificationCenter.eCallBackEventType.refresh_adventrue);
         Engine.Step();
         Assert.Equal("Sure?", UIMsgBox.GetInstance()._txtMsgYesNo.text);
+        Assert.False(UIMsgBox.GetInstance()._txtMsgOnlyOk.gameObject.activeInHierarchy);
         Tap("UI(Activity)/_containerUI/MsgBox/_containerUI/YesNo/btnNo");
         Assert.False(UIMsgBox.GetInstance().IsVisible());
+        Tap("UI(Activity)/Bottom/_containerUI/btnActivity");
+        Assert.Equal("Coming soon", Toast());
+        Assert.False(UIMsgBox.GetInstance()._txtMsgYesNo.gameObject.activeInHierarchy);
     }
 
     // Escape once shows the exit panel; again within 120 frames quits.
