@@ -147,7 +147,7 @@ public class JobsGuidesTests : PlayerRun
         Assert.True(guide.IsDoing() && FingerShown());
         Run("tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "wait 1");
         Assert.True(FingerShown());
-        string begin = "UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)/_goCounterList/preResearchCounter(Clone)/BeforePreUnlock/btnBeginUnlocking";
+        string begin = "UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)/_containerUI/_objScrollView/_viewPort/_goCounterList/preResearchCounter(Clone)/BeforePreUnlock/btnBeginUnlocking";
         Run("tap " + begin, "wait 1", "tap UI(Activity)/_containerUI/MsgBox/_containerUI/YesNo/btnYes", "wait 1");
         Assert.Equal(UIGuideBase.END_VALUE, GuideStep((Def.eGuideId)1101));
         Assert.Equal(EnergyLockStatus.unlocking, MapManager.GetInstance().GetCurDistrict().GetModelTrackInfo().GetEnergyLockInfos()[2].GetStaus());

@@ -102,20 +102,24 @@ public class JobsProgressTests : PlayerRun
         Engine.Tap(Engine.AllObjects().First(g => g.name == "preShopItemCounter(Clone)" && g.activeInHierarchy && g.transform.Find("_txtName").GetComponent<Text>().text == name));
     }
 
-    // Three items in the save; with a vehicle on the track: the coin boost and speed boost run (their buff
-    // icons and detail panel show), the coin bag pays 60 s of income at once.
+    // The income boost in the save, the coin bag and speed boost bought in the mall; with a vehicle on the track:
+    // the coin boost and speed boost run (their buff icons and detail panel show), the coin bag pays 60 s of
+    // income at once.
     [Fact]
     public void ItemsAreUsedFromTheBagAndShownAsBuffs()
     {
         Start(save =>
         {
-            foreach (int id in new[] { 140101, 140201, 140301 })
-            {
-                save["items"].Add(JsonMapper.ToObject("{\"id\": " + id + ", \"state\": 0}"));
-            }
+            save["items"].Add(JsonMapper.ToObject("{\"id\": 140101, \"state\": 0}"));
+            save["cash"] = 10;
         });
-        Do("tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "drag ParkingLot/Lot0 StartBelt", "wait 1");
-        Do("tap UI(Activity)/Bottom/_containerUI/btnItemBag", "wait 0.5");
+        string mall = UI + "UI_ShoppinMall_Main(Clone)/_containerUI/";
+        Do("tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "drag ParkingLot/Lot0 StartBelt", "tap UI(Activity)/Bottom/_containerUI/btnShoppinMall");
+        foreach (string row in new[] { "#2", "#3" })
+        {
+            Do("tap " + mall + "_objGroupScrollView/_viewPort/_objContent/1/5011/preShopItemCounter(Clone)" + row, "tap " + UI + "UI_Shop_Confirm(Clone)/_containerUI/btnConfirm", "wait 1");
+        }
+        Do("tap " + mall + "btnClose", "tap UI(Activity)/Bottom/_containerUI/btnItemBag", "wait 0.5");
         UseItem("Income boost");
         double coins = AccountSystem.GetInstance().GetCoin(1);
         UseItem("Coin bag");

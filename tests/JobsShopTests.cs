@@ -69,25 +69,6 @@ public class JobsShopTests : PlayerRun
         Assert.NotNull(ItemSystem.GetInstance().GetOneIdleItem(140101));
     }
 
-    // The coin bag, bought for cash, waits in the bag; used there, it pays 60 s of the track's income at once.
-    [Fact]
-    public void CoinBagBoughtInTheShopPaysCoinsWhenUsed()
-    {
-        AccountSystem.GetInstance().SetGreenCash(5, Def.eUseCashType.none);
-        Do("tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy", "drag ParkingLot/Lot0 StartBelt", "wait 1");
-        Tap("UI(Activity)/Bottom/_containerUI/btnShoppinMall");
-        Tap(MALL + "5011/preShopItemCounter(Clone)#2");
-        Tap("UI(Activity)/_containerUI/UI_Shop_Confirm(Clone)/_containerUI/btnConfirm");
-        Do("wait 1", "tap UI(Activity)/_containerUI/UI_ShoppinMall_Main(Clone)/_containerUI/btnClose", "tap UI(Activity)/Bottom/_containerUI/btnItemBag", "wait 0.5");
-        string bagItem = "UI(Activity)/_containerUI/UI_ItemBag_Main(Clone)/_objContentIdle/preShopItemCounter(Clone)";
-        Assert.Equal("Coin bag", Text(bagItem + "/_txtName"));
-        double coins = AccountSystem.GetInstance().GetCoin(1);
-        Tap(bagItem);
-        double cps = MapManager.GetInstance().GetCurDistrict().GetCPS();
-        Assert.InRange(AccountSystem.GetInstance().GetCoin(1) - coins, 60 * cps, 60 * cps + 5);    // a lap may pay in the tap's frame
-        Assert.Empty(Models.GetInstance().GetUserInfo().GetItems());
-    }
-
     // Short of cash, the confirmed item is refused with a message, and nothing is given.
     [Fact]
     public void ShopRefusesAnItemWhenCashIsShort()
