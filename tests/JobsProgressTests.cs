@@ -154,15 +154,16 @@ public class JobsProgressTests : PlayerRun
         Player.Stop();
     }
 
-    // With 2 talent points of the first link in the save: the first talent is unlocked for 1 point, and
-    // its next level (2 points) is refused with the 1 point left (toast).
+    // With the science button open (track level 2; its unlock flies in) and 2 talent points of the first
+    // link in the save: the first talent is unlocked for 1 point, and its next level (2 points) is refused
+    // with the 1 point left (toast).
     [Fact]
     public void TalentIsUpgradedWithPointsAndRefusedWithout()
     {
-        Start(save => save["science"] = JsonMapper.ToObject("{\"links\": {\"1\": [{\"id\": 101, \"lv\": 0}, {\"id\": 102, \"lv\": 0}], \"2\": [{\"id\": 201, \"lv\": 0}], "
-            + "\"3\": [{\"id\": 301, \"lv\": 0}]}, \"skills\": [{\"id\": 1, \"count\": 2, \"buy\": 0}, {\"id\": 2, \"count\": 0, \"buy\": 0}, {\"id\": 3, \"count\": 0, \"buy\": 0}]}"));
+        Start(save => { save["planets"][0]["tracks"][0]["lv"] = 2; save["science"] = JsonMapper.ToObject("{\"links\": {\"1\": [{\"id\": 101, \"lv\": 0}, {\"id\": 102, \"lv\": 0}], \"2\": [{\"id\": 201, \"lv\": 0}], "
+            + "\"3\": [{\"id\": 301, \"lv\": 0}]}, \"skills\": [{\"id\": 1, \"count\": 2, \"buy\": 0}, {\"id\": 2, \"count\": 0, \"buy\": 0}, {\"id\": 3, \"count\": 0, \"buy\": 0}]}"); });
         string tree = UI + "UI_ScienceTree_Main(Clone)/_containerUI/";
-        Do(BIGMAP, "tap " + MAP + "btnTalent", "tap " + tree + "Tree/Link0/Leaf0/_btn");
+        Do(BIGMAP, "wait 2", "tap " + MAP + "btnTalent", "tap " + tree + "Tree/Link0/Leaf0/_btn");
         Assert.Equal("Locked", Text(tree + "UpgradePanel/_txtLevel"));
         Do("tap " + tree + "UpgradePanel/_containerUI/btnUpgrade");
         Assert.Equal("Level: 1", Text(tree + "UpgradePanel/_txtLevel"));

@@ -9,7 +9,14 @@ namespace UnityEngine
         public string sortingLayerName { get; set; } = "Default";
         public Material material { get; set; }
         public Material sharedMaterial { get { return material; } set { material = value; } }
-        public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+        public virtual Bounds bounds
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                return new Bounds(transform.position, new Vector3(System.Math.Abs(s.x), System.Math.Abs(s.y), System.Math.Abs(s.z)));
+            }
+        }
     }
 
     public sealed class SpriteRenderer : Renderer

@@ -3,12 +3,12 @@
 // UI and scene components (Engine.Describers), and prefab members for UI state and persistent
 // listeners (PrefabLoader.Setters). Game code never calls it.
 //
-// A UI tap goes through the event system only (the mouse of Input stays put, so no scene collider
-// under the UI gets it): IPointerDownHandler, IPointerUpHandler, then IPointerClickHandler (Button.onClick,
-// Toggle switch), then IPointerExitHandler, each on the first object from the tapped one upwards that
-// handles it; then the engine runs a frame. During the delivery the EventSystem reports the pointer over
+// A UI tap is a touch at the object's place on the screen: Input is pressed there for a frame, then
+// released for a frame. With the press comes IPointerDownHandler, with the release IPointerUpHandler, then
+// IPointerClickHandler (Button.onClick, Toggle switch), then IPointerExitHandler, each on the first object
+// from the tapped one upwards that handles it. During both frames the EventSystem reports the pointer over
 // UI (IsPointerOverGameObject, RaycastAll). A tap on canvas UI drawn under a full-screen mask (a guide's)
-// goes to the mask instead: only Input sees it, a press and a release on two frames.
+// goes to the mask instead: only Input sees it.
 //
 // Prefab listeners: "onClick" (and a Toggle's/Slider's/Dropdown's "onValueChanged") take
 // "Type.Method" or "Type.Method(argument)", or an array of them; the target is the component of that
@@ -87,34 +87,34 @@ namespace UnityEngine.UI
                 Debug.LogWarning("Tap: " + Engine.PathOf(go) + " is not active");
                 return true;
             }
-            Vector3 screen = Camera.main != null ? Camera.main.WorldToScreenPoint(go.transform.position) : go.transform.position;
+            // The touch's place on the screen: an overlay canvas places its objects in screen pixels.
+            Canvas canvas = go.GetComponentInParent<Canvas>();
+            Vector3 at = canvas != null && canvas.renderMode == RenderMode.ScreenSpaceOverlay ? go.transform.position
+                : Camera.main != null ? Camera.main.WorldToScreenPoint(go.transform.position) : go.transform.position;
             GameObject mask = EventSystem.ScreenMask();
-            if (mask != null && go.GetComponentInParent<Canvas>() != null && DrawOrder(go).Zip(DrawOrder(mask), (a, b) => a.CompareTo(b)).FirstOrDefault(c => c != 0) < 0)
-            {
-                // A full-screen mask drawn over the object takes the touch: only Input sees it, pressed and
-                // released where the object is on the screen (an overlay canvas places it in screen pixels).
-                Canvas canvas = go.GetComponentInParent<Canvas>();
-                Vector3 at = canvas == null || canvas.renderMode == RenderMode.ScreenSpaceOverlay ? go.transform.position : screen;
-                Input.Set(at, true, true, false);
-                Engine.Step();
-                Input.Set(at, false, false, true);
-                return true;
-            }
-            var ev = new PointerEventData(EventSystem.current) { position = screen, pressPosition = screen };
-            EventSystem.pointerOverUI = go;
+            bool masked = mask != null && canvas != null && DrawOrder(go).Zip(DrawOrder(mask), (a, b) => a.CompareTo(b)).FirstOrDefault(c => c != 0) < 0;
+            var ev = new PointerEventData(EventSystem.current) { position = at, pressPosition = at };
+            EventSystem.pointerOverUI = masked ? null : go;
             try
             {
-                GameObject press = Execute<IPointerDownHandler>(go, h => h.OnPointerDown(ev));
+                Input.Set(at, true, true, false);
+                GameObject press = masked ? null : Execute<IPointerDownHandler>(go, h => h.OnPointerDown(ev));
                 ev.pointerPress = press;
-                if (press != null)
+                Engine.Step();
+                Input.Set(at, false, false, true);
+                if (!masked)
                 {
-                    Execute<IPointerUpHandler>(press, h => h.OnPointerUp(ev));
+                    if (press != null)
+                    {
+                        Execute<IPointerUpHandler>(press, h => h.OnPointerUp(ev));
+                    }
+                    Execute<IPointerClickHandler>(go, h => h.OnPointerClick(ev));
+                    for (Transform t = go.transform; t != null; t = t.parent)
+                    {
+                        Send<IPointerExitHandler>(t.gameObject, h => h.OnPointerExit(ev));
+                    }
                 }
-                Execute<IPointerClickHandler>(go, h => h.OnPointerClick(ev));
-                for (Transform t = go.transform; t != null; t = t.parent)
-                {
-                    Send<IPointerExitHandler>(t.gameObject, h => h.OnPointerExit(ev));
-                }
+                Engine.Step();
             }
             finally
             {
