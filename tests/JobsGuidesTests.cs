@@ -89,6 +89,35 @@ public class JobsGuidesTests : PlayerRun
         Player.Stop();
     }
 
+    const string SHOP_ROW = "UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)/_goCounterList/preVehicleCounter(Clone)";
+
+    // Under the free-vehicle guide's mask, Buy on another row (the Sedan's) than the free one is refused:
+    // nothing is bought and the guide goes on.
+    [Fact]
+    public void FreeAutoGuideRefusesATapOnAnotherRow()
+    {
+        StartAfterFirstIn();
+        Run("wait 1", "tap UI_LOW(Activity)/CPos/btnOpenTanGeChe", "wait 1");
+        int vehicles = MapManager.GetInstance().GetCurDistrict().GetModelTrackInfo().GetAutomobiles().Count;
+        Run("tap " + SHOP_ROW + "/btnBuy#2", "wait 1");
+        Assert.True(UnityEngine.Object.FindObjectOfType<UIGuideFreeAuto>().IsDoing());
+        Assert.Equal(vehicles, MapManager.GetInstance().GetCurDistrict().GetModelTrackInfo().GetAutomobiles().Count);
+        Player.Stop();
+    }
+
+    // At track level 2 the watch-ads guide points at the ads button, then at the panel's watch button: the
+    // tap there (a UI tap, no mask) ends the guide, saved as done.
+    [Fact]
+    public void WatchAdsGuideEndsOnTheWatchTap()
+    {
+        Start(save => save["planets"][0]["tracks"][0]["lv"] = 2);
+        Run("wait 1", "tap UI(Activity)/Bottom/_containerUI/btnAds", "wait 1");
+        Assert.True(UnityEngine.Object.FindObjectOfType<UIGuideWatchMainAds>().IsDoing());
+        Run("tap UI(Activity)/_containerUI/UI_Ads_Main(Clone)/_containerUI/btnWatchAds");
+        Assert.Equal(UIGuideBase.END_VALUE, GuideStep((Def.eGuideId)801));
+        Player.Stop();
+    }
+
     const string BIGMAP = "tap UI(Activity)/Bottom/_containerUI/btnBigMap";
 
     // The talent button is hidden until track level 2 (viewOpen), then flies in after the level-up; the

@@ -193,13 +193,14 @@ namespace UnityEngine
         /// <summary>Mouse button 0 comes up at a world point (one frame runs).</summary>
         public static void Release(Vector3 world) { Input.Set(ToScreen(world), false, false, true); Step(); }
 
-        /// <summary>Taps an object: a TapHandler (UI) takes it and runs its frames, else press and release on its collider.</summary>
+        /// <summary>Taps an object: a TapHandler (UI) takes it, else press and release on its collider.</summary>
         public static void Tap(GameObject go)
         {
             foreach (Func<GameObject, bool> handler in TapHandlers.ToArray())
             {
                 if (handler(go))
                 {
+                    Step();
                     return;
                 }
             }

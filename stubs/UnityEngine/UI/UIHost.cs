@@ -4,9 +4,10 @@
 // listeners (PrefabLoader.Setters). Game code never calls it.
 //
 // A UI tap is a touch at the object's place on the screen: Input is pressed there for a frame, then
-// released for a frame. With the press comes IPointerDownHandler, with the release IPointerUpHandler, then
-// IPointerClickHandler (Button.onClick, Toggle switch), then IPointerExitHandler, each on the first object
-// from the tapped one upwards that handles it. During both frames the EventSystem reports the pointer over
+// released for a frame. In the press frame, after the scripts' Update, the event system sends
+// IPointerDownHandler; in the release frame IPointerUpHandler, then IPointerClickHandler (Button.onClick,
+// Toggle switch), then IPointerExitHandler, each on the first object from the tapped one upwards that
+// handles it; then the engine runs a frame. During both frames the EventSystem reports the pointer over
 // UI (IsPointerOverGameObject, RaycastAll). A tap on canvas UI drawn under a full-screen mask (a guide's)
 // goes to the mask instead: only Input sees it.
 //
@@ -97,13 +98,17 @@ namespace UnityEngine.UI
             EventSystem.pointerOverUI = masked ? null : go;
             try
             {
+                GameObject press = null;
                 Input.Set(at, true, true, false);
-                GameObject press = masked ? null : Execute<IPointerDownHandler>(go, h => h.OnPointerDown(ev));
+                Frame(() => press = masked ? null : Execute<IPointerDownHandler>(go, h => h.OnPointerDown(ev)));
                 ev.pointerPress = press;
-                Engine.Step();
                 Input.Set(at, false, false, true);
-                if (!masked)
+                Frame(() =>
                 {
+                    if (masked)
+                    {
+                        return;
+                    }
                     if (press != null)
                     {
                         Execute<IPointerUpHandler>(press, h => h.OnPointerUp(ev));
@@ -113,14 +118,27 @@ namespace UnityEngine.UI
                     {
                         Send<IPointerExitHandler>(t.gameObject, h => h.OnPointerExit(ev));
                     }
-                }
-                Engine.Step();
+                });
             }
             finally
             {
                 EventSystem.pointerOverUI = null;
             }
             return true;
+        }
+
+        /// <summary>Runs a frame in which the event system sends its events after the scripts' Update.</summary>
+        static void Frame(Action events)
+        {
+            Engine.UpdateHooks.Add(events);
+            try
+            {
+                Engine.Step();
+            }
+            finally
+            {
+                Engine.UpdateHooks.Remove(events);
+            }
         }
 
         /// <summary>Drawing order of a UI object: its canvas's sorting order, its root's place, then its
