@@ -96,8 +96,8 @@ public class JobsLotsTests : PlayerRun
         MapManager.GetInstance().GetCurDistrict().UpdateTrackLevel(3, false);
         AccountSystem.GetInstance().SetGreenCash(1, Def.eUseCashType.none);
         Do("wait 1.5");
-        AccountSystem.GetInstance().SetCoin(1, 39);     // spent since the button last looked
-        Do("tap UI_LOW(Activity)/CPos/RecommendButton/btnRecommendBuy");
+        AccountSystem.GetInstance().SetCoin(1, 39);
+        UnityEngine.Object.FindObjectOfType<UICPosButtonsContainer>().OnClickButton_RecommendBuy();    // a tap before the button's next 1-s check
         Assert.Equal("Not enough coins", Text(MSG));
         Assert.Null(PlaneOn(0));
         AccountSystem.GetInstance().SetCoin(1, 100);
