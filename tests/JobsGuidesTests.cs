@@ -89,7 +89,7 @@ public class JobsGuidesTests : PlayerRun
         Player.Stop();
     }
 
-    const string SHOP_ROW = "UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)/_goCounterList/preVehicleCounter(Clone)";
+    const string SHOP_ROW = "UI(Activity)/_containerUI/UI_TanGeChe_Main(Clone)/_containerUI/_objScrollView/_viewPort/_goCounterList/preVehicleCounter(Clone)";
 
     // Under the free-vehicle guide's mask, Buy on another row (the Sedan's) than the free one is refused:
     // nothing is bought and the guide goes on.
