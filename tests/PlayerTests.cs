@@ -38,7 +38,8 @@ public class PlayerTests : PlayerRun
     }
 
     // Back an hour later with a vehicle on the track: the offline panel shows at the start, after the panels it
-    // closes have run their Start: the big map and the adventure cards open clean, Escape shows the exit panel.
+    // closes have run their Start (the exit panel stays, so Escape shows it over the offline panel and after):
+    // the big map and the adventure cards open clean; the exit panel hides by itself, a quick second Escape quits.
     [Fact]
     public void AResumedGameWithOfflineEarningsOpensItsPanels()
     {
@@ -52,12 +53,20 @@ public class PlayerTests : PlayerRun
         Player.Start(folder);
         int logged = Debug.Logged.Count;
         Assert.True(UIManager.GetInstance().GetUI(UIManager.eUIId.offline_profit).IsVisible());
-        Do("tap UI(Activity)/_containerUI/UI_OfflineProfit_Main(Clone)/_containerUI/btnCollect", "wait 2");
+        GameObject exitTitle = Player.Find("UI(Activity)/_containerUI/UI_ExitGame(Clone)/_containerUI/_txtExitTitle");
+        Do("key Escape");
+        Assert.True(exitTitle.activeInHierarchy);
+        Do("wait 3", "tap UI(Activity)/_containerUI/UI_OfflineProfit_Main(Clone)/_containerUI/btnCollect", "wait 2");
         Do("tap UI(Activity)/Bottom/_containerUI/btnBigMap", "wait 1", "tap UI(Activity)/_containerUI/UI_BigMap_Main(Clone)/_containerUI/btnAdventure");
         string cards = "UI(Activity)/_containerUI/UI_Adventure_Main(Clone)/_containerUI/List/Card0/";
         Assert.True(Player.Find(cards + "btnBegin").activeInHierarchy);
-        Player.Command("key Escape");
-        Assert.Equal("Exit the game?", Text("UI(Activity)/_containerUI/UI_ExitGame(Clone)/_containerUI/_txtExitTitle"));
+        Do("key Escape");
+        Assert.Equal("Exit the game?", exitTitle.GetComponent<UnityEngine.UI.Text>().text);
+        Assert.True(exitTitle.activeInHierarchy);
+        Do("wait 5");
+        Assert.False(exitTitle.activeInHierarchy);
+        Do("key Escape");
+        Assert.False(Player.Command("key Escape"));
         Assert.DoesNotContain(Debug.Logged.Skip(logged), l => l.Key == LogType.Exception);
     }
 }

@@ -201,6 +201,7 @@ public class MainController : MonoBehaviour
         {
             dicTemp.Clear();
             dicTemp[UIManager.eUIId.fresh_guide_main] = 1;
+            dicTemp[UIManager.eUIId.exit_game] = 1;
             UIManager.GetInstance().CloseAllPopupWindows(dicTemp);
         }
         MapManager.s_Instance.GetCurDistrict().DoOnLine(bPopUpAdsToAccelerateGain, offline_t);
