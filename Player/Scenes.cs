@@ -201,6 +201,8 @@ public static class Scenes
             Transform field = cheat.uiCheatPanel.transform.Find("_input" + x) ?? cheat.uiCheatPanel.transform.Find("_txt" + x);
             field?.GetComponent<InputField>().onValueChanged.AddPersistentListener(cheat, m.Name);
         }
+        // the set-track-level handler reads the field _txtUIAnchorIndex
+        cheat._txtUIAnchorIndex.onValueChanged.AddPersistentListener(cheat, nameof(Cheat.OnInputValueChanged_SetTrackLevel));
         Canvas debug = Add<Canvas>("DebugCanvas");
         debug.sortingOrder = 100;
         cheat.uiCheatPanel.transform.SetParent(debug.transform, false);

@@ -186,7 +186,7 @@ public class JobsGuidesTests : PlayerRun
 
     // A double tap shows the debug buttons, which open the cheat panel, as the UI's cheat button does again
     // after a close; its buttons drop a box, add the typed coins, set the typed start arrows and upload the
-    // save to the server the host map points at.
+    // save to the server the host map points at; a typed track level is set (a level past the top is refused).
     [Fact]
     public void CheatPanelActs()
     {
@@ -203,6 +203,11 @@ public class JobsGuidesTests : PlayerRun
         Assert.Equal("150", Player.Find("UI_LOW(Activity)/Dps/_txtCurTotalCoin").GetComponent<Text>().text);
         Assert.NotNull(Player.Find("ParkingLot/Lot0/prePlane(Clone)"));
         Assert.Equal(5, Player.Find("StartBelt/Arrows").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+        int logged = Debug.Logged.Count;
+        Run("type " + CHEAT + "_txtUIAnchorIndex 3", "wait 1", "type " + CHEAT + "_txtUIAnchorIndex 99");
+        Assert.Equal(3, MapManager.s_Instance.GetCurDistrict().GetLevel());
+        Assert.Equal("10", Player.Find(CASH).GetComponent<Text>().text);
+        Assert.Contains(Debug.Logged.Skip(logged), l => l.Key == LogType.Error && l.Value == "invalid track level");
         using (System.Net.HttpListener server = StandInServer.Start(port, uploads))
         {
             UnityEngine.Networking.HostMap.Map["203.0.113.10"] = "127.0.0.1:" + port;
