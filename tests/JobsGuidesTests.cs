@@ -166,9 +166,9 @@ public class JobsGuidesTests : PlayerRun
     {
         Start();
         UIGuideEnergyBeginUnlock guide = UnityEngine.Object.FindObjectOfType<UIGuideEnergyBeginUnlock>();
-        foreach (UIGuideBase other in UnityEngine.Object.FindObjectsOfType<UIGuideBase>().Where(g => g != guide))
+        foreach (UIGuideBase other in UnityEngine.Object.FindObjectsOfType<UIGuideBase>().Where(g => g != guide && !(g is UIGuideEnergyUnlock)))
         {
-            other.EndGuide();   // a player who has done the others
+            other.EndGuide();   // a player who has done the others (the energy-unlock guide leads the next lock)
         }
         MapManager.GetInstance().GetCurDistrict().UpdateTrackLevel(3, false);
         AccountSystem.GetInstance().SetCoin(1, 100);
