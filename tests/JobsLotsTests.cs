@@ -246,7 +246,8 @@ public class JobsLotsTests : PlayerRun
         Assert.Equal("10", Text(CASH));
     }
 
-    // Job 16: an energy-lock research row: begun for coins, shortened by an ad, finished with cash, completed.
+    // Job 16: an energy-lock research row: the box asks first (Cancel starts nothing), begun for coins, shortened by
+    // an ad, finished with cash, completed.
     [Fact]
     public void ResearchBeginsSpeedsUpAndCompletes()
     {
@@ -254,6 +255,11 @@ public class JobsLotsTests : PlayerRun
         EnergyLockInfo info = MapManager.GetInstance().GetCurDistrict().GetModelTrackInfo().GetEnergyLockInfos()[2];
         Assert.Equal(EnergyLockStatus.can_operate, info.GetStaus());
         int coins = int.Parse(Text(COINS));
+        TapRow<ResearchCounter>(0, "btnBeginUnlocking");
+        Assert.Equal("Start the research?", Text("UI(Activity)/_containerUI/MsgBox/_containerUI/YesNo/_txtMsgYesNo"));
+        Do("tap UI(Activity)/_containerUI/MsgBox/_containerUI/YesNo/btnNo");
+        Assert.Equal(EnergyLockStatus.can_operate, info.GetStaus());
+        Assert.Equal(coins, int.Parse(Text(COINS)));
         TapRow<ResearchCounter>(0, "btnBeginUnlocking");
         Do("tap UI(Activity)/_containerUI/MsgBox/_containerUI/YesNo/btnYes");
         Assert.Equal(EnergyLockStatus.unlocking, info.GetStaus());
