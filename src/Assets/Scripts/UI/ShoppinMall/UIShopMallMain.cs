@@ -474,13 +474,9 @@ public class UIShopMallMain : UIBase
         {
             itemCounter = GetShopSkillCounter();
         }
-        else if (itemCfg.type == MallCfgViewType.Cash)
+        else if (itemCfg.type == MallCfgViewType.Cash || itemCfg.type == MallCfgViewType.TabPlus) // TabPlus: a pack whose row opens its sub-panel
         {
             itemCounter = GetRechargeCashCounter();
-        }
-        else if (itemCfg.type == MallCfgViewType.TabPlus)
-        {
-            itemCounter = GetRechargeCashCounter(); // a pack whose row opens its sub-panel
         }
         _shopItemList.Add(itemCounter);
         itemCounter.transform.SetParent(GridGroup.transform);
