@@ -163,6 +163,7 @@ public class UIPrestige : UIBase
 
         this._prestigestarsCur.SetLevel(nCurTimes);
         this._prestigestarsNext.SetLevel(nCurTimes + 1);
+        this.m_dRealPrestigeCoin = dCost;
     }
 
     public double GetRealPrestigeCoinCost()
