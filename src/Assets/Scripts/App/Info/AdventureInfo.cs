@@ -110,6 +110,7 @@ public class AdventureInfo:ModelInfoBase
             {
                 StatusTimeUpdateEvent(this, new EventData());
             }
+            m_bDirty = true;
         }
     }
 
@@ -166,6 +167,7 @@ public class AdventureInfo:ModelInfoBase
             {
                 AdsCoolDownTimeUpdateEvent(this, new EventData());
             }
+            m_bDirty = true;
         }
     }
 
