@@ -22,6 +22,7 @@ public class UIAdventureMain : UIBase
     private double m_dResetLeftTime = 0;
     private double m_dWatchAdsLeftTime = 0;
     private bool _bIsStated = false;
+    private bool m_bCompletedCounted = false;
 
     Dictionary<int, int> m_lstRewardList = new Dictionary<int, int>();
 
@@ -291,7 +292,11 @@ public class UIAdventureMain : UIBase
         m_AdventuringCounter.SetStatus(AdventureStatusType.Completed);
         m_modelAdventureInfo.SetAdsCoolDownEndTime(DateTime.MinValue); //完成这个奇遇时把广告CD取消
 
-        m_modelAdventureInfo.SetCount( m_modelAdventureInfo.GetCount() + 1);
+        if (!m_bCompletedCounted)
+        {
+            m_bCompletedCounted = true;
+            m_modelAdventureInfo.SetCount( m_modelAdventureInfo.GetCount() + 1);
+        }
     }
 
     public void MainLoop()
@@ -355,6 +360,7 @@ public class UIAdventureMain : UIBase
         AdventureCfg cfg = GetCfgById(advRewardInfo.id);
 
         m_modelAdventureInfo.SetCurId(nIndex);
+        m_bCompletedCounted = false;
         DateTime dtNowTime = Main.GetSystemTime();
         m_modelAdventureInfo.SetStatusStartTime(dtNowTime);
         DateTime dtEndTime = dtNowTime.AddSeconds(cfg.time);
