@@ -157,6 +157,7 @@ public class UITanGeCheMain : UIBase
         for (int i = 0; i < lstTmp.Count; i++)
         {
             lstTmp[i].GetComponent<UITanGeCheCounter>().SetDestroyed(true);
+            lstTmp[i].transform.SetParent(null);
             Destroy(lstTmp[i]);
         }
     }
@@ -328,12 +329,12 @@ public class UITanGeCheMain : UIBase
         _goCounterList.SetActive(false);
         _goCounterList.SetActive(true);
 
-        if ((nIndex - 1 < 0) || (nIndex > _goCounterList.transform.childCount))
+        if ((nIndex - 1 < 0) || (nIndex > m_lstVehicleCounters.Count))
         {
             nIndex = 1;
         }
 
-        RectTransform target = _goCounterList.transform.GetChild(nIndex - 1).GetComponent<RectTransform>();
+        RectTransform target = m_lstVehicleCounters[nIndex - 1].GetComponent<RectTransform>();
 
         Vector3 posTargetStart = _scrollRect.GetComponent<RectTransform>().InverseTransformVector(ConvertLocalPosToWorldPos(target));
         Vector3 distance = _scrollRect.GetComponent<RectTransform>().InverseTransformVector(ConvertLocalPosToWorldPos(_viewPort)) - posTargetStart;
