@@ -95,6 +95,7 @@ public class UITracksManager : UIBase
 
     public void RemoveCounterFromList(UIZengShouCounter zengshou_counter)
     {
+        _counterList.Remove(zengshou_counter);
         GameObject.Destroy(zengshou_counter.gameObject);
         GameObject.Destroy(zengshou_counter);
     }
