@@ -457,10 +457,8 @@ public class ItemSystem : MonoBehaviour {
                 return false;
             }
 
-            // 获取行星id
-            nPlanetId = cfgItem.subType;
-           
-            return true;
+            // 判断行星id是否相同
+            return cfgItem.subType == nPlanetId;
         }
 
         return false;
