@@ -60,6 +60,11 @@ public class UIGuidePrestige : UIGuideBase
         if (cur_district == null)
         {
             bCanDoGuide = false;
+            if (IsDoing() == true)
+            {
+                EndDoing();
+            }
+            return;
         }
         TrackCfg cfg = Configures.track[cur_district.GetId()];
         double dCurCoin = AccountSystem.GetInstance().GetCoin(cfg.planet);
