@@ -41,7 +41,7 @@ public class UIGuideWatchMainAds : UIGuideBase
         {
             bCanDoGuide = false;
         }
-        if (cur_district.GetLevel() < Configures.sys.guide_adsBonusGuideLevel)
+        else if (cur_district.GetLevel() < Configures.sys.guide_adsBonusGuideLevel)
         {
             bCanDoGuide = false;
         }
