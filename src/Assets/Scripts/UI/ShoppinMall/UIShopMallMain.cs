@@ -194,6 +194,7 @@ public class UIShopMallMain : UIBase
     {
         _isNeedReOpen = true;
         CloseMain();
+        OpenMain(nShopAllId);
     }
 
     #region 列表内容创建
