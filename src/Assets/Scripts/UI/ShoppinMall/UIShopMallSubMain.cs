@@ -79,6 +79,10 @@ public class UIShopMallSubMain : UIBase
         }
         GameObject.Destroy(_cloneContentList.gameObject);
         _prefabList.Clear();
+        if (_mallItemInfo != null)
+        {
+            _mallItemInfo.BuyCountUpdateEvent -= OnBuyCountUpdate;
+        }
         _mallItemInfo = null;
     }
 
@@ -94,13 +98,16 @@ public class UIShopMallSubMain : UIBase
         SetVisible(true);
         _mallItemInfo = itemInfo;
 
-        itemInfo.BuyCountUpdateEvent += delegate (object sender, System.EventArgs args)
-        {
-            OnBuySuccess();
-        };
+        itemInfo.BuyCountUpdateEvent -= OnBuyCountUpdate;
+        itemInfo.BuyCountUpdateEvent += OnBuyCountUpdate;
         InitListItems();
         updateMain();
         HiddenBuyButton();
+    }
+
+    private void OnBuyCountUpdate(object sender, System.EventArgs args)
+    {
+        OnBuySuccess();
     }
 
     void updateMain()
