@@ -113,7 +113,7 @@ public class UIUnlockMain : UIBase
         Vector3 targetPos = targetObj.transform.position;
 
         float durationFirst = 0.5f;     //first stage animation duration
-        Vector3 scalePer = 0.5f / durationFirst * Time.fixedDeltaTime * initScale;
+        Vector3 scalePer = 0.5f * initScale;
 
         //ImgMove figure tween animation
         Action<ITween<Vector3>> update1 = (t) =>
@@ -124,7 +124,7 @@ public class UIUnlockMain : UIBase
                 _objGroupUnlock.SetActive(false);
             }
             gameObj.transform.position = t.CurrentValue;
-            gameObj.transform.localScale -= scalePer;
+            gameObj.transform.localScale = initScale - scalePer * Mathf.Clamp01(t.CurrentProgress);
         };
         Action<ITween<Vector3>> complete1 = (t) =>
         {
