@@ -220,7 +220,7 @@ public class BELNERENSdkHelper : MonoBehaviour
                 Debug.Log("into Login responseCode == 200");
                 Dictionary<string, object> js =
                     Json.Deserialize(webrequest.downloadHandler.text) as Dictionary<string, object>;
-                if (Convert.ToString(js["status"]) == "ok")
+                if (js != null && js.ContainsKey("status") && Convert.ToString(js["status"]) == "ok")
                 {
                     Debug.Log("into Login login success");
                     // 登陆成功 获取玩家信息
@@ -230,7 +230,7 @@ public class BELNERENSdkHelper : MonoBehaviour
                     Debug.Log("into Login m_token received");
                     BELNERENPurchaseUtils.InitPurchaseSDK("https://gameapi.example/platformPay/gpPay?protocolVer=", ClientData.m_playerid, "0", m_productid, m_gameId, ClientData.m_token, ClientData.m_secenid);
 
-                    m_sInstance.QuerySkuDetails(null);
+                    m_sInstance.QuerySkuDetails(m_sInstance.m_funQuerySkuCB);
                 }
                 else
                 {
