@@ -46,7 +46,7 @@ public class UIScienceTreeScaleController : MonoBehaviour
 			+ rt.localPosition.x;
         float newOffestY = vec2RT.y * (vec2RTpivot.y - newPosy) * (scaleVal - vec3RTScale.y) 
 			+ rt.localPosition.y;
-        rt.localPosition = new Vector3(newOffestX, newOffestY, rt.position.z);
+        rt.localPosition = new Vector3(newOffestX, newOffestY, rt.localPosition.z);
         rt.localScale = new Vector3(scaleVal, scaleVal, scaleVal);
 		
 	}
