@@ -313,6 +313,7 @@ public class UserInfo: ModelInfoBase
             ed.itemInfo = item;
             ItemUpdateEvent(this, ed);
         }
+        ModelInfoBase.m_bDirty = true;
     }
 
     public bool RemoveItem(ItemInfo item)
@@ -551,6 +552,7 @@ public class WorkerInfo: ModelInfoBase
                 EventData ed = new EventData();
                 StatusTimeUpdateEvent(this, ed);
             }
+            ModelInfoBase.m_bDirty = true;
         }
     }
 
@@ -571,6 +573,7 @@ public class WorkerInfo: ModelInfoBase
                 EventData ed = new EventData();
                 StatusTimeUpdateEvent(this, ed);
             }
+            ModelInfoBase.m_bDirty = true;
         }
     }
 
