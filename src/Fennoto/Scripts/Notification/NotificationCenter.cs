@@ -252,7 +252,8 @@ public class NotifyDay
             else
             {
                 Def.NotifyNode lastNode = m_lstNodes[m_lstNodes.Count - 1];
-                node.time = lastNode.time.AddSeconds(8.0f * 3600.0f);
+                DateTime dtMinTime = lastNode.time.AddSeconds(8.0f * 3600.0f);
+                if (node.time < dtMinTime) node.time = dtMinTime;
                 if (node.time <= GetEndTime())
                 {
                     m_lstNodes.Add(node);
