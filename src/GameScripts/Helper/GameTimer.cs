@@ -87,7 +87,7 @@ public class GameTimer : MonoBehaviour
         node.callback = funCallback;
         node.interval = fInterval;
         node.loopedSecond = 0;
-        node.state = m_eState;
+        node.state = GameTimerState.Running;
 
         int nTimerID = m_nTimerGeneratedCount++;
         m_dicTimers.Add(nTimerID, node);
@@ -180,7 +180,7 @@ public class GameTimer : MonoBehaviour
         m_nLooped++;
         // 将待删除计时器缓存
         List<int> timerCache = new List<int>();
-        foreach (var kV in m_dicTimers)
+        foreach (var kV in new List<KeyValuePair<int, GameTimerNode>>(m_dicTimers))
         {
             GameTimerNode node = kV.Value;
             if (node.state == GameTimerState.Running)
@@ -190,7 +190,7 @@ public class GameTimer : MonoBehaviour
 
                 if (node.loopedSecond < node.delay)
                     continue;
-                if (Math.Abs(node.interval) < 0.00001f || Math.Floor(node.loopedSecond / node.interval) > node.loopedCount )
+                if (Math.Abs(node.interval) < 0.00001f || Math.Floor((node.loopedSecond - node.delay) / node.interval) > node.loopedCount )
                 {
                     ++node.loopedCount;
                     node.callback(node.interval);
