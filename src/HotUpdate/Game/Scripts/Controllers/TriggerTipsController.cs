@@ -425,9 +425,9 @@ public class TriggerTipsController
                     EnergyLockInfo energyLockInfo = info[key];
                     EnergyLockStatus staus =  energyLockInfo.GetStaus();
                     if(staus == EnergyLockStatus.can_operate || staus ==EnergyLockStatus.unlocking || staus == EnergyLockStatus.can_complete)
-                        return true;
+                        return nValue == 1;
                 }
-                return false;
+                return nValue == 0;
             }
         },
         {
