@@ -59,6 +59,8 @@ public class AutomobileCfg
     // 数字或数字字符串（大数写成字符串）
     public static double ToDouble(JsonData jd)
     {
+        if (jd.IsInt) return (int)jd;
+        if (jd.IsLong) return (long)jd;
         return jd.IsString ? double.Parse((string)jd, CultureInfo.InvariantCulture) : (double)jd;
     }
 }
