@@ -38,7 +38,7 @@ public class PlanetCfg
                     break;
                 case "unlockCost":
                     string costStr = ((string)data[key]);
-                    unlockCost = System.Convert.ToDouble(costStr);
+                    unlockCost = System.Convert.ToDouble(costStr, System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 case "initCoin":
                     initCoins = (int)data[key];

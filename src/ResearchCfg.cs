@@ -29,7 +29,7 @@ public class ResearchUnlockInfoCfg
                     {
                         JsonData costData = data[key];
                         int subKey = (int)costData["id"];
-                        double num = System.Convert.ToDouble((string)costData["num"]);
+                        double num = System.Convert.ToDouble((string)costData["num"], System.Globalization.CultureInfo.InvariantCulture);
                         cost = new CostType(subKey, num);
                     }
                     break;

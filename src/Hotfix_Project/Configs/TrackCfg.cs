@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 using UnityEngine;
 
@@ -43,7 +44,7 @@ public class TrackCfg
             else if ("unlockCost" == key)
             {
                 string _unlockCost = (string) data[key];
-                unlockCost = Convert.ToDouble(_unlockCost);
+                unlockCost = Convert.ToDouble(_unlockCost, CultureInfo.InvariantCulture);
             }
             else if ("multiple" == key)
             {
@@ -62,7 +63,7 @@ public class TrackCfg
                   JsonData _info = rebuildDataInfo[j];
                   string _cost = (string)_info["cost"];
                   int _multiple = (int)_info["multiple"];
-                  TrackRebuildCfg value = new TrackRebuildCfg(Convert.ToDouble(_cost), _multiple);
+                  TrackRebuildCfg value = new TrackRebuildCfg(Convert.ToDouble(_cost, CultureInfo.InvariantCulture), _multiple);
                   rebuild.Add(key_, value);
               }
             }
