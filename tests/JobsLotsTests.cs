@@ -167,6 +167,8 @@ public class JobsLotsTests : PlayerRun
         Assert.Equal("1/2", Player.Find("StartBelt/RunningNum").GetComponent<TextMesh>().text);
         Do("wait 10");
         Assert.True(int.Parse(Text(COINS)) > 40);
+        Do("wait 2"); // a lap takes the vehicle's speed, 4 s: laps end at 2, 6 and 10 s, none by 13 s
+        Assert.Equal("46", Text(COINS));
         Do("tap ParkingLot/Lot0", "wait 2");
         Assert.Equal(Main.ePlaneStatus.idle, PlaneOn(0).GetPlaneStatus());
         Assert.Equal("0/2", Player.Find("StartBelt/RunningNum").GetComponent<TextMesh>().text);
@@ -260,7 +262,9 @@ public class JobsLotsTests : PlayerRun
         Do("tap UI(Activity)/_containerUI/MsgBox/_containerUI/YesNo/btnNo");
         Assert.Equal(EnergyLockStatus.can_operate, info.GetStaus());
         Assert.Equal(coins, int.Parse(Text(COINS)));
+        Do("wait 1");
         TapRow<ResearchCounter>(0, "btnBeginUnlocking");
+        coins = int.Parse(Text(COINS));
         Do("tap UI(Activity)/_containerUI/MsgBox/_containerUI/YesNo/btnYes");
         Assert.Equal(EnergyLockStatus.unlocking, info.GetStaus());
         Assert.Equal(coins - 60, int.Parse(Text(COINS)));

@@ -66,7 +66,7 @@ public class AirlineManager : MonoBehaviour
     Main.s_Instance.TURN_RADIUS = m_aryKeyFramePoints[2].transform.position.x - m_aryKeyFramePoints[1].transform.position.x;
     Main.s_Instance.LENGTH_OF_TURN = Main.s_Instance.TURN_RADIUS * 0.5f * Mathf.PI;
 
-    float lenth_of_straight = m_aryKeyFramePoints[3].transform.position.x - m_aryKeyFramePoints[1].transform.position.x;
+    float lenth_of_straight = m_aryKeyFramePoints[3].transform.position.x - m_aryKeyFramePoints[2].transform.position.x;
     Main.s_Instance.PERIMETER = 4 * Main.s_Instance.LENGTH_OF_TURN + 4 * lenth_of_straight;
 
     m_vecLeft = m_aryKeyFramePoints[0].transform.position;
