@@ -8,6 +8,7 @@ public class UIGuideDragToAirline : UIGuideBase
 
 	void Start()
 	{
+		base.Start();
         this.m_nBigStep = Models.GetInstance().GetUserInfo().GetGuide().GetGuideCount((int)this.m_eGuidId);
 	}
 
