@@ -13,6 +13,7 @@ public class UIGuideEnergyCompleteUnlock : UIGuideBase
     // Use this for initialization
     void Start()
 	{
+        base.Start();
         this.m_nBigStep = Models.GetInstance().GetUserInfo().GetGuide().GetGuideCount((int)this.m_eGuidId);
 
 		this.m_lstExclusive.Add(UIManager.eUIId.tangeche_main);
