@@ -248,23 +248,24 @@ public class JobsLotsTests : PlayerRun
         Assert.Equal("10", Text(CASH));
     }
 
-    // Job 16: an energy-lock research row: the box asks first (Cancel starts nothing), begun for coins, shortened by
-    // an ad, finished with cash, completed.
+    // Job 16: an energy-lock research row: the box asks first (and stays when a message before it ends its move;
+    // Cancel starts nothing), begun for coins, shortened by an ad, finished with cash, completed.
     [Fact]
     public void ResearchBeginsSpeedsUpAndCompletes()
     {
         ReachLevel3();
         EnergyLockInfo info = MapManager.GetInstance().GetCurDistrict().GetModelTrackInfo().GetEnergyLockInfos()[2];
         Assert.Equal(EnergyLockStatus.can_operate, info.GetStaus());
-        int coins = int.Parse(Text(COINS));
+        NotificationCenter.s_Instance.ShowMsgBox(Configures.GetInfo(10012), NotificationCenter.eCallBackEventType.none, 1.0f);
         TapRow<ResearchCounter>(0, "btnBeginUnlocking");
+        Do("wait 2");
+        Assert.True(Player.Find("UI(Activity)/_containerUI/MsgBox/_containerUI/YesNo").activeInHierarchy);
         Assert.Equal("Start the research?", Text("UI(Activity)/_containerUI/MsgBox/_containerUI/YesNo/_txtMsgYesNo"));
+        int coins = int.Parse(Text(COINS));
         Do("tap UI(Activity)/_containerUI/MsgBox/_containerUI/YesNo/btnNo");
         Assert.Equal(EnergyLockStatus.can_operate, info.GetStaus());
         Assert.Equal(coins, int.Parse(Text(COINS)));
-        Do("wait 1");
         TapRow<ResearchCounter>(0, "btnBeginUnlocking");
-        coins = int.Parse(Text(COINS));
         Do("tap UI(Activity)/_containerUI/MsgBox/_containerUI/YesNo/btnYes");
         Assert.Equal(EnergyLockStatus.unlocking, info.GetStaus());
         Assert.Equal(coins - 60, int.Parse(Text(COINS)));

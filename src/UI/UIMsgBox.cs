@@ -89,7 +89,10 @@ public class UIMsgBox : UIBase
         {
             _containerOnlyOk .gameObject.transform.position = initPos;
             _containerOnlyOk .SetActive(false);
-            SetVisible(false,false);
+            if (!_containerYesNo.activeSelf)
+            {
+                SetVisible(false,false);
+            }
             _msgTween = null;
             Debug.Log("Circle move completed");
         };
