@@ -1134,6 +1134,7 @@ public class TanGeChe : MonoBehaviour
         }
 
         m_CurSelectedNode.nLevel = autoCfg.recommend;
+        m_CurSelectedNode.nAutoId = DataManager.GetInstance().GetAutoId(nCurTrackId, autoCfg.recommend);
 
         TriggerRecommendInfoChange();
     }
