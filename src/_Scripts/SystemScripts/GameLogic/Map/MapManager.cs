@@ -152,7 +152,7 @@ public class MapManager : MonoBehaviour
 
     void Update()
     {
-
+        PreEnterRaceLoop();
     }
 
     public int GetPrevPlanetId(int nPlanetId)
