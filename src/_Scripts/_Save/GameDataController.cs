@@ -93,11 +93,11 @@ public class GameDataController
                 }
             }
         }
-        if (System.IO.File.Exists(path_old))
+        if (System.IO.File.Exists(path_old) && System.IO.File.Exists(path))
         {
             System.IO.File.Delete(path_old);
         }
-        if (System.IO.File.Exists(pathBak_old))
+        if (System.IO.File.Exists(pathBak_old) && System.IO.File.Exists(pathBak))
         {
             System.IO.File.Delete(pathBak_old);
         }
