@@ -13,6 +13,7 @@ public class UIGuideMerge : UIGuideBase
 
     void Start()
     {
+        base.Start();
         m_nBigStep = Models.GetInstance().GetUserInfo().GetGuide().GetGuideCount((int)m_eGuidId);
     }
 
