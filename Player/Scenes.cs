@@ -89,7 +89,7 @@ public static class Scenes
         loader._uiLoading = UnityEngine.Object.Instantiate(Prefab("Prefabs/UIPrefab/UI_Loading")).GetComponent<UILoading>();
     }
 
-    /// <summary>The main scene (survey/WIRING.md §1, §6).</summary>
+    /// <summary>The main scene.</summary>
     static void BuildMain()
     {
         Common();

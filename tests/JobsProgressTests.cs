@@ -1,4 +1,4 @@
-// Progress systems (jobs 22-27): science tree, adventure cards, UFO, admins, item bag and buffs, tasks,
+// Progress systems: science tree, adventure cards, UFO, admins, item bag and buffs, tasks,
 // played through the Player in a fresh save folder and read through the game's Text and models.
 using System.Linq;
 using LitJson;

@@ -1,4 +1,4 @@
-// Jobs of the shop, settings, messages and ads (JOBS.md 3, 28-33, 36): the started game, tapped through
+// Jobs of the shop, settings, messages and ads: the started game, tapped through
 // the Player, read through the game's Text and models.
 using System;
 using System.Collections.Generic;
